@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Data;
+using Telerik.Web.UI;
+
+namespace Web.Delivery_Note
+{
+    public partial class AddNewDeliveryNote : System.Web.UI.Page
+    {
+        private static string prevPage = string.Empty;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (IsPostBack)
+                return;
+
+            if (Request.UrlReferrer != null)
+            {
+                prevPage = Request.UrlReferrer.ToString();
+                hdntxtPrevPage.Value = prevPage;
+            }
+
+            if (ViewState["Products"] == null)
+            {
+                DataTable dtTemp = new DataTable();
+                dtTemp.Columns.Add(new DataColumn("ProductName"));
+                dtTemp.Columns.Add(new DataColumn("ProductDescription"));
+                dtTemp.Columns.Add(new DataColumn("Quantity"));
+
+                ViewState["Products"] = AddRow(dtTemp);
+
+            }
+        }
+
+        private DataTable AddRow(DataTable dt)
+        {
+            DataRow dr = dt.NewRow();
+
+            //Initialise the RowGrid values to be added when user given a
+            //request to ADD new row.
+            dr["ProductName"] = "";
+            dr["ProductDescription"] = "";
+            dr["Quantity"] = "";
+            dt.Rows.Add(dr);
+            return dt;
+        }
+
+        #region "Control Buttons Listeners"
+
+        protected void btn_Save_Click(object sender, EventArgs e)
+        {
+
+        }
+
+        protected void btn_Cancel_Click(object sender, EventArgs e)
+        {
+
+        }
+
+        #endregion
+
+        #region "Table Grid RadGrid1 Events"
+
+        protected void RadGrid1_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
+        {
+            DataTable dtCurrentTable = (DataTable)ViewState["Products"];
+
+            RadGrid1.DataSource = dtCurrentTable;
+        }
+
+        private DataTable GetAllRow()
+        {
+            DataTable dtCurrentTable = new DataTable();
+
+            dtCurrentTable.Columns.Add(new DataColumn("ProductName"));
+            dtCurrentTable.Columns.Add(new DataColumn("ProductDescription"));
+            dtCurrentTable.Columns.Add(new DataColumn("Quantity"));
+
+            for (int i = 0; i < RadGrid1.MasterTableView.Items.Count; i++)
+            {
+                TextBox txtProduct = (TextBox)RadGrid1.MasterTableView.Items[i].FindControl("txtProduct");
+                TextBox txtProductDescription = (TextBox)RadGrid1.MasterTableView.Items[i].FindControl("txtProductDescription");
+                TextBox txtQuantity = (TextBox)RadGrid1.MasterTableView.Items[i].FindControl("txtQuantity");
+
+                DataRow dr = dtCurrentTable.NewRow();
+
+                dr["ProductName"] = txtProduct.Text;
+                dr["ProductDescription"] = txtProductDescription.Text;
+                dr["Quantity"] = txtQuantity.Text;
+
+                dtCurrentTable.Rows.Add(dr);
+            }
+            return dtCurrentTable;
+        }
+
+
+        protected void RadGrid1_ItemCommand(object sender, GridCommandEventArgs e)
+        {
+            GridDataItem item = e.Item as GridDataItem;
+
+            if (e.CommandName == "Insert")
+            {
+                DataTable dtCurrentTable = GetAllRow();
+
+                dtCurrentTable = AddRow(dtCurrentTable);
+                ViewState["Products"] = dtCurrentTable;
+                RadGrid1.DataSource = dtCurrentTable;
+                RadGrid1.DataBind();
+            }
+            else if (e.CommandName == "Delete")
+            {
+                DataTable dtCurrentTable = (DataTable)ViewState["Products"];
+                TextBox txtProduct = (TextBox)item.FindControl("txtProduct");
+                DataRow dataRow = null;
+                foreach (DataRow dt in dtCurrentTable.Rows)
+                {
+                    if (dt["ProductName"].ToString() == txtProduct.Text)
+                    {
+                        dataRow = dt;
+                        break;
+                    }
+                }
+                if (dataRow != null)
+                    dtCurrentTable.Rows.Remove(dataRow);
+
+                RadGrid1.DataSource = dtCurrentTable;
+                RadGrid1.DataBind();
+            }
+        }
+
+        protected void RadGrid1_ItemDataBound(object sender, GridItemEventArgs e)
+        {
+            if (e.Item is GridDataItem)
+            {
+                GridDataItem item = (GridDataItem)e.Item;
+                TextBox TextBox1 = (TextBox)item.FindControl("txtProduct");
+                TextBox TextBox2 = (TextBox)item.FindControl("txtProductDescription");
+                TextBox TextBox3 = (TextBox)item.FindControl("txtQuantity");
+                if (TextBox1 != null)
+                {
+                }
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,610 @@
+using CRM.Business.Common;
+using CRM.Business.Services;
+using CRM.DataAccess.Entities;
+using System;
+using System.Data;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using System.Web.Script.Serialization;
+using Telerik.Web.UI;
+using CRM.Business.Services.Common;
+using System.Globalization;
+
+
+namespace Web.Quote
+{
+    public partial class AddNewQuote : Page
+    {
+        private static string prevPage = string.Empty;
+        private static USER user;
+        private static long? assignedToID = new long?();
+        private static ROLE r;
+        private static int rowIndex = 0;
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (IsPostBack) return;
+            assignedToID = null;
+            user = (USER)Session["User"];
+            if (user != null)
+            {
+                if (Request.UrlReferrer != null)
+                {
+                    prevPage = Request.UrlReferrer.ToString();
+                    hdntxtPrevPage.Value = prevPage;
+                }
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+                if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
+                {
+                    assignedToID = user.ID;
+                    divAssignedTo.Visible = false;
+                }
+                if (this.ViewState["Products"] == null)
+                {
+                    DataTable dt = new DataTable();
+                    dt.Columns.Add(new DataColumn("ID"));
+                    dt.Columns.Add(new DataColumn("ProductID"));
+                    dt.Columns.Add(new DataColumn("ProductName"));
+                    dt.Columns.Add(new DataColumn("ProductDescription"));
+                    dt.Columns.Add(new DataColumn("GST", typeof(double)));
+                    dt.Columns.Add(new DataColumn("Quantity", typeof(double)));
+                    dt.Columns.Add(new DataColumn("Image"));
+                    dt.Columns.Add(new DataColumn("UnitPrice", typeof(double)));
+                    dt.Columns.Add(new DataColumn("DiscountPrice", typeof(double)));
+                    dt.Columns.Add(new DataColumn("DiscountPercent", typeof(double)));
+                    dt.Columns.Add(new DataColumn("TotalPrice", typeof(double)));
+                    dt.Columns.Add(new DataColumn("DiscountType"));
+                    this.ViewState["Products"] = AddRow(dt);
+                }
+                LoadQuoteStage();
+                LoadAllUser();
+            }
+        }
+
+        private DataTable AddRow(DataTable dt)
+        {
+            DataRow row = dt.NewRow();
+            row["ID"] = rowIndex;
+            row["ProductID"] = -1;
+            row["ProductDescription"] = "";
+            row["GST"] = 0;
+            row["ProductName"] = "";
+            row["Quantity"] = 0;
+            row["Image"] = "../ProductImages/no_image_for_this_product.gif";
+            row["UnitPrice"] = 0;
+            row["DiscountPrice"] = 0;
+            row["DiscountPercent"] = 0;
+            row["DiscountType"] = "Per";
+            row["TotalPrice"] = 0;
+
+            dt.Rows.Add(row);
+            rowIndex++;
+            return dt;
+        }
+
+        private void LoadAllUser()
+        {
+            ddlAssignedTo.Items.Clear();
+            List<USER> l = UserService.ListAll();
+            if (l != null)
+            {
+                foreach (USER u in l)
+                {
+                    ddlAssignedTo.Items.Add(new RadComboBoxItem(u.SUR_NAME + " " + u.NAME, u.ID.ToString()));
+                }
+            }
+        }
+
+
+        private void LoadQuoteStage()
+        {
+            ddlQuoteStage.DataSource = QuoteService.GetAllQuoteStage();
+            ddlQuoteStage.DataBind();
+        }
+
+        private int addNewQuote()
+        {
+            QUOTE q = new QUOTE();
+
+            DateTime currentTime = System.DateTime.Now;
+            q.DATE_ENTERED = currentTime;
+            q.DATE_MODIFIED = currentTime;
+
+            q.SUBJECT = txtSubject.Text;
+            if (hdntxtConID.Value != "")
+                q.CONTACT_ID = Convert.ToInt64(hdntxtConID.Value);
+            q.QUOTE_STAGE_ID = Convert.ToInt64(ddlQuoteStage.SelectedValue);
+            q.VALID_UNTIL = dpValidUntil.SelectedDate;
+            if (hdntxtOrgID.Value != "")
+                q.ORGANIZATION_ID = Convert.ToInt64(hdntxtOrgID.Value);
+
+            if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
+                q.ASSIGNED_TO = user.ID;
+            else
+            {
+                if (ddlAssignedTo.SelectedItem == null)
+                    q.ASSIGNED_TO = null;
+                else
+                    q.ASSIGNED_TO = Convert.ToInt64(ddlAssignedTo.SelectedValue);
+            }
+
+            q.OFFICE_ADDRESS = txtOfficeAddress.Text.Trim();
+            q.HOME_ADDRESS = txtHomeAddress.Text.Trim();
+            q.OFFICE_PO_BOX = txtOfficePOBox.Text.Trim();
+            q.HOME_PO_BOX = txtHomePOBox.Text.Trim();
+            q.OFFICE_CITY = txtOfficeCity.Text.Trim();
+            q.HOME_CITY = txtHomeCity.Text.Trim();
+            q.OFFICE_STATE = txtOfficeState.Text.Trim();
+            q.HOME_STATE = txtHomeState.Text.Trim();
+            q.OFFICE_POSTAL_CODE = txtOfficePostalCode.Text.Trim();
+            q.HOME_POSTAL_CODE = txtHomePostalCode.Text.Trim();
+            q.HOME_COUNTRY = txtHomeCountry.Text.Trim();
+            q.OFFICE_COUNTRY = txtOfficeCountry.Text.Trim();
+
+            ITEM i = new ITEM();
+            i.DATE_CREATED = currentTime;
+            List<ITEM_DETAIL> item_list = GetItemList(ref i);
+
+            return QuoteService.AddNewQuote(q, i, item_list);
+        }
+
+        private List<ITEM_DETAIL> GetItemList(ref ITEM i)
+        {
+            List<ITEM_DETAIL> result = new List<ITEM_DETAIL>();
+
+            RadGrid1.AllowPaging = false;
+            RadGrid1.Rebind();
+
+            double? totalprice = 0;
+            foreach (GridDataItem item in RadGrid1.Items)
+            {
+                ITEM_DETAIL d = new ITEM_DETAIL();
+                RadNumericTextBox txtquantity = (RadNumericTextBox)item.FindControl("rntxtQuantity");
+                RadNumericTextBox txtgst = (RadNumericTextBox)item.FindControl("rntxtGST");
+                RadNumericTextBox txtunitprice = (RadNumericTextBox)item.FindControl("rntxtUnitPrice");
+                RadNumericTextBox txttotalprice = (RadNumericTextBox)item.FindControl("rntxtTotalPrice");
+                RadNumericTextBox txtdiscountper = (RadNumericTextBox)item.FindControl("rntxtDiscountPercent");
+                RadNumericTextBox txtdiscountpri = (RadNumericTextBox)item.FindControl("rntxtDiscountPrice");
+                RadButton rbtnPer = (RadButton)item.FindControl("rbtnPercent");
+
+
+                d.PRODUCT_ID = Convert.ToInt64(((GridEditableItem)item).GetDataKeyValue("ProductID"));
+                d.QUANTITY = txtquantity.Value;
+                d.PRICE = txttotalprice.Value;
+                d.DISCOUNT_PERCENT = (rbtnPer.Checked) ? txtdiscountper.Value : 0;
+                d.DISCOUNT_PRICE = (rbtnPer.Checked) ? 0 : txtdiscountpri.Value;
+                d.GST = txtgst.Value;
+                d.UNIT_PRICE = txtunitprice.Value;
+                totalprice = totalprice + d.PRICE;
+                result.Add(d);
+            }
+
+            i.TOTAL_PRICE = totalprice;
+
+            RadGrid1.AllowPaging = true;
+            RadGrid1.Rebind();
+            return result;
+        }
+
+        protected void btn_Save_Click(object sender, EventArgs e)
+        {
+            int returnValue = addNewQuote();
+            if (returnValue == 1)
+            {
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Add new quote successful !','Quotes.aspx');");
+            }
+            else
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not add new quote !');");
+        }
+
+        protected void RadGrid1_NeedDataSource(object sender, GridNeedDataSourceEventArgs e)
+        {
+            DataTable dt = (DataTable)this.ViewState["Products"];
+            RadGrid1.DataSource = dt;
+        }
+
+        protected void RadGrid1_ItemCreated(object sender, GridItemEventArgs e)
+        {
+            if (e.Item is GridPagerItem)
+            {
+                GridPagerItem pager = (GridPagerItem)e.Item;
+                RadComboBox pageSizeCombo = (RadComboBox)pager.FindControl("PageSizeComboBox");
+                pageSizeCombo.Width = Unit.Pixel(50);
+            }
+
+            if (e.Item is GridDataItem)
+            {
+                GridDataItem dataItem = (GridDataItem)e.Item;
+                LinkButton lbtnSearch = (LinkButton)dataItem.FindControl("lbtnProductSearch");
+                LinkButton btnCancel = (LinkButton)dataItem.FindControl("lbtnProductClear");
+                lbtnSearch.OnClientClick = string.Format("return openProductSearchWindow('{0}')", e.Item.ItemIndexHierarchical);
+            }
+        }
+
+        protected void RadGrid1_ItemCommand(object sender, GridCommandEventArgs e)
+        {
+            GridDataItem dataItem = e.Item as GridDataItem;
+
+            if (e.CommandName == "Delete")
+            {
+                DataTable dt = (DataTable)this.ViewState["Products"];
+                DataRow _dataRow = null;
+                foreach (DataRow dr in dt.Rows)
+                {
+                    if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                    {
+                        _dataRow = dr;
+                        break;
+                    }
+                }
+                if (_dataRow != null)
+                    dt.Rows.Remove(_dataRow);
+                RadGrid1.DataSource = dt;
+                RadGrid1.DataBind();
+            }
+
+            if (e.CommandName == "Clear")
+            {
+                DataTable dt = (DataTable)this.ViewState["Products"];
+                foreach (DataRow dr in dt.Rows)
+                {
+                    if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                    {
+                        dr["ProductID"] = -1;
+                        dr["ProductDescription"] = "";
+                        dr["GST"] = 0;
+                        dr["ProductName"] = "";
+                        dr["Quantity"] = 0;
+                        dr["Image"] = "../ProductImages/no_image_for_this_product.gif";
+                        dr["UnitPrice"] = 0;
+                        dr["DiscountPrice"] = 0;
+                        dr["DiscountPercent"] = 0;
+                        dr["DiscountType"] = "Per";
+                        dr["TotalPrice"] = 0;
+                        break;
+                    }
+                }
+                dt.AcceptChanges();
+
+                this.ViewState["Products"] = dt;
+                RadGrid1.DataSource = dt;
+                RadGrid1.DataBind();
+            }
+        }
+        private double? sum = 0;
+        protected void RadGrid1_ItemDataBound(object sender, GridItemEventArgs e)
+        {
+            DataTable dt = (DataTable)this.ViewState["Products"];
+            if (e.Item is GridDataItem)
+            {
+                GridDataItem dataItem = e.Item as GridDataItem;
+                Image productImage = (Image)dataItem.FindControl("productImage");
+                TextBox txtProductDescription = (TextBox)dataItem.FindControl("txtProductDescription");
+                RadNumericTextBox txtGST = (RadNumericTextBox)dataItem.FindControl("rntxtGST");
+                RadNumericTextBox txtUnitPrice = (RadNumericTextBox)dataItem.FindControl("rntxtUnitPrice");
+                RadButton rbtnper = (RadButton)dataItem.FindControl("rbtnPercent");
+                RadButton rbtnpri = (RadButton)dataItem.FindControl("rbtnPrice");
+                RadNumericTextBox txtQuantity = (RadNumericTextBox)dataItem.FindControl("rntxtQuantity");
+
+                Panel divPer = (Panel)dataItem.FindControl("divDiscountPercent");
+                Panel divPri = (Panel)dataItem.FindControl("divDiscountPrice");
+                RadNumericTextBox txtPer = (RadNumericTextBox)dataItem.FindControl("rntxtDiscountPercent");
+                RadNumericTextBox txtPri = (RadNumericTextBox)dataItem.FindControl("rntxtDiscountPrice");
+                RadNumericTextBox txtTotalPrice = (RadNumericTextBox)dataItem.FindControl("rntxtTotalPrice");
+                txtQuantity.Attributes.Add("onclick", "Select('" + e.Item.ItemIndex + "');");
+                txtPer.Attributes.Add("onclick", "Select('" + e.Item.ItemIndex + "');");
+                txtPri.Attributes.Add("onclick", "Select('" + e.Item.ItemIndex + "');");
+                txtGST.Attributes.Add("onclick", "Select('" + e.Item.ItemIndex + "');");
+                txtUnitPrice.Attributes.Add("onclick", "Select('" + e.Item.ItemIndex + "');");
+                rbtnper.Attributes.Add("onclick", "Select('" + e.Item.ItemIndex + "');");
+                rbtnpri.Attributes.Add("onclick", "Select('" + e.Item.ItemIndex + "');");
+
+                foreach (DataRow dr in dt.Rows)
+                {
+                    if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                    {
+                        productImage.ImageUrl = dr["Image"].ToString();
+                        txtProductDescription.Text = dr["ProductDescription"].ToString();
+                        txtGST.Value = convertCurrencyToDouble(dr["GST"].ToString());
+                        txtUnitPrice.Value = convertCurrencyToDouble(dr["UnitPrice"].ToString());
+                        rbtnpri.Checked = (dr["DiscountType"].ToString() == "Pri" ? true : false);
+                        rbtnper.Checked = (dr["DiscountType"].ToString() == "Per" ? true : false);
+                        txtQuantity.Value = Convert.ToDouble(dr["Quantity"].ToString());
+                        txtPri.Value = Convert.ToDouble(dr["DiscountPrice"].ToString());
+                        txtPer.Value = Convert.ToDouble(dr["DiscountPercent"].ToString());
+                        if (dr["DiscountType"].ToString() == "Per")
+                        {
+                            divPer.Style.Add("display", "block");
+                            divPri.Style.Add("display", "none");
+                        }
+                        else if (dr["DiscountType"].ToString() == "Pri")
+                        {
+                            divPer.Style.Add("display", "none");
+                            divPri.Style.Add("display", "block");
+                        }
+                        txtTotalPrice.Value = Convert.ToDouble(dr["TotalPrice"].ToString());
+                        sum = sum + txtTotalPrice.Value;
+                        break;
+                    }
+                }
+            }
+            else if (e.Item is GridFooterItem)
+            {
+                GridFooterItem item = (GridFooterItem)e.Item;
+                RadNumericTextBox txt = item["TotalPrice"].FindControl("rntxtTotalPriceFooter") as RadNumericTextBox;
+                txt.Value = sum;
+            }
+        }
+
+        private double? getTotalPrice(double? unitprice, double? quantity, double? discountper, double? discountpri, double? gst)
+        {
+            double? totalprice = 0;
+            double? difTotal = 0;
+
+            totalprice = unitprice * quantity;
+            double? p1 = totalprice;
+            double? p2 = totalprice;
+            double? p3 = gst;
+            double? p4 = p2 * p3 / 100;
+            totalprice = p1 + p4;
+
+            if (discountper != null)
+            {
+                double? per1 = totalprice;
+                double? per2 = totalprice;
+                double? per3 = discountper;
+                double? per4 = per2 * per3 / 100;
+                difTotal = totalprice;
+                difTotal = difTotal - per4;
+                totalprice = difTotal;
+            }
+            else if (discountpri != null)
+            {
+                double? per1 = totalprice;
+                double? per2 = totalprice;
+                double? per3 = discountpri;
+                difTotal = totalprice;
+                difTotal = difTotal - discountpri;
+                totalprice = difTotal;
+            }
+
+
+
+            double? dif1 = totalprice;
+            if (dif1 < 0) totalprice = 0;
+
+            return totalprice;
+        }
+
+        private DataTable saveallvaluebeforeventfire(DataTable dt)
+        {
+            foreach (GridDataItem item in RadGrid1.Items)
+            {
+                TextBox txtProductDescription = (TextBox)item.FindControl("txtProductDescription");
+                RadNumericTextBox txtGST = (RadNumericTextBox)item.FindControl("rntxtGST");
+                Image productImage = (Image)item.FindControl("productImage");
+                RadNumericTextBox txtUnitPrice = (RadNumericTextBox)item.FindControl("rntxtUnitPrice");
+                RadNumericTextBox txtQuantity = (RadNumericTextBox)item.FindControl("rntxtQuantity");
+                RadNumericTextBox txtPer = (RadNumericTextBox)item.FindControl("rntxtDiscountPercent");
+                RadNumericTextBox txtPri = (RadNumericTextBox)item.FindControl("rntxtDiscountPrice");
+                RadNumericTextBox txtTotalPrice = (RadNumericTextBox)item.FindControl("rntxtTotalPrice");
+                RadButton rbtnper = (RadButton)item.FindControl("rbtnPercent");
+
+                foreach (DataRow dr in dt.Rows)
+                {
+                    if (dr["ID"].ToString() == ((GridEditableItem)item).GetDataKeyValue("ID").ToString())
+                    {
+                        dr["UnitPrice"] = txtUnitPrice.Value;
+                        dr["GST"] = txtGST.Value;
+                        dr["Quantity"] = txtQuantity.Value;
+                        dr["DiscountType"] = (rbtnper.Checked) ? "Per" : "Pri";
+                        dr["DiscountPrice"] = (rbtnper.Checked) ? 0 : txtPri.Value;
+                        dr["DiscountPercent"] = (rbtnper.Checked) ? txtPer.Value : 0;
+                        double? totaltmp = 0;
+                        totaltmp = (rbtnper.Checked) ? getTotalPrice(txtUnitPrice.Value, txtQuantity.Value, txtPer.Value, null, txtGST.Value) : getTotalPrice(txtUnitPrice.Value, txtQuantity.Value, null, txtPri.Value, txtGST.Value);
+                        dr["Totalprice"] = totaltmp;
+                        break;
+                    }
+                }
+            }
+            return dt;
+        }
+
+        private void setProductInfo()
+        {
+            GridDataItem dataItem = RadGrid1.Items[Convert.ToInt32(hdntxtCurrentRow.Value)];
+            DataTable dt = (DataTable)this.ViewState["Products"];
+            dt = saveallvaluebeforeventfire(dt);
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                {
+                    dr["Image"] = hdntxtProductImage.Value;
+                    dr["ProductID"] = hdntxtProductID.Value;
+                    dr["ProductName"] = hdntxtProductName.Value;
+                    dr["ProductDescription"] = hdntxtProductDes.Value;
+                    dr["GST"] = convertCurrencyToDouble(hdntxtProductGST.Value);
+                    dr["UnitPrice"] = convertCurrencyToDouble(hdntxtProductUnitPrice.Value);
+                    double? total = 0;
+                    total = getTotalPrice(Convert.ToDouble(dr["UnitPrice"].ToString()), Convert.ToDouble(dr["Quantity"].ToString()), Convert.ToDouble(dr["DiscountPercent"].ToString()), Convert.ToDouble(dr["DiscountPrice"].ToString()), Convert.ToDouble(dr["GST"].ToString()));
+                    dr["Totalprice"] = total;
+
+                    break;
+                }
+            }
+
+            dt.AcceptChanges();
+            this.ViewState["Products"] = dt;
+            RadGrid1.DataSource = dt;
+            RadGrid1.DataBind();
+        }
+
+        protected void btnAddProduct_ServerClick(object sender, EventArgs e)
+        {
+            DataTable dt1 = (DataTable)this.ViewState["Products"];
+            dt1 = AddRow(dt1);
+            this.ViewState["Products"] = dt1;
+            RadGrid1.DataSource = dt1;
+            RadGrid1.DataBind();
+        }
+        protected void btnCloseRadWin_ServerClick(object sender, EventArgs e)
+        {
+            if (hdntxtProductID.Value != "")
+            {
+                setProductInfo();
+                hdntxtProductID.Value = "";
+            }
+        }
+
+        protected void rntxtDiscountPercent_TextChanged(object sender, EventArgs e)
+        {
+            DataTable dt = (DataTable)this.ViewState["Products"];
+
+            RadNumericTextBox txt = sender as RadNumericTextBox;
+            GridDataItem dataItem = txt.Parent.Parent.Parent as GridDataItem;
+            RadButton rbtnper = (RadButton)dataItem.FindControl("rbtnPercent");
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                {
+                    dr["DiscountType"] = (rbtnper.Checked) ? "Per" : "Pri";
+                    dr["DiscountPercent"] = txt.Value;
+                    break;
+                }
+            }
+        }
+
+        protected void rntxtDiscountPrice_TextChanged(object sender, EventArgs e)
+        {
+            DataTable dt = (DataTable)this.ViewState["Products"];
+
+            RadNumericTextBox txt = sender as RadNumericTextBox;
+            GridDataItem dataItem = txt.Parent.Parent.Parent as GridDataItem;
+            RadButton rbtnper = (RadButton)dataItem.FindControl("rbtnPercent");
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                {
+                    dr["DiscountType"] = (rbtnper.Checked) ? "Per" : "Pri";
+                    dr["DiscountPrice"] = txt.Value;
+                    break;
+                }
+            }
+        }
+
+        private double? convertCurrencyToDouble(string str)
+        {
+            if (str != "")
+                return double.Parse(str, NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowCurrencySymbol, new CultureInfo("en-US"));
+            else
+                return 0;
+        }
+
+        protected void rntxtQuantity_TextChanged(object sender, EventArgs e)
+        {
+            DataTable dt = (DataTable)this.ViewState["Products"];
+
+            RadNumericTextBox txt = sender as RadNumericTextBox;
+            GridDataItem dataItem = txt.Parent.Parent as GridDataItem;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                {
+                    dr["Quantity"] = txt.Value;
+                    break;
+                }
+            }
+        }
+
+        protected void rntxtGST_TextChanged(object sender, EventArgs e)
+        {
+            DataTable dt = (DataTable)this.ViewState["Products"];
+
+            RadNumericTextBox txt = sender as RadNumericTextBox;
+            GridDataItem dataItem = txt.Parent.Parent.Parent as GridDataItem;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                {
+                    dr["GST"] = txt.Value;
+                    break;
+                }
+            }
+        }
+
+        protected void rntxtUnitPrice_TextChanged(object sender, EventArgs e)
+        {
+            DataTable dt = (DataTable)this.ViewState["Products"];
+
+            RadNumericTextBox txt = sender as RadNumericTextBox;
+            GridDataItem dataItem = txt.Parent.Parent as GridDataItem;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                {
+                    dr["UnitPrice"] = txt.Value;
+                    break;
+                }
+            }
+        }
+
+        protected void rntxtTotalPrice_TextChanged(object sender, EventArgs e)
+        {
+            DataTable dt = (DataTable)this.ViewState["Products"];
+
+            RadNumericTextBox txt = sender as RadNumericTextBox;
+            GridDataItem dataItem = txt.Parent.Parent as GridDataItem;
+            RadButton rbtnper = (RadButton)dataItem.FindControl("rbtnPercent");
+            RadNumericTextBox txtUnitPrice = (RadNumericTextBox)dataItem.FindControl("rntxtUnitPrice");
+            RadNumericTextBox txtQuantity = (RadNumericTextBox)dataItem.FindControl("rntxtQuantity");
+            RadNumericTextBox txtPer = (RadNumericTextBox)dataItem.FindControl("rntxtDiscountPercent");
+            RadNumericTextBox txtPri = (RadNumericTextBox)dataItem.FindControl("rntxtDiscountPrice");
+            RadNumericTextBox txtGST = (RadNumericTextBox)dataItem.FindControl("rntxtGST");
+
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                {
+                    double? tmp = 0;
+                    double? dis = 0;
+                    double? p1 = txtUnitPrice.Value;
+                    double? p2 = txtQuantity.Value;
+                    double? p3 = p1 * p2;
+                    tmp = p3;
+                    p2 = tmp;
+                    p1 = tmp;
+                    p3 = txtGST.Value;
+                    double? p4 = p1 * p3 / 100;
+                    p2 = p4;
+                    p1 = tmp;
+                    p3 = p1 + p2;
+                    tmp = p3;
+                    if (rbtnper.Checked == true)
+                    {
+                        p1 = tmp;
+                        p2 = txtPer.Value;
+                        p4 = p1 * p2 / 100;
+                        dis = p4;
+                    }
+                    else
+                    {
+                        dis = txtPri.Value;
+                    }
+                    p2 = tmp;
+                    p1 = dis;
+                    p4 = p2 - p1;
+                    tmp = p4;
+                    double? tmp1 = tmp;
+                    double? tmp2 = 0;
+                    if (tmp1 < tmp2) tmp = 0;
+                    dr["TotalPrice"] = tmp;
+                    break;
+                }
+            }
+        }
+
+    }
+
+}
