@@ -29,7 +29,7 @@ namespace Web
 
                 if (user != null)
                 {
-                    this.imgAvatar.Attributes["src"] = user.IMAGE;
+                    this.imgAvatar.Attributes["src"] = ResolveUrl(user.IMAGE);
                     this.liManagerUser.Visible = user.IS_ADMIN.Value;
                     hrBelowManagerUsers.Visible = this.liManagerUser.Visible;
                     this.liManagerRole.Visible = user.IS_ADMIN == true;

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using Telerik.Web.UI;
 
 using CRM.Business.Services;
-using CRM.Business.Commons;
 using CRM.DataAccess.Entities;
 
 namespace Web.Invoice

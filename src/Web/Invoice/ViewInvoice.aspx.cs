@@ -10,7 +10,6 @@ using Telerik.Web.UI;
 using System.Data;
 using CRM.DataAccess.Entities;
 using CRM.Business.Services;
-using Web.Common;
 
 #endregion
 

@@ -1,4 +1,3 @@
-using CRM.Business.Common;
 using CRM.Business.Services;
 using CRM.DataAccess.Entities;
 using System;
@@ -10,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.Script.Serialization;
 using Telerik.Web.UI;
-using CRM.Business.Services.Common;
 using System.Globalization;
 
 
