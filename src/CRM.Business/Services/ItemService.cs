@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using CRM.DataAccess;
+using CRM.DataAccess.Entities;
+using Dapper;
+
+namespace CRM.Business.Services
+{
+    public static class ItemService
+    {
+        public static List<ITEM_DETAILS> GetListItemDetailByItemID(long? itemID)
+        {
+            using (var c = Db.Open()) return c.Query<ITEM_DETAILS>("SELECT * FROM item_details WHERE item_id = @itemID ORDER BY item_detail_id", new { itemID }).AsList();
+        }
+
+        public static ITEM GetItemByID(long? itemID)
+        {
+            using (var c = Db.Open()) return c.QueryFirstOrDefault<ITEM>("SELECT * FROM item WHERE id = @itemID", new { itemID });
+        }
+
+        public static int DeleteItem(long itemID)
+        {
+            try
+            {
+                using (var c = Db.Open()) c.Execute("DELETE FROM item WHERE id = @itemID", new { itemID });
+                return 1;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+        }
+
+        internal static long Insert(IDbTransaction t, string table, string columns, object entity)
+        {
+            return t.Connection.ExecuteScalar<long>("INSERT INTO " + table + " (" + columns + ") VALUES (@" + columns.ToUpperInvariant().Replace(", ", ", @") + ") RETURNING id", entity, t);
+        }
+
+        internal static int Update(IDbTransaction t, string table, string columns, object entity, string more = "")
+        {
+            return t.Connection.Execute("UPDATE " + table + " SET " + string.Join(", ", columns.Split(',').Select(x => x.Trim() + " = @" + x.Trim().ToUpperInvariant())) + more + " WHERE id = @ID", entity, t);
+        }
+
+        internal static void SaveItem(IDbTransaction t, ITEM item, List<ITEM_DETAIL> lines)
+        {
+            if (item.ID == 0) item.ID = Insert(t, "item", "date_created, date_modified, total_price", item);
+            else Update(t, "item", "date_modified, total_price", item);
+            t.Connection.Execute("DELETE FROM item_detail WHERE item_id = @ID", item, t);
+            foreach (var d in lines.Where(x => x.PRODUCT_ID > 0))
+            {
+                d.ITEM_ID = item.ID;
+                Insert(t, "item_detail", "item_id, product_id, quantity, price, unit_price, discount_percent, discount_price, gst", d);
+            }
+        }
+    }
+}
