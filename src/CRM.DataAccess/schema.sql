@@ -356,8 +356,9 @@ INSERT INTO organization_industry (id, name) VALUES (1, 'Technology'), (2, 'Manu
 INSERT INTO organization_rating (id, name) VALUES (1, 'Hot'), (2, 'Warm'), (3, 'Cold');
 INSERT INTO organization_type (id, name) VALUES (1, 'Customer'), (2, 'Partner'), (3, 'Supplier'), (4, 'Competitor');
 INSERT INTO product_usage_unit (id, name) VALUES (1, 'Piece'), (2, 'Box'), (3, 'Kg'), (4, 'Hour');
+INSERT INTO product_manufacturer (id, name, website, primary_email) VALUES (1, 'General supplier', '', '');
 INSERT INTO quote_stage (id, name) VALUES (1, 'Draft'), (2, 'Delivered'), (3, 'Accepted'), (4, 'Rejected');
 INSERT INTO invoice_status (id, status_name) VALUES (1, 'Created'), (2, 'Sent'), (3, 'Paid'), (4, 'Cancelled');
 SELECT setval(pg_get_serial_sequence(t, 'id'), n) FROM (VALUES ('role', 2), ('users', 1), ('contact_status', 3), ('lead_source', 4),
     ('salutation', 3), ('organization_industry', 4), ('organization_rating', 3), ('organization_type', 4),
-    ('product_usage_unit', 4), ('quote_stage', 4), ('invoice_status', 4)) s(t, n);
+    ('product_usage_unit', 4), ('product_manufacturer', 1), ('quote_stage', 4), ('invoice_status', 4)) s(t, n);

@@ -13,6 +13,9 @@ namespace Web.Product
         private int addNewSupplier()
         {
             PRODUCT_MANUFACTURER supplier = new PRODUCT_MANUFACTURER();            
+            supplier.NAME = txtName.Text.Trim();
+            supplier.WEBSITE = txtWebsite.Text.Trim();
+            supplier.PRIMARY_EMAIL = txtPrimaryEmail.Text.Trim();
             return ProductService.AddNewSupplier(supplier);
         }
 

@@ -88,16 +88,19 @@ namespace Web.Product
                 {
                     panelGST.Style.Add("display", "block");
                     chbGST.Checked = true;
+                    rntxtGST.Value = EditProduct.proDe.GST_PERCENT;
                 }
                 if (EditProduct.proDe.SALES_PERCENT != null)
                 {
                     panelSales.Style.Add("display", "block");
                     chbSales.Checked = true;
+                    rntxtSales.Value = EditProduct.proDe.SALES_PERCENT;
                 }
                 if (EditProduct.proDe.SERVICE_PERCENT != null)
                 {
                     panelService.Style.Add("display", "block");
                     chbService.Checked = true;
+                    rntxtService.Value = EditProduct.proDe.SERVICE_PERCENT;
                 }
                
                 if (EditProduct.proDe.ASSIGN_TO != null)
@@ -205,7 +208,6 @@ namespace Web.Product
             string imageDB = EditProduct.proDe.IMAGE;
             if (AsyncUpload1.UploadedFiles.Count > 0)
             {
-                AsyncUpload1.UploadedFiles[0].SaveAs("~/ProductImages/" + DateTime.Now.ToString("ddMMyyhhmmssttfff") + AsyncUpload1.UploadedFiles[0].GetExtension());                
                 if (imageDB != EditProduct.defaultImage)                                    
                     System.IO.File.Delete(Server.MapPath(EditProduct.proDe.IMAGE));
 
@@ -255,6 +257,7 @@ namespace Web.Product
         protected void RadAjaxManager1_AjaxRequest(object sender, Telerik.Web.UI.AjaxRequestEventArgs e)
         {
             LoadSupplier();
+            if (EditProduct.proDe.MANUFACTURER_ID != null)
             ddlSupplier.FindItemByValue(EditProduct.proDe.MANUFACTURER_ID.ToString()).Selected = true;           
         }
         #endregion

@@ -144,6 +144,7 @@ namespace Web.Product
                     {
                         PRODUCT_DETAIL pro = products.Where(x => x.ID == productID).FirstOrDefault();
                         products.Remove(pro);
+                        if (imgURL != "~/ProductImages/no_image_for_this_product.gif")
                         System.IO.File.Delete(Server.MapPath(imgURL));
                         RadAjaxManager.GetCurrent(this).ResponseScripts.Add(@"ShowMessage('Delete product successful !');");
                     }
