@@ -78,7 +78,7 @@ namespace Web.Quote
 
                 //Organization
                 txtOrganizationName.Text = quote.ORGANIZATION_NAME;
-                hdntxtOrgID.Value = quote.ORGANIZATION_NAME;
+                hdntxtOrgName.Value = quote.ORGANIZATION_NAME;
                 hdntxtOrgID.Value = quote.OrgID.ToString();
 
                 //Assigned to
@@ -439,7 +439,7 @@ namespace Web.Quote
                 double? Total = 0;
                 GridFooterItem footerItem = (GridFooterItem)e.Item;
                 RadNumericTextBox txtTotalPrice = (footerItem["TotalPrice"].FindControl("rntxtTotalPriceFooter") as RadNumericTextBox);
-                if (txtTotalPrice != null)
+                if (txtTotalPrice != null && dt != null)
                 {
                     foreach (DataRow dr in dt.Rows)
                     {
