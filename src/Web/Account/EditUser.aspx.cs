@@ -19,7 +19,7 @@ namespace Web.Account
         private static USER usersession;
         private static ROLE r = null;
         private static string prevPage = string.Empty;
-        private static string defaultImage = "../UserImages/noavatar.png";
+        private static string defaultImage = "~/UserImages/noavatar.png";
         private static bool clickdelete = false;
 
         protected void Page_Load(object sender, EventArgs e)

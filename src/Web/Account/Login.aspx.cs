@@ -138,12 +138,6 @@ namespace Web.Account
 
                 message.Body = body;
 
-                smtpClient.Host = "smtp.gmail.com";  // We use gmail as our smtp client
-                smtpClient.Port = 587;
-                smtpClient.EnableSsl = true;
-                smtpClient.UseDefaultCredentials = true;
-                smtpClient.Credentials = new System.Net.NetworkCredential("noreply@mailer.example", "<SMTP_PASSWORD>");
-
                 smtpClient.Send(message);
                 msg = "Successful ! Please check your email !";
             }

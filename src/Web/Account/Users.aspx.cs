@@ -123,7 +123,8 @@ namespace Web.Account
 
 
                         UserDetails.Remove(UserDetails.Where(x => x.UserID == userID).FirstOrDefault());
-                        System.IO.File.Delete(Server.MapPath(currentimg));
+                        if (currentimg != "~/UserImages/noavatar.png")
+                            System.IO.File.Delete(Server.MapPath(currentimg));
                         RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Delete user successful !');");
                     }
                     else
@@ -181,7 +182,7 @@ namespace Web.Account
 
             }
             string mail = lb.Text;
-            var subject = "parent.location='" + HttpUtility.JavaScriptStringEncode("mailto:" + mail + "?Subject=" + eMAIL_TEMPLATE.SUBJECT + "&Body=" + eMAIL_TEMPLATE.MESSAGE.Replace(" ", "%20").Replace("\r\n", "%0A")) + "'";
+            var subject = "parent.location='" + HttpUtility.JavaScriptStringEncode("mailto:" + mail + "?Subject=" + eMAIL_TEMPLATE.SUBJECT + "&Body=" + eMAIL_TEMPLATE.MESSAGE.Replace(" ", "%20").Replace("\r\n", "%0A")) + "';";
             ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "", subject, true);
         }
 

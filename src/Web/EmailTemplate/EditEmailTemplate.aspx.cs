@@ -74,7 +74,7 @@ namespace Web.EmailTemplate
             if (result == 1)
                 RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Update email template successful !','EmailTemplates.aspx');");
             else
-                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("showMessage('Can not update this email template !');");
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not update this email template !');");
         }
         #endregion
     }

@@ -1,0 +1,13 @@
+<%@ Page Title="Add role" Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" CodeBehind="AddNewRole.aspx.cs" Inherits="Web.Account.AddNewRole" %>
+<asp:Content ContentPlaceHolderID="Con1" runat="server">
+    <h2>Add role</h2>
+    <p><asp:LinkButton ID="btnTop_Save" runat="server" Text="Save" OnClick="btn_Save_Click" />
+        <asp:LinkButton ID="btnTop_Cancel" runat="server" Text="Cancel" OnClick="btn_Cancel_Click" CausesValidation="false" /></p>
+    <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+    <p>Role name: <asp:TextBox ID="txtRoleName" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtRoleName" ErrorMessage="Role name is required" Text="*" /></p>
+    <p><asp:CheckBox ID="chbIsActive" runat="server" Text="Active" Checked="true" />
+        <asp:CheckBox ID="chbIsManager" runat="server" Text="Manager" /></p>
+    <p><asp:LinkButton ID="btnBottom_Save" runat="server" Text="Save" OnClick="btn_Save_Click" />
+        <asp:LinkButton ID="btnBottom_Cancel" runat="server" Text="Cancel" OnClick="btn_Cancel_Click" CausesValidation="false" /></p>
+</asp:Content>

@@ -1,0 +1,16 @@
+<%@ Page Title="Add e-mail template" Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" CodeBehind="AddNewEmailTemplate.aspx.cs" Inherits="Web.EmailTemplate.AddNewEmailTemplate" %>
+<asp:Content ContentPlaceHolderID="Con1" runat="server">
+    <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server" />
+    <h2>Add e-mail template</h2>
+    <asp:HiddenField ID="hdntxtPrevPage" runat="server" />
+    <p><asp:LinkButton ID="btnTop_Save" runat="server" Text="Save" OnClick="btn_Save_Click" />
+        <asp:LinkButton ID="btnTop_Cancel" runat="server" Text="Cancel" CausesValidation="false" OnClientClick="location.href='EmailTemplates.aspx'; return false;" /></p>
+    <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+    <p>Name: <asp:TextBox ID="txtTemplateName" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtTemplateName" ErrorMessage="Name is required" Text="*" /></p>
+    <p>Description: <asp:TextBox ID="txtDescription" runat="server" /></p>
+    <p>Subject: <asp:TextBox ID="txtSubject" runat="server" /></p>
+    <p>Message:<br /><asp:TextBox ID="txtMessage" runat="server" TextMode="MultiLine" Rows="10" Columns="60" /></p>
+    <p><asp:LinkButton ID="btnBottom_Save" runat="server" Text="Save" OnClick="btn_Save_Click" />
+        <asp:LinkButton ID="btnBottom_Cancel" runat="server" Text="Cancel" CausesValidation="false" OnClientClick="location.href='EmailTemplates.aspx'; return false;" /></p>
+</asp:Content>
