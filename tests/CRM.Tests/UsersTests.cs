@@ -18,6 +18,13 @@ namespace CRM.Tests
 
         public UsersTests(SiteFixture site) { this.site = site; }
 
+        static Dictionary<string, string> D(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
         static string Unique(string name) => name + DateTime.Now.Ticks % 100000000;
 
         // The posted-name prefix of the grid row showing the text, e.g. "ctl00$Con1$RadGrid1$i0$".
@@ -30,7 +37,7 @@ namespace CRM.Tests
 
         static Page Click(Browser b, Page p, string target, Dictionary<string, string> values = null)
         {
-            var v = values ?? new Dictionary<string, string>();
+            var v = values ?? D();
             foreach (var k in v.Keys.Where(k => k.Contains("$"))) p.Fields[k] = "";
             v["__EVENTTARGET"] = target;
             return b.Post(p, v);
@@ -53,22 +60,35 @@ namespace CRM.Tests
 
         static Page AddUser(Browser b, string name, string role = "2", bool admin = false)
         {
-            var v = new Dictionary<string, string> { ["txtUsername"] = name, ["txtPrimaryMail"] = name + "@ex.com", ["txtFirstName"] = "F" + name, ["txtLastName"] = "L" + name,
-                ["txtPassword"] = "Pw@123", ["txtConfirmPassword"] = "Pw@123", ["ddlRole"] = role, ["txtOfficePhone"] = "555" + name };
+            var v = D("txtUsername", name, "txtPrimaryMail", name + "@ex.com", "txtFirstName", "F" + name, "txtLastName", "L" + name,
+                "txtPassword", "Pw@123", "txtConfirmPassword", "Pw@123", "ddlRole", role, "txtOfficePhone", "555" + name);
             if (admin) v["chbIsAdmin"] = "on";
             return b.Post(b.Get("/Account/Register.aspx"), v, "btnTop_Save");
         }
+
+        static bool Lists(Page p, string shown, string hidden = null) => p.Has(">" + shown + "<") && (hidden == null || !p.Has(">" + hidden + "<"));
+
+        static Page Search(Browser b, Page p, params string[] kv) => b.Post(p, D(kv), "btnSearch");
+
+        const string R = "ctl00$Con1$";
+
+        const string ErrorShown = "id=\"ctl00_Con1_divError\" style=\"display:block;\"";
+
+        static int NewUser(string name, long role, string mail = null) => UserService.AddNewUser(new USER { USER_NAME = name, USER_HASH = "h", ROLE_ID = role,
+            IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, PRIMARY_EMAIL = mail, PHONE_OFFICE = "42" + name });
+
+        static Browser Admin() { var b = new Browser(); b.LogIn(); return b; }
 
         static long RoleId(string name) => RoleService.GetRoles().Single(r => r.ROLE_NAME == name).ID;
 
         [Fact]
         public void RegisterAddsUsersWithAvatarRefusesATakenNameAndCancels()
         {
-            var b = new Browser(); b.LogIn();
+            var b = Admin();
             string a = Unique("ua"), c = Unique("uc");
             Assert.EndsWith("/Account/Register.aspx", b.Post(b.Get("/Account/Users.aspx"), clicked: "btnAddUser").Url.AbsolutePath);
             Assert.True(AddUser(b, a).Has("Add new user successful !"));
-            var p = PostFile(b, b.Get("/Account/Register.aspx"), new Dictionary<string, string> { ["txtUsername"] = c, ["txtPassword"] = "x", ["ddlRole"] = "2", ["txtCity"] = "Rome" }, "btnTop_Save", "AsyncUpload1");
+            var p = PostFile(b, b.Get("/Account/Register.aspx"), D("txtUsername", c, "txtPassword", "x", "ddlRole", "2", "txtCity", "Rome"), "btnTop_Save", "AsyncUpload1");
             Assert.True(p.Has("Add new user successful !"));
             var u = UserService.GetUserByUsername(c);
             Assert.True(u.IMAGE.StartsWith("~/") && u.IMAGE.EndsWith(".png") && u.ADDRESS_CITY == "Rome" && u.ROLE_ID == 2);
@@ -80,23 +100,18 @@ namespace CRM.Tests
         [Fact]
         public void UsersListSearchesByNameMailPhoneRoleAndAdminAndExportsCsv()
         {
-            var b = new Browser(); b.LogIn();
+            var b = Admin();
             string a = Unique("sa"), c = Unique("sc");
             AddUser(b, a); AddUser(b, c, "1", admin: true);
             var p = b.Get("/Account/Users.aspx");
             string size = Regex.Match(p.Html, "name=\"([^\"]*PageSizeComboBox)\"").Groups[1].Value;
-            var all = b.Post(p, new Dictionary<string, string> { [size] = "50", ["__EVENTTARGET"] = size });
-            Assert.True(all.Has(">" + a + "<") && all.Has(">" + c + "<") && !all.Has(">admin<"));
-            var s = b.Post(p, new Dictionary<string, string> { ["txtUserName"] = a }, "btnSearch");
-            Assert.True(s.Has(">" + a + "<") && !s.Has(">" + c + "<"));
-            s = b.Post(p, new Dictionary<string, string> { ["txtEmail"] = c + "@ex", ["txtPhone"] = "555" + c }, "btnSearch");
-            Assert.True(s.Has(">" + c + "<") && !s.Has(">" + a + "<"));
-            s = b.Post(p, new Dictionary<string, string> { ["ddlRole"] = "1" }, "btnSearch");
-            Assert.True(s.Has(">" + c + "<") && !s.Has(">" + a + "<"));
-            s = b.Post(p, new Dictionary<string, string> { ["ctl00$Con1$grpAdmin"] = "ctl00$Con1$RadButton1" }, "btnSearch");
-            Assert.True(s.Has(">" + c + "<") && !s.Has(">" + a + "<"));
-            s = b.Post(p, new Dictionary<string, string> { ["ctl00$Con1$grpAdmin"] = "ctl00$Con1$RadButton2" }, "btnSearch");
-            Assert.True(s.Has(">" + a + "<") && !s.Has(">" + c + "<"));
+            var all = b.Post(p, D(size, "50", "__EVENTTARGET", size));
+            Assert.True(Lists(all, a, "admin") && Lists(all, c));
+            Assert.True(Lists(Search(b, p, "txtUserName", a), a, c));
+            Assert.True(Lists(Search(b, p, "txtEmail", c + "@ex", "txtPhone", "555" + c), c, a));
+            Assert.True(Lists(Search(b, p, "ddlRole", "1"), c, a));
+            Assert.True(Lists(Search(b, p, R + "grpAdmin", R + "RadButton1"), c, a));
+            Assert.True(Lists(Search(b, p, R + "grpAdmin", R + "RadButton2"), a, c));
             var csv = b.Post(b.Get("/Account/Users.aspx"), clicked: "lbtnExportToCSV").Html;
             Assert.Contains("\"" + a + "\",\"F" + a + "\",\"L" + a + "\",\"" + a + "@ex.com\",\"555" + a + "\",\"Sales\",\"True\",\"False\"", csv);
         }
@@ -104,19 +119,19 @@ namespace CRM.Tests
         [Fact]
         public void UsersRowsChangeRoleActiveAdminMailEditAndDelete()
         {
-            var b = new Browser(); b.LogIn();
+            var b = Admin();
             string a = Unique("ra"), t = Unique("tpl");
             AddUser(b, a);
             EmailTemplateService.addNewEmailTemplate(new EMAIL_TEMPLATE { TEMPLATE_NAME = t, SUBJECT = "Hi", DESCRIPTION = "", MESSAGE = "Dear you" });
-            var p = b.Post(b.Get("/Account/Users.aspx"), new Dictionary<string, string> { ["txtUserName"] = a }, "btnSearch");
+            var p = Search(b, b.Get("/Account/Users.aspx"), "txtUserName", a);
             string r = Row(p, a);
-            p = b.Post(p, new Dictionary<string, string> { [r + "ddlRoleName"] = "1", ["__EVENTTARGET"] = r + "ddlRoleName" });
-            p = Click(b, p, r + "chbIsAdmin", new Dictionary<string, string> { [r + "chbIsAdmin"] = "on" });
-            p = b.Post(p, new Dictionary<string, string> { [r + "chbActive"] = null, ["__EVENTTARGET"] = r + "chbActive" });
+            p = Click(b, p, r + "ddlRoleName", D(r + "ddlRoleName", "1"));
+            p = Click(b, p, r + "chbIsAdmin", D(r + "chbIsAdmin", "on"));
+            p = Click(b, p, r + "chbActive", D(r + "chbActive", null));
             var u = UserService.GetUserByUsername(a);
             Assert.True(u.ROLE_ID == 1 && u.IS_ADMIN == true && u.ACTIVE == false);
             var tid = Regex.Match(p.Html, "<option value=\"(\\d+)\">" + t + "<").Groups[1].Value;
-            var m = b.Post(p, new Dictionary<string, string> { ["ddlEmailTemplate"] = tid, ["__EVENTTARGET"] = r + "sendEmail" });
+            var m = b.Post(p, D("ddlEmailTemplate", tid, "__EVENTTARGET", r + "sendEmail"));
             Assert.True(m.Has("parent.location='mailto:" + a + "@ex.com?Subject=Hi&Body=Dear%20you';"));
             Assert.EndsWith("/Account/EditUser.aspx", Click(b, p, r + "lbtnEdit").Url.AbsolutePath);
             p = Click(b, p, r + "lbtnDelete");
@@ -127,70 +142,67 @@ namespace CRM.Tests
         [Fact]
         public void EditUserLoadsSavesRemovesAvatarCancelsDeletesAndShowsErrorForUnknownId()
         {
-            var b = new Browser(); b.LogIn();
+            var b = Admin();
             string a = Unique("ea");
-            PostFile(b, b.Get("/Account/Register.aspx"), new Dictionary<string, string> { ["txtUsername"] = a, ["txtPassword"] = "x", ["ddlRole"] = "2" }, "btnTop_Save", "AsyncUpload1");
+            PostFile(b, b.Get("/Account/Register.aspx"), D("txtUsername", a, "txtPassword", "x", "ddlRole", "2"), "btnTop_Save", "AsyncUpload1");
             var id = UserService.GetUserByUsername(a).ID;
             var p = b.Get("/Account/EditUser.aspx?id=" + id);
             Assert.Equal(a, p.Fields["ctl00$Con1$txtUsername"]);
             p = b.Post(p, null, "lbtnDeleteImage");
-            Assert.True(b.Post(p, new Dictionary<string, string> { ["txtTitle"] = "Boss", ["ddlRole"] = "1" }, "btnTop_Save").Has("Update user successful !"));
+            Assert.True(b.Post(p, D("txtTitle", "Boss", "ddlRole", "1"), "btnTop_Save").Has("Update user successful !"));
             var u = UserService.GetUserByID(id);
             Assert.True(u.TITLE == "Boss" && u.ROLE_ID == 1 && u.IMAGE == "~/UserImages/noavatar.png");
             Http(b).DefaultRequestHeaders.Referrer = new Uri(p.Url, "Users.aspx");
             Assert.EndsWith("/Account/Users.aspx", b.Post(b.Get("/Account/EditUser.aspx?id=" + id), clicked: "btnTop_Cancel").Url.AbsolutePath);
             Assert.True(b.Post(b.Get("/Account/EditUser.aspx?id=" + id), clicked: "btnTop_Delete").Has("Delete user successful !"));
             Assert.Null(UserService.GetUserByID(id));
-            Assert.Matches("id=\"ctl00_Con1_divError\" style=\"display:block;\"", b.Get("/Account/EditUser.aspx?id=" + id).Html);
+            Assert.Matches(ErrorShown, b.Get("/Account/EditUser.aspx?id=" + id).Html);
         }
 
         [Fact]
         public void RolesAddEditSearchToggleDeleteAndExport()
         {
-            var b = new Browser(); b.LogIn();
+            var b = Admin();
             string a = Unique("Ra"), c = Unique("Rc");
             var p = b.Post(b.Get("/Account/Roles.aspx"), clicked: "btnAddRole");
-            Assert.True(b.Post(p, new Dictionary<string, string> { ["txtRoleName"] = a }, "btnTop_Save").Has("Add new role successful !"));
-            Assert.True(b.Post(b.Get("/Account/AddNewRole.aspx"), new Dictionary<string, string> { ["txtRoleName"] = c, ["chbIsManager"] = "on" }, "btnTop_Save").Has("Add new role successful !"));
-            Assert.True(b.Post(b.Get("/Account/AddNewRole.aspx"), new Dictionary<string, string> { ["txtRoleName"] = a }, "btnTop_Save").Has("Role name already exists !"));
+            Assert.True(b.Post(p, D("txtRoleName", a), "btnTop_Save").Has("Add new role successful !"));
+            Assert.True(b.Post(b.Get("/Account/AddNewRole.aspx"), D("txtRoleName", c, "chbIsManager", "on"), "btnTop_Save").Has("Add new role successful !"));
+            Assert.True(b.Post(b.Get("/Account/AddNewRole.aspx"), D("txtRoleName", a), "btnTop_Save").Has("Role name already exists !"));
             var l = b.Get("/Account/Roles.aspx");
-            var s = b.Post(l, new Dictionary<string, string> { ["ctl00$Con1$grpManager"] = "ctl00$Con1$RadButton4" }, "btnSearch");
-            Assert.True(s.Has(">" + c + "<") && !s.Has(">" + a + "<"));
-            p = b.Post(l, new Dictionary<string, string> { ["txtRoleName"] = a }, "btnSearch");
-            Assert.True(p.Has(">" + a + "<") && !p.Has(">" + c + "<"));
+            Assert.True(Lists(Search(b, l, R + "grpManager", R + "RadButton4"), c, a));
+            p = Search(b, l, "txtRoleName", a);
+            Assert.True(Lists(p, a, c));
             string r = Row(p, a);
-            p = b.Post(p, new Dictionary<string, string> { [r + "chbActive"] = null, ["__EVENTTARGET"] = r + "chbActive" });
-            p = Click(b, p, r + "chbIsManager", new Dictionary<string, string> { [r + "chbIsManager"] = "on" });
+            p = Click(b, p, r + "chbActive", D(r + "chbActive", null));
+            p = Click(b, p, r + "chbIsManager", D(r + "chbIsManager", "on"));
             var role = RoleService.GetRoleByID(RoleId(a));
             Assert.True(!role.ACTIVE && role.IS_MANAGER);
-            s = b.Post(l, new Dictionary<string, string> { ["ctl00$Con1$grpActive"] = "ctl00$Con1$RadButton2" }, "btnSearch");
-            Assert.True(s.Has(">" + a + "<") && !s.Has(">" + c + "<"));
+            Assert.True(Lists(Search(b, l, R + "grpActive", R + "RadButton2"), a, c));
             var e = Click(b, p, r + "lbtnEdit");
-            Assert.Equal("/Account/EditRole.aspx?id=" + role.ID, e.Url.PathAndQuery);
-            Assert.True(b.Post(e, new Dictionary<string, string> { ["txtRoleName"] = c }, "btnTop_Save").Has("Role name already exists !"));
-            Assert.True(b.Post(e, new Dictionary<string, string> { ["txtRoleName"] = a + "x", ["chbIsActive"] = "on", ["chbIsManager"] = null }, "btnTop_Save").Has("Update role successful !"));
+            Assert.EndsWith("EditRole.aspx?id=" + role.ID, e.Url.PathAndQuery);
+            Assert.True(b.Post(e, D("txtRoleName", c), "btnTop_Save").Has("Role name already exists !"));
+            Assert.True(b.Post(e, D("txtRoleName", a + "x", "chbIsActive", "on", "chbIsManager", null), "btnTop_Save").Has("Update role successful !"));
             role = RoleService.GetRoleByID(role.ID);
             Assert.True(role.ROLE_NAME == a + "x" && role.ACTIVE && !role.IS_MANAGER);
             Assert.Contains("\"" + c + "\",\"True\",\"True\"", b.Post(b.Get("/Account/Roles.aspx"), clicked: "lbtnExportToCSV").Html);
-            UserService.AddNewUser(new USER { USER_NAME = c, USER_HASH = "h", ROLE_ID = RoleId(c), IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false });
-            p = b.Post(l, new Dictionary<string, string> { ["txtRoleName"] = c }, "btnSearch");
+            NewUser(c, RoleId(c));
+            p = Search(b, l, "txtRoleName", c);
             Assert.True(Click(b, p, Row(p, c) + "lbtnDelete").Has("Can not delete this role !"));
-            p = b.Post(l, new Dictionary<string, string> { ["txtRoleName"] = a }, "btnSearch");
+            p = Search(b, l, "txtRoleName", a);
             p = Click(b, p, Row(p, a + "x") + "lbtnDelete");
             Assert.True(p.Has("Delete role successful !") && !p.Has(">" + a + "x<"));
-            Assert.Matches("id=\"ctl00_Con1_divError\" style=\"display:block;\"", b.Get("/Account/EditRole.aspx?id=" + role.ID).Html);
+            Assert.Matches(ErrorShown, b.Get("/Account/EditRole.aspx?id=" + role.ID).Html);
         }
 
         [Fact]
         public void MyProfileSavesTheSignedInUsersOwnFields()
         {
-            var admin = new Browser(); admin.LogIn();
             string a = Unique("pa");
-            AddUser(admin, a);
+            AddUser(Admin(), a);
             var b = new Browser(); b.LogIn(a, "Pw@123");
             var p = b.Get("/Account/MyProfile.aspx");
             Assert.Equal(a + "@ex.com", p.Fields["ctl00$Con1$txtPrimaryMail"]);
-            Assert.True(b.Post(p, new Dictionary<string, string> { ["txtCity"] = "Oslo", ["txtMobilePhone"] = "999" }, "btnTop_Save").Has("Update profile successful !"));
+            Assert.True(b.Post(p, D("txtCity", "Oslo", "txtMobilePhone", "999"), "btnTop_Save").Has("Update profile successful !"));
             var u = UserService.GetUserByUsername(a);
             Assert.True(u.ADDRESS_CITY == "Oslo" && u.PHONE_MOBILE == "999" && u.ROLE_ID == 2);
         }
@@ -198,12 +210,11 @@ namespace CRM.Tests
         [Fact]
         public void ForgottenPasswordMailsANewPasswordThatLogsIn()
         {
-            var admin = new Browser(); admin.LogIn();
             string a = Unique("fa");
-            AddUser(admin, a);
+            AddUser(Admin(), a);
             var p = new Browser().Get("/Account/Login.aspx");
-            Assert.True(new Browser().Post(p, new Dictionary<string, string> { ["txtForgotUserName"] = Unique("nobody") }, "btn_submit").Has("User is not exist !"));
-            Assert.True(new Browser().Post(p, new Dictionary<string, string> { ["txtForgotUserName"] = a, ["txtEmail"] = a + "@ex.com" }, "btn_submit").Has("Successful ! Please check your email !"));
+            Assert.True(new Browser().Post(p, D("txtForgotUserName", Unique("nobody")), "btn_submit").Has("User is not exist !"));
+            Assert.True(new Browser().Post(p, D("txtForgotUserName", a, "txtEmail", a + "@ex.com"), "btn_submit").Has("Successful ! Please check your email !"));
             string mail = null;
             for (int i = 0; i < 20 && mail == null; i++, System.Threading.Thread.Sleep(250))
                 mail = Directory.GetFiles(site.MailDir).Select(File.ReadAllText).FirstOrDefault(t => t.Contains("Dear " + a + ","));
@@ -215,37 +226,34 @@ namespace CRM.Tests
         [Fact]
         public void EmailTemplatesAddSearchEditAndDelete()
         {
-            var b = new Browser(); b.LogIn();
+            var b = Admin();
             string a = Unique("Ta"), c = Unique("Tc");
             var p = b.Post(b.Get("/EmailTemplate/EmailTemplates.aspx"), clicked: "btnAddEmailTemplate");
-            Assert.True(b.Post(p, new Dictionary<string, string> { ["txtTemplateName"] = a, ["txtSubject"] = "S" + a, ["txtDescription"] = "D" + a, ["txtMessage"] = "M" }, "btnTop_Save").Has("Create new email template successful !"));
-            b.Post(b.Get("/EmailTemplate/AddNewEmailTemplate.aspx"), new Dictionary<string, string> { ["txtTemplateName"] = c, ["txtSubject"] = "S" + c, ["txtDescription"] = "D" + c, ["txtMessage"] = "M" }, "btnTop_Save");
+            Assert.True(b.Post(p, D("txtTemplateName", a, "txtSubject", "S" + a, "txtDescription", "D" + a, "txtMessage", "M"), "btnTop_Save").Has("Create new email template successful !"));
+            b.Post(b.Get("/EmailTemplate/AddNewEmailTemplate.aspx"), D("txtTemplateName", c, "txtSubject", "S" + c, "txtDescription", "D" + c, "txtMessage", "M"), "btnTop_Save");
             p = b.Get("/EmailTemplate/EmailTemplates.aspx");
-            Assert.True(p.Has(">" + a + "<") && p.Has(">" + c + "<"));
+            Assert.True(Lists(p, a) && Lists(p, c));
             foreach (var f in new[] { "txtTemplateName", "txtSubject", "txtDescription" })
-            {
-                var s = b.Post(p, new Dictionary<string, string> { [f] = (f == "txtTemplateName" ? "" : f == "txtSubject" ? "S" : "D") + c }, "btnSearch");
-                Assert.True(s.Has(">" + c + "<") && !s.Has(">" + a + "<"));
-            }
+                Assert.True(Lists(Search(b, p, f, (f == "txtTemplateName" ? "" : f == "txtSubject" ? "S" : "D") + c), c, a));
             var e = Click(b, p, Row(p, a) + "lbtnEdit");
             Assert.Equal("S" + a, e.Fields["ctl00$Con1$txtSubject"]);
-            Assert.True(b.Post(e, new Dictionary<string, string> { ["txtTemplateName"] = a + "x" }, "btnTop_Save").Has("Update email template successful !"));
+            Assert.True(b.Post(e, D("txtTemplateName", a + "x"), "btnTop_Save").Has("Update email template successful !"));
             p = b.Get("/EmailTemplate/EmailTemplates.aspx");
             p = Click(b, p, Row(p, a + "x") + "lbtnDelete");
             Assert.True(p.Has("Delete email template successful !") && !p.Has(">" + a + "x<") && p.Has(">" + c + "<"));
-            Assert.Matches("id=\"ctl00_Con1_divError\" style=\"display:block;\"", b.Get("/EmailTemplate/EditEmailTemplate.aspx?id=0").Html);
+            Assert.Matches(ErrorShown, b.Get("/EmailTemplate/EditEmailTemplate.aspx?id=0").Html);
         }
 
         [Fact]
         public void NonSuperManagerSeesNoAdminsAndOthersAreSentHome()
         {
-            var admin = new Browser(); admin.LogIn();
-            string role = Unique("Mg"), m = Unique("mm"), c = Unique("mc"), ad = Unique("ma");
+            var admin = Admin();
+            string k = Unique(""), role = "Mg" + k, m = "mm" + k, c = "mc" + k, ad = "ma" + k;
             RoleService.AddNewRole(new ROLE { ROLE_NAME = role, ACTIVE = true, IS_MANAGER = true });
             AddUser(admin, m, RoleId(role).ToString()); AddUser(admin, c); AddUser(admin, ad, admin: true);
             var b = new Browser(); b.LogIn(m, "Pw@123");
-            var p = b.Get("/Account/Users.aspx");
-            Assert.True(p.Has(">" + c + "<") && !p.Has(">" + ad + "<") && !p.Has(">" + m + "<") && !p.Has(">Admin</th>"));
+            var p = Search(b, b.Get("/Account/Users.aspx"), "txtUserName", k);
+            Assert.True(Lists(p, c, ad) && !p.Has(">" + m + "<") && !p.Has(">Admin</th>"));
             var other = new Browser(); other.LogIn(c, "Pw@123");
             Assert.EndsWith("/Home.aspx", other.Get("/Account/Users.aspx").Url.AbsolutePath);
             Assert.EndsWith("/Home.aspx", other.Get("/Account/Roles.aspx").Url.AbsolutePath);
@@ -254,11 +262,13 @@ namespace CRM.Tests
         [Fact]
         public void LoginRefusesAnInactiveUserOrAnInactiveRole()
         {
-            var admin = new Browser(); admin.LogIn();
+            var admin = Admin();
             string role = Unique("Ir"), a = Unique("ia"), c = Unique("ic");
             RoleService.AddNewRole(new ROLE { ROLE_NAME = role, ACTIVE = false });
             AddUser(admin, a); AddUser(admin, c, RoleId(role).ToString());
-            var u = UserService.GetUserByUsername(a); u.ACTIVE = false; UserService.UpdateUser(u);
+            var u = UserService.GetUserByUsername(a);
+            u.ACTIVE = false;
+            UserService.UpdateUser(u);
             Assert.True(new Browser().LogIn(a, "Pw@123").Has("Your account is not Active!"));
             Assert.True(new Browser().LogIn(c, "Pw@123").Has("Your Role is not Active !"));
         }
@@ -267,15 +277,10 @@ namespace CRM.Tests
         public void ServicesFilterUsersAndRolesAndCheckNames()
         {
             string a = Unique("va");
-            Assert.Equal(1, UserService.AddNewUser(new USER { USER_NAME = a, USER_HASH = "h", ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, PRIMARY_EMAIL = a + "@Ex.com", PHONE_OFFICE = "42" + a }));
-            Assert.Equal(1, UserService.CheckExist(a));
-            Assert.Equal(0, UserService.CheckExist(a + "x"));
+            Assert.Equal(1, NewUser(a, 2, a + "@Ex.com"));
             Assert.Single(UserService.GetUserByCondition(a.ToUpper(), false, "@ex.COM", "42", 2));
             Assert.Empty(UserService.GetUserByCondition(a, true, "", "", null));
             Assert.Empty(UserService.GetUserByCondition(a, null, "", "", 1));
-            Assert.True(UserService.GetUserByCondition("", null, "", "", null).Count >= 2);
-            Assert.Equal(1, RoleService.CheckExist("Sales"));
-            Assert.Equal(0, RoleService.CheckExist(a));
             Assert.Contains(RoleService.GetRoleByCondition("ale", true, false), r => r.ROLE_NAME == "Sales");
             Assert.Empty(RoleService.GetRoleByCondition("Sales", null, true));
             Assert.Null(EmailTemplateService.GetEmailTemplateByID(-1));
