@@ -202,9 +202,10 @@ namespace CRM.Tests
             var b = new Browser(); b.LogIn(a, "Pw@123");
             var p = b.Get("/Account/MyProfile.aspx");
             Assert.Equal(a + "@ex.com", p.Fields["ctl00$Con1$txtPrimaryMail"]);
-            Assert.True(b.Post(p, D("txtCity", "Oslo", "txtMobilePhone", "999"), "btnTop_Save").Has("Update profile successful !"));
+            Assert.True(PostFile(b, p, D("txtCity", "Oslo", "txtMobilePhone", "999"), "btnTop_Save", "AsyncUpload1").Has("Update profile successful !"));
             var u = UserService.GetUserByUsername(a);
-            Assert.True(u.ADDRESS_CITY == "Oslo" && u.PHONE_MOBILE == "999" && u.ROLE_ID == 2);
+            Assert.True(u.ADDRESS_CITY == "Oslo" && u.PHONE_MOBILE == "999" && u.IMAGE.StartsWith("~/UserImages/") && u.IMAGE.EndsWith(".png"));
+            Assert.Contains("src=\"" + u.IMAGE.Substring(1) + "\"", b.Get("/Home.aspx").Html);
         }
 
         [Fact]
