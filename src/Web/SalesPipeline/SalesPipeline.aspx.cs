@@ -66,7 +66,7 @@ namespace Web.SalesPipeline
 
             string m_eMail = lk.Text;
             string m_sMailto = "mailto:" + m_eMail + "?Subject=" + Uri.EscapeDataString(etm.SUBJECT ?? "") + "&Body=" + Uri.EscapeDataString(etm.MESSAGE.Replace("\r\n", "\n"));
-            string m_sScript = "parent.location='" + HttpUtility.JavaScriptStringEncode(m_sMailto) + "'";
+            string m_sScript = "parent.location='" + HttpUtility.JavaScriptStringEncode(m_sMailto) + "';";
             ScriptManager.RegisterStartupScript(this.Page, GetType(), "", m_sScript, true);        
 
            
@@ -115,8 +115,11 @@ namespace Web.SalesPipeline
             value = null;
             finalstep = ddlStatus.SelectedValue == "0" ? null : ddlStatus.SelectedValue;
             value = rbtnAll.Checked == true ? null : (Nullable<bool>)rbtnYes.Checked;
+            if (divAssignTo.Visible == true)
+            {
             var assignedto = Convert.ToInt64(ddlAssignedTo.SelectedValue) == -1 ? null : (Nullable<long>)Convert.ToInt64(ddlAssignedTo.SelectedValue);
             assignedtoID = assignedto;
+            }
             contactDetails = getDatasource(assignedtoID, finalstep, value);
               RadGrid1.DataSource= contactDetails;
               RadGrid1.DataBind();
