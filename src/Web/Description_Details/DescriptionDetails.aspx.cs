@@ -38,7 +38,7 @@ namespace Web.Description_Details
             }
             else
             {
-                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Please login before continue !','Login.aspx');");
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Please login before continue !','" + ResolveUrl("~/Account/Login.aspx") + "');");
             }
         }
 
@@ -74,7 +74,7 @@ namespace Web.Description_Details
             switch (e.CommandName)
             {
                 case "Edit":
-                    Response.Redirect("EditDescription.aspx?id=" + item["ID"].Text);
+                    Response.Redirect("EditDescriptionDetail.aspx?id=" + item["ID"].Text);
                     break;
 
                 case "Delete":
@@ -101,7 +101,7 @@ namespace Web.Description_Details
 
         protected void btnAddDescription_ServerClick(object sender, EventArgs e)
         {
-            Response.Redirect("AddNewDescription.aspx");
+            Response.Redirect("AddNewDescriptionDetail.aspx");
         }
 
         protected void RadGrid1_ItemCreated(object sender, GridItemEventArgs e)

@@ -24,7 +24,7 @@ namespace Web.Terms_And_Conditions
         }
         protected void btn_Save_Click(object sender, EventArgs e)
         {
-            int x = DescriptionDetailService.CheckExist(txtTACName.Text.Trim());
+            int x = TermsAndConditionsService.CheckExist(txtTACName.Text.Trim());
             if (x == 0)
             {
                 int result = addNewTAC();

@@ -27,7 +27,7 @@ namespace Web.Terms_And_Conditions
             }
             else
             {
-                Telerik.Web.UI.RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Please login before continue !','Login.aspx');");
+                Telerik.Web.UI.RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Please login before continue !','" + ResolveUrl("~/Account/Login.aspx") + "');");
             }
         }
         private List<TERMS_AND_CONDITIONS> bindGrid(DateTime? dateFrom, DateTime? dateTo, string DescriptionName)

@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using CRM.Business.Services;
+using CRM.DataAccess.Entities;
+using Xunit;
+
+namespace CRM.Tests
+{
+    // Terms and conditions, description details and the delivery note, through their pages; then the rules they rest on.
+    [Collection("site")]
+    public class TermsTests
+    {
+        static readonly string Run = DateTime.Now.Ticks.ToString();
+
+        // Posts a LinkButton that validators turn into WebForm_DoPostBackWithOptions (its target is the control's name).
+        static Page Click(Browser b, Page p, string id, Dictionary<string, string> values = null)
+        {
+            var v = values ?? new Dictionary<string, string>();
+            v["__EVENTTARGET"] = "ctl00$Con1$" + id;
+            return b.Post(p, v);
+        }
+
+        // A browser's Referer, which the Add/Edit pages keep as the page Cancel goes back to.
+        static void Referer(Browser b, string url)
+        {
+            var http = (HttpClient)typeof(Browser).GetField("http", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
+            http.DefaultRequestHeaders.Referrer = new Uri(http.BaseAddress, url);
+        }
+
+        static Page Search(Browser b, string list, string nameBox, string name)
+        {
+            return b.Post(b.Get(list), new Dictionary<string, string> { [nameBox] = name }, "btnSearch");
+        }
+
+        [Fact]
+        public void TermsAreAddedOnceListedSearchedExportedAndCancelled()
+        {
+            var b = new Browser(); b.LogIn();
+            string name = "TacAdd" + Run, add = "/Terms_And_Conditions/AddNewTermsAndConditions.aspx";
+            var p = Click(b, b.Get(add), "btnTop_Save", new Dictionary<string, string> { ["txtTACName"] = name, ["txtDescription"] = "Pay in 30 days" });
+            Assert.True(p.Has("Add new TAC successful !"));
+            p = Click(b, b.Get(add), "btnTop_Save", new Dictionary<string, string> { ["txtTACName"] = name, ["txtDescription"] = "again" });
+            Assert.True(p.Has("TAC Name already exists !"));
+
+            Assert.True(b.Get("/Terms_And_Conditions/TermsAndConditions.aspx").Has(name));
+            p = Search(b, "/Terms_And_Conditions/TermsAndConditions.aspx", "txtTACName", name);
+            Assert.True(p.Has("Pay in 30 days"));
+            Assert.Contains(name, b.Post(p, clicked: "lbtnExportToCSV").Html);
+
+            Referer(b, "/Terms_And_Conditions/TermsAndConditions.aspx");
+            p = Click(b, b.Get(add), "btnTop_Cancel");
+            Assert.EndsWith("/Terms_And_Conditions/TermsAndConditions.aspx", p.Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void TermsAreEditedAndDeletedFromTheListAndTheEditPage()
+        {
+            var b = new Browser(); b.LogIn();
+            string list = "/Terms_And_Conditions/TermsAndConditions.aspx";
+            foreach (var n in new[] { "TacEd1", "TacEd2" })
+                TermsAndConditionsService.AddNewTAC(new TERMS_AND_CONDITIONS { NAME = n + Run, DESCRIPTION = "d", DATE_CREATED = DateTime.Now });
+
+            var p = b.Post(Search(b, list, "txtTACName", "TacEd1" + Run), clicked: "lbtnEdit_0");
+            Assert.Contains("EditTermsAndConditions.aspx", p.Url.AbsolutePath);
+            p = Click(b, p, "btnTop_Save", new Dictionary<string, string> { ["txtTACName"] = "TacEd1New" + Run });
+            Assert.True(p.Has("Update TAC successful !"));
+            p = Click(b, p, "btnTop_Delete");
+            Assert.True(p.Has("Delete TAC successful !"));
+
+            p = b.Post(Search(b, list, "txtTACName", "TacEd2" + Run), clicked: "lbtnDelete_0");
+            Assert.True(p.Has("Delete TAC successful !") && !p.Has("<td>TacEd2" + Run));
+            Assert.DoesNotContain(TermsAndConditionsService.GetTACByCondition(null, null, "TacEd"), t => t.NAME.EndsWith(Run));
+        }
+
+        [Fact]
+        public void DescriptionsAreAddedOnceListedSearchedExportedAndCancelled()
+        {
+            var b = new Browser(); b.LogIn();
+            string name = "DdAdd" + Run, add = "/Description_Details/AddNewDescriptionDetail.aspx", list = "/Description_Details/DescriptionDetails.aspx";
+            var p = b.Post(b.Post(b.Get(list), clicked: "btnAddDescription"), new Dictionary<string, string> { ["txtDescriptionName"] = name, ["txtDescription"] = "Blue box" }, "btnSave");
+            Assert.True(p.Has("Add new Description Detail successful !"));
+            p = b.Post(b.Get(add), new Dictionary<string, string> { ["txtDescriptionName"] = name, ["txtDescription"] = "again" }, "btnSave");
+            Assert.True(p.Has("Description Name already exists !"));
+
+            Assert.True(b.Get(list).Has(name));
+            p = Search(b, list, "txtDescriptionName", name);
+            Assert.True(p.Has("Blue box"));
+            Assert.Contains(name, b.Post(p, clicked: "lbtnExportToCSV").Html);
+
+            Referer(b, list);
+            Assert.EndsWith(list, b.Post(b.Get(add), clicked: "btnCancel").Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void DescriptionsAreEditedAndDeletedFromTheListAndTheEditPage()
+        {
+            var b = new Browser(); b.LogIn();
+            string list = "/Description_Details/DescriptionDetails.aspx";
+            foreach (var n in new[] { "DdEd1", "DdEd2" })
+                DescriptionDetailService.AddNewDescription(new DESCRIPTION_DETAILS { DESCRIPTION_NAME = n + Run, DESCRIPTION = "d", DATE_CREATED = DateTime.Now });
+
+            var p = b.Post(Search(b, list, "txtDescriptionName", "DdEd1" + Run), clicked: "lbtnEdit_0");
+            Assert.Contains("EditDescriptionDetail.aspx", p.Url.AbsolutePath);
+            p = b.Post(p, new Dictionary<string, string> { ["txtDescriptionName"] = "DdEd1New" + Run }, "btnSave");
+            Assert.True(p.Has("Update Description successful !"));
+            Assert.True(b.Post(p, clicked: "btnDelete").Has("Delete Description successful !"));
+
+            p = b.Post(Search(b, list, "txtDescriptionName", "DdEd2" + Run), clicked: "lbtnDelete_0");
+            Assert.True(p.Has("Delete Description successful !") && !p.Has("<td>DdEd2" + Run));
+            Assert.DoesNotContain(DescriptionDetailService.GetDescriptionByCondition(null, null, "DdEd"), d => d.DESCRIPTION_NAME.EndsWith(Run));
+        }
+
+        static List<string> Names(Page p, string id)
+        {
+            return Regex.Matches(p.Html, "name=\"([^\"]*\\$" + id + ")\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+        }
+
+        [Fact]
+        public void DeliveryNoteLinesAreAddedTypedAndRemoved()
+        {
+            var b = new Browser(); b.LogIn();
+            var p = b.Get("/Delivery_Note/AddNewDeliveryNote.aspx");
+            Assert.Single(Names(p, "txtProduct"));
+            p = b.Post(p, new Dictionary<string, string> { [Names(p, "txtProduct")[0]] = "Chair", [Names(p, "txtProductDescription")[0]] = "Oak", [Names(p, "txtQuantity")[0]] = "4" }, "lbtnAddRow");
+            p = b.Post(p, new Dictionary<string, string> { [Names(p, "txtProduct")[1]] = "Table", [Names(p, "txtQuantity")[1]] = "1" }, "lbtnAddRow");
+            Assert.Equal(3, Names(p, "txtProduct").Count);
+            Assert.True(p.Has("value=\"Chair\"") && p.Has("value=\"Oak\"") && p.Has("value=\"Table\""));
+
+            p = b.Post(p, clicked: "lbtnDelete_0");
+            Assert.Equal(2, Names(p, "txtProduct").Count);
+            Assert.True(!p.Has("value=\"Chair\"") && p.Has("value=\"Table\""));
+        }
+
+        [Fact]
+        public void ListsFilterByCreatedDateRangeAndName()
+        {
+            DateTime old = new DateTime(2001, 3, 15), now = DateTime.Now;
+            string tag = "Filter" + Run;
+            TermsAndConditionsService.AddNewTAC(new TERMS_AND_CONDITIONS { NAME = tag + "Old", DATE_CREATED = old });
+            TermsAndConditionsService.AddNewTAC(new TERMS_AND_CONDITIONS { NAME = tag + "New", DATE_CREATED = now });
+            DescriptionDetailService.AddNewDescription(new DESCRIPTION_DETAILS { DESCRIPTION_NAME = tag + "Old", DATE_CREATED = old });
+            DescriptionDetailService.AddNewDescription(new DESCRIPTION_DETAILS { DESCRIPTION_NAME = tag + "New", DATE_CREATED = now });
+
+            Assert.Equal(new[] { tag + "Old" }, TermsAndConditionsService.GetTACByCondition(old.AddDays(-1), old.AddDays(1), tag).Select(t => t.NAME));
+            Assert.Equal(new[] { tag + "New" }, TermsAndConditionsService.GetTACByCondition(now.AddDays(-1), null, tag).Select(t => t.NAME));
+            Assert.Equal(new[] { tag + "Old", tag + "New" }, TermsAndConditionsService.GetTACByCondition(null, null, tag).Select(t => t.NAME));
+            Assert.Equal(new[] { tag + "Old" }, DescriptionDetailService.GetDescriptionByCondition(null, old.AddDays(1), tag).Select(d => d.DESCRIPTION_NAME));
+            Assert.Equal(new[] { tag + "New" }, DescriptionDetailService.GetDescriptionByCondition(old.AddDays(1), now.AddDays(1), tag).Select(d => d.DESCRIPTION_NAME));
+            Assert.Equal(new[] { tag + "New" }, DescriptionDetailService.GetDescriptionByCondition(null, null, tag + "N").Select(d => d.DESCRIPTION_NAME));
+        }
+
+        [Fact]
+        public void TermsNamesAreCheckedAgainstTermsOnly()
+        {
+            var b = new Browser(); b.LogIn();
+            string shared = "Shared" + Run;
+            DescriptionDetailService.AddNewDescription(new DESCRIPTION_DETAILS { DESCRIPTION_NAME = shared, DATE_CREATED = DateTime.Now });
+            Assert.Equal(0, TermsAndConditionsService.CheckExist(shared));
+            var p = Click(b, b.Get("/Terms_And_Conditions/AddNewTermsAndConditions.aspx"), "btnTop_Save", new Dictionary<string, string> { ["txtTACName"] = shared });
+            Assert.True(p.Has("Add new TAC successful !"));
+            Assert.Equal(1, TermsAndConditionsService.CheckExist(shared));
+            Assert.Equal(1, DescriptionDetailService.CheckExist(shared));
+        }
+    }
+}
