@@ -62,9 +62,9 @@ namespace CRM.Tests
         public string Name(string id)
         {
             var m = Regex.Match(Html, "<[^>]*\\bid=\"([^\"]*_)?" + id + "\"[^>]*>");
-            var n = Regex.Match(WebUtility.HtmlDecode(m.Value), "\\bname=\"([^\"]*)\"|__doPostBack\\('([^']*)'");
+            var n = Regex.Match(WebUtility.HtmlDecode(m.Value), "\\bname=\"([^\"]*)\"|__doPostBack\\('([^']*)'|PostBackOptions\\(\"([^\"]*)\"");
             if (!n.Success) throw new Exception("no control " + id + " on " + Url);
-            return n.Groups[1].Success ? n.Groups[1].Value : n.Groups[2].Value;
+            return n.Groups[1].Success ? n.Groups[1].Value : n.Groups[2].Success ? n.Groups[2].Value : n.Groups[3].Value;
         }
     }
 
@@ -79,7 +79,13 @@ namespace CRM.Tests
             { BaseAddress = new Uri("http://127.0.0.1:" + SiteFixture.Port) };
         }
 
-        public Page Get(string url) => Read(http.GetAsync(url).Result);
+        // referer: the page the user came from, as a browser sends it.
+        public Page Get(string url, string referer = null)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, url);
+            if (referer != null) request.Headers.Referrer = new Uri(http.BaseAddress, referer);
+            return Read(http.SendAsync(request).Result);
+        }
 
         // values: control server IDs (or full names) to their values; clicked: the server ID of a button, or of a link/control raised through __doPostBack.
         public Page Post(Page page, Dictionary<string, string> values = null, string clicked = null, string argument = "")
@@ -99,7 +105,9 @@ namespace CRM.Tests
                 else { f["__EVENTTARGET"] = name; f["__EVENTARGUMENT"] = argument; }
             }
             var action = WebUtility.HtmlDecode(Regex.Match(page.Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-            return Read(http.PostAsync(new Uri(page.Url, action), new FormUrlEncodedContent(f)).Result);
+            var request = new HttpRequestMessage(HttpMethod.Post, new Uri(page.Url, action)) { Content = new FormUrlEncodedContent(f) };
+            request.Headers.Referrer = page.Url;
+            return Read(http.SendAsync(request).Result);
         }
 
         static Page Read(HttpResponseMessage r)

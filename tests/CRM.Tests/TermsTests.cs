@@ -24,12 +24,6 @@ namespace CRM.Tests
             return b.Post(p, v);
         }
 
-        // A browser's Referer, which the Add/Edit pages keep as the page Cancel goes back to.
-        static void Referer(Browser b, string url)
-        {
-            var http = (HttpClient)typeof(Browser).GetField("http", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
-            http.DefaultRequestHeaders.Referrer = new Uri(http.BaseAddress, url);
-        }
 
         static Page Search(Browser b, string list, string nameBox, string name)
         {
@@ -51,8 +45,7 @@ namespace CRM.Tests
             Assert.True(p.Has("Pay in 30 days"));
             Assert.Contains(name, b.Post(p, clicked: "lbtnExportToCSV").Html);
 
-            Referer(b, "/Terms_And_Conditions/TermsAndConditions.aspx");
-            p = Click(b, b.Get(add), "btnTop_Cancel");
+            p = Click(b, b.Get(add, "/Terms_And_Conditions/TermsAndConditions.aspx"), "btnTop_Cancel");
             Assert.EndsWith("/Terms_And_Conditions/TermsAndConditions.aspx", p.Url.AbsolutePath);
         }
 
@@ -91,8 +84,7 @@ namespace CRM.Tests
             Assert.True(p.Has("Blue box"));
             Assert.Contains(name, b.Post(p, clicked: "lbtnExportToCSV").Html);
 
-            Referer(b, list);
-            Assert.EndsWith(list, b.Post(b.Get(add), clicked: "btnCancel").Url.AbsolutePath);
+            Assert.EndsWith(list, b.Post(b.Get(add, list), clicked: "btnCancel").Url.AbsolutePath);
         }
 
         [Fact]
