@@ -86,7 +86,7 @@ namespace Web.Loyalty
             {
                 RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Add new loyalty successful !','Loyalty.aspx');");
             }
-            else RadAjaxManager.GetCurrent(this).ResponseScripts.Add("showMessage('Can not add new loyalty !');");
+            else RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not add new loyalty !');");
         }
     }
 }
