@@ -43,8 +43,6 @@ namespace CRM.Tests
             return b.Post(p, v);
         }
 
-        static HttpClient Http(Browser b) => (HttpClient)typeof(Browser).GetField("http", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
-
         // Posts the page as multipart with a file in its upload control, as a browser does.
         static Page PostFile(Browser b, Page p, Dictionary<string, string> values, string clicked, string upload)
         {
@@ -54,7 +52,7 @@ namespace CRM.Tests
             var content = new MultipartFormDataContent();
             foreach (var kv in f) content.Add(new StringContent(kv.Value), kv.Key);
             content.Add(new ByteArrayContent(new byte[] { 137, 80, 78, 71 }), Regex.Match(p.Html, "name=\"([^\"]*" + upload + ")\"").Groups[1].Value, "a.png");
-            var r = Http(b).PostAsync(p.Url, content).Result;
+            var r = ((HttpClient)typeof(Browser).GetField("http", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b)).PostAsync(p.Url, content).Result;
             return (Page)typeof(Browser).GetMethod("Read", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { r });
         }
 
@@ -93,8 +91,7 @@ namespace CRM.Tests
             var u = UserService.GetUserByUsername(c);
             Assert.True(u.IMAGE.StartsWith("~/") && u.IMAGE.EndsWith(".png") && u.ADDRESS_CITY == "Rome" && u.ROLE_ID == 2);
             Assert.True(AddUser(b, a).Has("Username already exists !"));
-            Http(b).DefaultRequestHeaders.Referrer = new Uri(b.Get("/Account/Users.aspx").Url, "Users.aspx");
-            Assert.EndsWith("/Account/Users.aspx", b.Post(b.Get("/Account/Register.aspx"), clicked: "btnTop_Cancel").Url.AbsolutePath);
+            Assert.EndsWith("/Account/Users.aspx", b.Post(b.Get("/Account/Register.aspx", "/Account/Users.aspx"), clicked: "btnTop_Cancel").Url.AbsolutePath);
         }
 
         [Fact]
@@ -152,8 +149,7 @@ namespace CRM.Tests
             Assert.True(b.Post(p, D("txtTitle", "Boss", "ddlRole", "1"), "btnTop_Save").Has("Update user successful !"));
             var u = UserService.GetUserByID(id);
             Assert.True(u.TITLE == "Boss" && u.ROLE_ID == 1 && u.IMAGE == "~/UserImages/noavatar.png");
-            Http(b).DefaultRequestHeaders.Referrer = new Uri(p.Url, "Users.aspx");
-            Assert.EndsWith("/Account/Users.aspx", b.Post(b.Get("/Account/EditUser.aspx?id=" + id), clicked: "btnTop_Cancel").Url.AbsolutePath);
+            Assert.EndsWith("/Account/Users.aspx", b.Post(b.Get("/Account/EditUser.aspx?id=" + id, "/Account/Users.aspx"), clicked: "btnTop_Cancel").Url.AbsolutePath);
             Assert.True(b.Post(b.Get("/Account/EditUser.aspx?id=" + id), clicked: "btnTop_Delete").Has("Delete user successful !"));
             Assert.Null(UserService.GetUserByID(id));
             Assert.Matches(ErrorShown, b.Get("/Account/EditUser.aspx?id=" + id).Html);
