@@ -32,4 +32,5 @@ nohup fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$FCGI >
 echo $! > "$RUN/mono.pid"
 sed "s|@RUN@|$RUN|g; s|@PORT@|$PORT|g; s|@SITE@|$SITE|g; s|@FCGI@|$FCGI|g" deploy/nginx.conf > "$RUN/nginx.conf"
 nginx -c "$RUN/nginx.conf"
+for i in $(seq 60); do curl -sf -o /dev/null "http://127.0.0.1:$PORT/Account/Login.aspx" && break; sleep 1; done
 echo "CRM: http://127.0.0.1:$PORT/Account/Login.aspx (mail received goes to $RUN/mail)"
