@@ -6,6 +6,7 @@ namespace CRM.DataAccess.Entities
     public class ORGANIZATION_DETAIL
     {
         public string MEMBER_OF { get; set; }
+        public long? MEMBER_OF_ORG_ID { get; set; }
         public long? ASSIGN_TO_ID { get; set; }
         public string ORGANIZATION_NAME { get; set; }
         public string COMPANY_WEBSITE { get; set; }

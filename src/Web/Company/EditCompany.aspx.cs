@@ -67,6 +67,8 @@ namespace Web.Edit
                 txtTickerSymbol.Text = resultListOrg.TICKER_SYMBOL;
                 txtFax.Text = resultListOrg.FAX;
                 txtSubsidary.Text = resultListOrg.MEMBER_OF;
+                hdntxtOrgID.Value = resultListOrg.MEMBER_OF_ORG_ID.ToString();
+                hdntxtOrgName.Value = resultListOrg.MEMBER_OF;
                 txtSecondaryPhone.Text = resultListOrg.PHONE_SECONDARY;
                 txtEmployees.Text = resultListOrg.EMPLOYEE;
                 txtPrimaryEmail.Text = resultListOrg.PRIMARY_EMAIL;
