@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using CRM.Business.Services;
 using CRM.DataAccess.Entities;
@@ -31,12 +29,6 @@ namespace CRM.Tests
             return Regex.Match(p.Html, "<tr id=\"[^\"]*_(i\\d+)\"[^>]*>(?:(?!</tr>).)*>" + Regex.Escape(text) + "<", RegexOptions.Singleline).Groups[1].Value;
         }
 
-        static void Referrer(Browser b, string path)
-        {
-            var http = (HttpClient)typeof(Browser).GetField("http", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
-            http.DefaultRequestHeaders.Referrer = new Uri("http://127.0.0.1:" + SiteFixture.Port + path);
-        }
-
         [Fact]
         public void AddCompanyWithParentPickedInThePopUpAndCancel()
         {
@@ -62,8 +54,7 @@ namespace CRM.Tests
             Assert.Equal("www.child.example|555-0100|info@child.example|Hanoi|Vietnam",
                 string.Join("|", org.COMPANY_WEBSITE, org.CONTACT_NUMBER, org.PRIMARY_EMAIL, org.OFFICE_CITY, org.HOME_COUNTRY));
 
-            Referrer(b, "/Company/Companies.aspx");
-            var p = b.Get("/Company/AddNewCompany.aspx");
+            var p = b.Get("/Company/AddNewCompany.aspx", "/Company/Companies.aspx");
             Assert.EndsWith("/Company/Companies.aspx", b.Post(p, null, "btnTop_Cancel").Url.AbsolutePath);
         }
 
