@@ -778,7 +778,7 @@ namespace Web.Invoice
                 GridFooterItem item = (GridFooterItem)e.Item;
 
                 RadNumericTextBox rntTotalPrice = (item["TotalPrice"].FindControl("rntxtTotalPriceFooter")) as RadNumericTextBox;
-                if (rntTotalPrice != null)
+                if (rntTotalPrice != null && dt != null)
                 {
                     foreach (DataRow d in dt.Rows)
                     {

@@ -14,6 +14,6 @@ namespace Web.Invoice
 
         protected global::System.Web.UI.WebControls.ObjectDataSource ObjectDataSource1;
 
-        protected global::System.Web.UI.HtmlControls.HtmlIframe frmPrint;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl frmPrint;
     }
 }

@@ -252,7 +252,7 @@ namespace Web.Invoice
                 double? sum = 0;
                 GridFooterItem footeritem = (GridFooterItem)e.Item;
                 RadNumericTextBox tprice = footeritem["TotalPrice"].FindControl("rntxtTotalPriceFooter") as RadNumericTextBox;
-                if (tprice != null)
+                if (tprice != null && dt != null)
                 {
                     foreach (DataRow dr in dt.Rows)
                         sum += Convert.ToDouble((dr["TotalPrice"]).ToString());
