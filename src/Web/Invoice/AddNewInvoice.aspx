@@ -14,7 +14,11 @@
             function clearFields(ids) { ids.forEach(function (id) { byId(id).value = ''; }); return false; }
             function clearOrganization() { return clearFields(['<%= hdntxtOrgID.ClientID %>', '<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>']); }
             function clearContact() { return clearFields(['<%= hdntxtConID.ClientID %>', '<%= hdntxtConName.ClientID %>', '<%= txtContactName.ClientID %>']); }
-            function printInvoice() { return openRadWindow('rwInvoiceReport', '<%= ResolveUrl("~/Invoice/InvoiceReport.aspx") %>?InvoiceID=' + byId('<%= hdntxtInvoiceID.ClientID %>').value); }
+            function printInvoice() {
+                var id = byId('<%= hdntxtInvoiceID.ClientID %>').value;
+                if (!id) { ShowMessage('Save the invoice before printing it.'); return false; }
+                return openRadWindow('rwInvoiceReport', '<%= ResolveUrl("~/Invoice/InvoiceReport.aspx") %>?InvoiceID=' + id);
+            }
             // A line's total, its stock left and its discount box follow what is typed; the server reads them back on the postback.
             document.addEventListener('change', function (e) {
                 var tr = e.target.closest ? e.target.closest('tr') : null;
