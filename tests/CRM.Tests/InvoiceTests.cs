@@ -15,7 +15,8 @@ namespace CRM.Tests
     {
         const string Row = "ctl00$Con1$RadGrid1$i{0}${1}";
 
-        // A company, its contact and two products (20 and 100 in stock) with names unique to the test.
+        // A company, its contact and two products (20 and 100 in stock) with names unique to the test; the products are dated a year back
+        // so they stay off the product list's default three months, which other tests page through.
         class Data
         {
             public string Tag = Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -35,7 +36,7 @@ namespace CRM.Tests
 
             PRODUCT Product(string name, double price, double gst, double balance)
             {
-                var p = new PRODUCT { PRODUCT_NAME = name + " " + Tag, UNIT_PRICE = price, GST_PERCENT = gst, BALANCE = balance, DESCRIPTION = name + " of " + Tag, IMAGE = "../ProductImages/no_image_for_this_product.gif", DATE_ENTERED = DateTime.Now };
+                var p = new PRODUCT { PRODUCT_NAME = name + " " + Tag, UNIT_PRICE = price, GST_PERCENT = gst, BALANCE = balance, DESCRIPTION = name + " of " + Tag, IMAGE = "../ProductImages/no_image_for_this_product.gif", DATE_ENTERED = DateTime.Now.AddYears(-1) };
                 ProductService.AddNewProduct(p);
                 return p;
             }
