@@ -431,6 +431,8 @@ namespace Telerik.Web.UI
 
         public string GetExtension() { return Path.GetExtension(file.FileName); }
 
+        public Stream InputStream { get { return file.InputStream; } }
+
         public void SaveAs(string fileName) { file.SaveAs(fileName); }
     }
 }

@@ -549,7 +549,7 @@ namespace Web.Contact
                 RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Delete contact successful !','Contacts.aspx');");
             }
             else
-                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("showMessage('Can not delete contact !');");
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not delete contact !');");
         }
     }
 }
