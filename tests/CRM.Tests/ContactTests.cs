@@ -1,0 +1,337 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Security;
+using CRM.Business.Services;
+using CRM.DataAccess.Entities;
+using CRM.Encryption;
+using Xunit;
+
+namespace CRM.Tests
+{
+    [Collection("site")]
+    public class ContactTests
+    {
+        const string P = "ctl00$Con1$";
+
+        static string U() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        static List<CONTACT_DETAIL> Find(string surname) => ContactService.GetContactByCondition(null, null, surname, "", new List<long?>(), "", "", null);
+
+        static long Org(string name)
+        {
+            var o = new ORGANIZATION { ORGANIZATION_NAME = name, DATE_ENTERED = DateTime.Now, CREATED_BY = 1 };
+            OrganizationService.AddNewOrganization(o);
+            return o.ID;
+        }
+
+        static long Contact(string surname, long? orgID, long userID = 1, string email = "")
+        {
+            var c = new CONTACT { SUR_NAME = surname, NAME = "N" + surname, ORGANIZATION_ID = orgID, ASSIGNED_USER_ID = userID, PRIMARY_EMAIL = email, PHONE_MOBILE = "09" + surname, PHONE_OFFICE = "08" + surname,
+                SALUTATION_ID = 1, LEAD_SOURCE_ID = 1, STATUS_ID = 1, STATUS_FINAL_STEP = "2", DATE_ENTERED = DateTime.Now, DATE_MODIFIED = DateTime.Now };
+            Assert.Equal(1, ContactService.AddNewContact(c, new APPOINTMENT { APPOINTMENT1 = true }, new QUOTATION_ISSUES { QUOTATION_ISSUE = true }, null, null, null));
+            return c.ID;
+        }
+
+        // The client id of a grid row's link, found by a text of that row.
+        static string RowLink(Page p, string rowText, string id) =>
+            System.Text.RegularExpressions.Regex.Match(p.Html.Substring(p.Html.LastIndexOf("<tr", p.Html.IndexOf(rowText))), "id=\"([^\"]*_" + id + "_\\d+)\"").Groups[1].Value;
+
+        // The AddNewContact form with its radio groups (posted only once a choice is made) made postable.
+        static Page Add(Browser b, Dictionary<string, string> values)
+        {
+            var p = b.Get("/Contact/AddNewContact.aspx");
+            foreach (var k in values.Keys.Where(k => k.StartsWith(P + "grp")))
+                p.Fields[k] = "";
+            return p;
+        }
+
+        static HttpClient Http(Browser b) => (HttpClient)typeof(Browser).GetField("http", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
+
+        // A Sales user (no manager rights) who can log in.
+        static USER SalesUser()
+        {
+            var u = new USER { ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, USER_NAME = "sales" + U(), USER_HASH = RSAEncryption.PrivateEncryption("Sales@123"),
+                SUR_NAME = "Sales", NAME = "Person", IMAGE = "~/UserImages/noavatar.png", DATE_ENTERED = DateTime.Now };
+            Assert.Equal(1, UserService.AddNewUser(u));
+            return u;
+        }
+
+        // The answers of all five steps, each step's Next pressed, the payment not made.
+        static Dictionary<string, string> AllSteps(string surname) => new Dictionary<string, string>
+        {
+            ["txtSurname"] = surname, ["txtLastName"] = "Lan", ["txtPrimaryEmail"] = surname + "@x.com", ["txtMobilePhone"] = "0901", ["ddlSalutationType"] = "2", ["ddlLeadSource"] = "3",
+            ["ddlStatus"] = "1", [P + "grpAppointment"] = P + "rbtnAppointmentYes", ["hdntxtNextStep1Clicked"] = "1",
+            [P + "grpQuotationIssue"] = P + "rbtnQuotationIssueYes", ["hdntxtNextStep2Clicked"] = "1",
+            [P + "grpDC"] = P + "rbtnDCYes", ["rntxtAmount"] = "500", [P + "grpDCDII"] = P + "rbtnDCDIIYes", ["hdntxtNextStep3Clicked"] = "1",
+            ["ddlPOStatus"] = "1", [P + "grpPOFullII"] = P + "rbtnPOFullIIYes", ["hdntxtNextStep4Clicked"] = "1",
+            [P + "grpPaid"] = P + "rbtnPaidNo", ["txtPaidNoReason"] = "next month",
+        };
+
+        [Fact]
+        public void AddsContactWithCompanyAndTheFiveSteps()
+        {
+            var b = new Browser();
+            b.LogIn();
+            string s = "Add" + U();
+            long org = Org("Org" + s);
+            var values = AllSteps(s);
+            values["hdntxtOrgID"] = org.ToString();
+            values["hdntxtOrgName"] = "Org" + s;
+            var r = b.Post(Add(b, values), values, "btnTop_Save");
+            Assert.True(r.Has("ShowMessageAndRedirect('Add new contact successful !','Contacts.aspx');"));
+            var c = Find(s).Single();
+            Assert.Equal(org, c.OrgID);
+            Assert.Equal(2, c.SALUTATION_ID);
+            Assert.Equal(3, c.LEAD_SOURCE_ID);
+            Assert.Equal("5", c.STATUS_FINAL_STEP);
+            Assert.Equal(500, c.DEPOSIT_COLLECTED_AMOUNT);
+            Assert.True(c.PROCESS_ORDER_FULL_INVOICE_ISSUE);
+            Assert.False(c.PAYMENT_COLLECTION);
+            Assert.Equal("next month", c.PAYMENT_COLLECTION_NO_REASON);
+            Assert.Null(c.LOYALTY_STARTER_ID);
+        }
+
+        [Fact]
+        public void EachStepRecordsOnlyTheAnswersGiven()
+        {
+            var b = new Browser();
+            b.LogIn();
+            string s = "Step" + U();
+            var noAppointment = AllSteps(s + "a");
+            noAppointment[P + "grpAppointment"] = P + "rbtnAppointmentNo";
+            noAppointment["txtAppointmentNoReason"] = "busy";
+            var quotePending = AllSteps(s + "b");
+            quotePending[P + "grpQuotationIssue"] = P + "rbtnQuotationIssueno";
+            quotePending["ddlQINoReason"] = "0";
+            quotePending["ddlQIPendingReason"] = "1";
+            var noNext = AllSteps(s + "c");
+            noNext["hdntxtNextStep2Clicked"] = "";
+            var notContacted = AllSteps(s + "d");
+            notContacted["ddlStatus"] = "2";
+            foreach (var v in new[] { noAppointment, quotePending, noNext, notContacted })
+                Assert.True(b.Post(Add(b, v), v, "btnBottom_Save").Has("Add new contact successful !"));
+
+            var a = Find(s + "a").Single();
+            Assert.Equal("1", a.STATUS_FINAL_STEP);
+            Assert.False(a.APPOINTMENT);
+            Assert.Equal("busy", a.NO_APPOINTMENT_REASON);
+            Assert.Null(a.QUOTATION_ISSUE);
+            var q = Find(s + "b").Single();
+            Assert.Equal("2", q.STATUS_FINAL_STEP);
+            Assert.False(q.QUOTATION_ISSUE);
+            Assert.True(q.QUOTATION_ISSUE_IS_PENDING == true && q.QUOTATION_ISSUE_IS_APPOINTMENT == true && q.QUOTATION_ISSUE_IS_CALL_BACK == false);
+            Assert.Null(q.DEPOSIT_COLLECTED);
+            var n = Find(s + "c").Single();
+            Assert.Equal("2", n.STATUS_FINAL_STEP);
+            Assert.Null(n.DEPOSIT_COLLECTED);
+            var d = Find(s + "d").Single();
+            Assert.Null(d.STATUS_FINAL_STEP);
+            Assert.Null(d.APPOINTMENT);
+        }
+
+        [Fact]
+        public void CancelReturnsToThePreviousPage()
+        {
+            var b = new Browser();
+            b.LogIn();
+            Http(b).DefaultRequestHeaders.Referrer = new Uri("http://127.0.0.1:" + SiteFixture.Port + "/Contact/Contacts.aspx");
+            var p = b.Get("/Contact/AddNewContact.aspx");
+            Http(b).DefaultRequestHeaders.Referrer = null;
+            Assert.EndsWith("/Contact/Contacts.aspx", b.Post(p, null, "btnTop_Cancel").Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void EditLoadsSavesMovesToAnotherCompanyAndDeletes()
+        {
+            var b = new Browser();
+            b.LogIn();
+            string s = "Edit" + U();
+            long org = Org("Org" + s), other = Org("Other" + s);
+            long id = Contact(s, org);
+            var p = b.Get("/Contact/EditContact.aspx?id=" + id);
+            Assert.True(p.Has("value=\"" + s + "\"") && p.Has("Org" + s));
+            Assert.Equal(P + "rbtnQuotationIssueYes", p.Fields[P + "grpQuotationIssue"]);
+
+            var r = b.Post(p, new Dictionary<string, string> { ["txtLastName"] = "Changed" }, "btnTop_Save");
+            Assert.True(r.Has("ShowMessageAndRedirect('Update contact successful !','Contacts.aspx');"));
+            var c = Find(s).Single();
+            Assert.Equal("Changed", c.NAME);
+            Assert.True(c.QUOTATION_ISSUE);
+
+            p = b.Get("/Contact/EditContact.aspx?id=" + id);
+            r = b.Post(p, new Dictionary<string, string> { ["hdntxtOrgID"] = other.ToString(), ["hdntxtOrgName"] = "Other" + s }, "btnBottom_Save");
+            Assert.True(r.Has("ShowMessageAndRedirect('Company has changed! Add new Contact successful!','Contacts.aspx');"));
+            Assert.Equal(new long?[] { org, other }, Find(s).Select(x => x.OrgID).ToArray());
+
+            r = b.Post(b.Get("/Contact/EditContact.aspx?id=" + id), null, "btnTop_Delete");
+            Assert.True(r.Has("ShowMessageAndRedirect('Delete contact successful !','Contacts.aspx');"));
+            Assert.Equal(new long?[] { other }, Find(s).Select(x => x.OrgID).ToArray());
+
+            p = b.Get("/Contact/EditContact.aspx?id=" + id);
+            Assert.Matches("id=\"[^\"]*divContent\" style=\"display:none;\"", p.Html);
+            Assert.Matches("id=\"[^\"]*divError\" style=\"display:block;\"", p.Html);
+        }
+
+        [Fact]
+        public void ListGroupsByCompanySearchesEditsDeletesMailsAndExports()
+        {
+            var b = new Browser();
+            b.LogIn();
+            string s = "List" + U();
+            long orgA = Org("A" + s), orgB = Org("B" + s);
+            long a1 = Contact(s + "1", orgA, email: s + "1@x.com"), a2 = Contact(s + "2", orgA), b1 = Contact(s + "3", orgB), c1 = Contact(s + "4", null);
+            EmailTemplateService.addNewEmailTemplate(new EMAIL_TEMPLATE { TEMPLATE_NAME = "T" + s, SUBJECT = "Hello " + s, MESSAGE = "Body" });
+            long template = EmailTemplateService.GetEmailTemplateByCondition("T" + s, "", "").Single().ID;
+
+            var list = b.Get("/Contact/Contacts.aspx");
+            Assert.True(list.Has(">A" + s + "</span>") && list.Has(">B" + s + "</span>") && list.Has(s + "4"));
+            Assert.DoesNotContain("ORGANIZATION_NAME: ", list.Html);
+
+            var found = b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s, ["hdntxtOrgID"] = orgA + ";" + orgB, ["ddlAssignedTo"] = "1" }, "btnSearch");
+            Assert.True(found.Has(s + "1") && found.Has(s + "2") && found.Has(s + "3") && !found.Has(s + "4"));
+            found = b.Post(found, new Dictionary<string, string> { ["hdntxtOrgID"] = "", ["txtEmail"] = s + "1@" }, "btnSearch");
+            Assert.True(found.Has(s + "1") && !found.Has(s + "2"));
+
+            var mail = b.Post(found, new Dictionary<string, string> { ["ddlEmailTemplate"] = template.ToString() }, RowLink(found, s + "1@x.com", "lbtnEmail"));
+            Assert.True(mail.Has("parent.location='mailto:" + s + "1@x.com?Subject=Hello " + s + "&Body=Body'"));
+            Assert.EndsWith("/Contact/EditContact.aspx", b.Post(found, null, RowLink(found, s + "1@x.com", "lbtnEdit")).Url.AbsolutePath);
+
+            var csv = Http(b).PostAsync(found.Url, new FormUrlEncodedContent(new Dictionary<string, string>(found.Fields) { ["__EVENTTARGET"] = found.Name("lbtnExportToCSV") })).Result;
+            Assert.Equal("text/csv", csv.Content.Headers.ContentType.MediaType);
+            Assert.Contains("\"" + s + "1\"", csv.Content.ReadAsStringAsync().Result);
+
+            found = b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s, ["hdntxtOrgID"] = orgA.ToString() }, "btnSearch");
+            var deleted = b.Post(found, null, RowLink(found, s + "1@x.com", "lbtnDelete"));
+            Assert.True(deleted.Has("ShowMessage('Delete contact successful !');"));
+            Assert.Null(ContactService.GetContactByID(a1));
+            Assert.True(deleted.Has(s + "2") && !deleted.Has(s + "1<"));
+
+            Assert.EndsWith("/Contact/AddNewContact.aspx", b.Post(list, null, "btnAddContact").Url.AbsolutePath);
+            Assert.EndsWith("/Contact/ImportFromExcelFile.aspx", b.Post(list, null, "lbtnImport").Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void NonManagerSeesAndPicksOnlyOwnContacts()
+        {
+            var user = SalesUser();
+            string s = "Own" + U();
+            long org = Org("Org" + s);
+            Contact(s + "mine", org, user.ID);
+            Contact(s + "theirs", org, 1);
+            var b = new Browser();
+            b.LogIn(user.USER_NAME, "Sales@123");
+            var list = b.Get("/Contact/Contacts.aspx");
+            Assert.True(list.Has(s + "mine") && !list.Has(s + "theirs"));
+            Assert.False(list.Has("Export to CSV") || list.Has("divAssignTo"));
+            Assert.False(b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s }, "btnSearch").Has(s + "theirs"));
+            var popup = b.Get("/SearchPopUp/Contact1.aspx?OrgID=" + org);
+            Assert.True(popup.Has(s + "mine") && !popup.Has(s + "theirs"));
+        }
+
+        [Fact]
+        public void PopUpFindsContactsOfTheGivenCompaniesForOneOrManyChoices()
+        {
+            var b = new Browser();
+            b.LogIn();
+            string s = "Pop" + U();
+            long orgA = Org("A" + s), orgB = Org("B" + s);
+            long a1 = Contact(s + "1", orgA, email: "one" + s + "@x.com");
+            Contact(s + "2", orgA);
+            Contact(s + "3", orgB);
+            var multi = b.Get("/SearchPopUp/Contact1.aspx?flag=true&OrgID=" + orgA);
+            Assert.True(multi.Has(s + "1") && multi.Has(s + "2") && !multi.Has(s + "3"));
+            Assert.True(multi.Has("type=\"checkbox\" name=\"RadGrid1$Select\" class=\"rgSelect\""));
+            Assert.Contains("data-key-CONTACT_ID=\"" + a1 + "\" data-key-CONTACT_NAME=\"" + s + "1 N" + s + "1\"", multi.Html);
+            Assert.Contains("window.opener.popupReturn({ id: ids.join(';'), name: names.join(';') })", multi.Html);
+            var found = b.Post(multi, new Dictionary<string, string> { ["txtPrimaryEmail"] = "one" + s }, "btnSearch");
+            Assert.True(found.Has(s + "1") && !found.Has(s + "2"));
+            var single = b.Get("/SearchPopUp/Contact1.aspx");
+            Assert.True(single.Has("type=\"radio\" name=\"RadGrid1$Select\"") && single.Has(s + "3"));
+        }
+
+        [Fact]
+        public void ImportAddsTheUsableRowsAsOwnContactsAndCountsTheOthers()
+        {
+            var b = new Browser();
+            b.LogIn();
+            string s = "Imp" + U();
+            var xlsx = Xlsx(new[] { "SUR_NAME", "NAME", "PRIMARY_EMAIL", "PHONE_MOBILE", "DATE_OF_BIRTH" },
+                new[] { s, "One", "one@" + s, "0911", "" },
+                new[] { s, "Two", "two@" + s, "0912", "1990-05-04" },
+                new[] { "", "", "nobody@" + s, "", "" },
+                new[] { s, "Bad", "", "", "not a date" });
+            Assert.Contains("ShowMessageAndRedirect('2 contact(s) added, 2 row(s) skipped !','Contacts.aspx');", Import(b, xlsx, "c.xlsx"));
+            var added = Find(s).OrderBy(c => c.NAME).ToList();
+            Assert.Equal(new[] { "One", "Two" }, added.Select(c => c.NAME));
+            Assert.Equal(new DateTime(1990, 5, 4), added[1].DATE_OF_BIRTH);
+            Assert.True(added.All(c => c.ASSIGN_TO_ID == 1 && c.SALUTATION_ID != null && c.DATE_ENTERED != null));
+            Assert.True(b.Get("/Contact/EditContact.aspx?id=" + added[0].CONTACT_ID).Has("value=\"one@" + s + "\""));
+            Assert.Contains("ShowMessage('Please choose an .xlsx file !');", Import(b, new byte[] { 1, 2 }, "c.txt"));
+            Assert.Contains("ShowMessage('Can not read this file !');", Import(b, new byte[] { 1, 2 }, "c.xlsx"));
+        }
+
+        static string Import(Browser b, byte[] file, string fileName)
+        {
+            var p = b.Get("/Contact/ImportFromExcelFile.aspx");
+            var fields = new Dictionary<string, string>(p.Fields) { ["__EVENTTARGET"] = p.Name("btnImport"), ["__EVENTARGUMENT"] = "" };
+            var body = new MemoryStream();
+            void W(string text) { var bytes = System.Text.Encoding.UTF8.GetBytes(text); body.Write(bytes, 0, bytes.Length); }
+            foreach (var f in fields)
+                W("--B\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+            W("--B\r\nContent-Disposition: form-data; name=\"" + p.Name("AsyncUpload1") + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+            body.Write(file, 0, file.Length);
+            W("\r\n--B--\r\n");
+            var form = new ByteArrayContent(body.ToArray());
+            form.Headers.TryAddWithoutValidation("Content-Type", "multipart/form-data; boundary=B");
+            return Http(b).PostAsync(p.Url, form).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        // A one-sheet .xlsx with inline strings: the parts of the package written into a zip.
+        static byte[] Xlsx(params string[][] rows)
+        {
+            const string rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+            var parts = new Dictionary<string, string>
+            {
+                ["[Content_Types].xml"] = "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/>"
+                    + "<Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>",
+                ["_rels/.rels"] = "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>",
+                ["xl/workbook.xml"] = "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"" + rel + "\"><sheets><sheet name=\"Contacts\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>",
+                ["xl/_rels/workbook.xml.rels"] = "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>",
+                ["xl/worksheets/sheet1.xml"] = "<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>"
+                    + string.Concat(rows.Select((r, i) => "<row r=\"" + (i + 1) + "\">" + string.Concat(r.Select((v, j) => v == "" ? "" : "<c r=\"" + (char)('A' + j) + (i + 1) + "\" t=\"inlineStr\"><is><t>" + SecurityElement.Escape(v) + "</t></is></c>")) + "</row>"))
+                    + "</sheetData></worksheet>",
+            };
+            var ms = new MemoryStream();
+            using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+                foreach (var part in parts)
+                    using (var w = new StreamWriter(zip.CreateEntry(part.Key).Open()))
+                        w.Write(part.Value);
+            return ms.ToArray();
+        }
+
+        [Fact]
+        public void SearchFiltersByDateCompaniesEmailPhoneAndAssignee()
+        {
+            string s = "Flt" + U();
+            long orgA = Org("A" + s), orgB = Org("B" + s);
+            var user = SalesUser();
+            long a = Contact(s + "a", orgA, 1, "a@" + s), bb = Contact(s + "b", orgB, user.ID), c = Contact(s + "c", null, 1);
+            List<long> Ids(DateTime? from, DateTime? to, List<long?> orgs, string email, string phone, long? assignee) =>
+                ContactService.GetContactByCondition(from, to, s, "", orgs, email, phone, assignee).Select(x => x.CONTACT_ID).OrderBy(x => x).ToList();
+            var none = new List<long?>();
+            Assert.Equal(new[] { a, bb, c }, Ids(DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1), none, "", "", null));
+            Assert.Empty(Ids(DateTime.Now.AddDays(1), null, none, "", "", null));
+            Assert.Empty(Ids(null, DateTime.Now.AddDays(-1), none, null, null, null));
+            Assert.Equal(new[] { a, bb }, Ids(null, null, new List<long?> { orgA, orgB }, "", "", null));
+            Assert.Equal(new[] { a }, Ids(null, null, none, "A@" + s, "", null));
+            Assert.Equal(new[] { c }, Ids(null, null, none, "", "08" + s + "c", null));
+            Assert.Equal(new[] { bb }, Ids(null, null, none, "", "", user.ID));
+            Assert.Equal(new[] { a }, ContactService.GetContactByConditionForPopUpWindow(null, null, s, "", new List<long?> { orgA }, "", "", 1).Select(x => x.CONTACT_ID));
+        }
+    }
+}
