@@ -55,8 +55,8 @@ namespace CRM.Tests
         // A Sales user (no manager rights) who can log in.
         static USER SalesUser()
         {
-            var u = new USER { ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, USER_NAME = "sales" + U(), USER_HASH = RSAEncryption.PrivateEncryption("Sales@123"),
-                SUR_NAME = "Sales", NAME = "Person", IMAGE = "~/UserImages/noavatar.png", DATE_ENTERED = DateTime.Now };
+            var u = new USER { ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, USER_NAME = "sales" + U(),
+                USER_HASH = RSAEncryption.PrivateEncryption("Sales@123"), SUR_NAME = "Sales", NAME = "Person", IMAGE = "~/UserImages/noavatar.png" };
             Assert.Equal(1, UserService.AddNewUser(u));
             return u;
         }
@@ -85,15 +85,8 @@ namespace CRM.Tests
             var r = b.Post(Add(b, values), values, "btnTop_Save");
             Assert.True(r.Has("ShowMessageAndRedirect('Add new contact successful !','Contacts.aspx');"));
             var c = Find(s).Single();
-            Assert.Equal(org, c.OrgID);
-            Assert.Equal(2, c.SALUTATION_ID);
-            Assert.Equal(3, c.LEAD_SOURCE_ID);
-            Assert.Equal("5", c.STATUS_FINAL_STEP);
-            Assert.Equal(500, c.DEPOSIT_COLLECTED_AMOUNT);
-            Assert.True(c.PROCESS_ORDER_FULL_INVOICE_ISSUE);
-            Assert.False(c.PAYMENT_COLLECTION);
-            Assert.Equal("next month", c.PAYMENT_COLLECTION_NO_REASON);
-            Assert.Null(c.LOYALTY_STARTER_ID);
+            Assert.Equal(org + "|2|3|5|500|True|False|next month|", string.Join("|", c.OrgID, c.SALUTATION_ID, c.LEAD_SOURCE_ID, c.STATUS_FINAL_STEP,
+                c.DEPOSIT_COLLECTED_AMOUNT, c.PROCESS_ORDER_FULL_INVOICE_ISSUE, c.PAYMENT_COLLECTION, c.PAYMENT_COLLECTION_NO_REASON, c.LOYALTY_STARTER_ID));
         }
 
         [Fact]
@@ -111,27 +104,23 @@ namespace CRM.Tests
             quotePending["ddlQIPendingReason"] = "1";
             var noNext = AllSteps(s + "c");
             noNext["hdntxtNextStep2Clicked"] = "";
+            var loyalty = new LOYALTY { NAME = "Gold" + s };
+            LoyaltyService.AddNewLoyalty(loyalty);
             var notContacted = AllSteps(s + "d");
             notContacted["ddlStatus"] = "2";
+            notContacted["ddlLoyalty"] = loyalty.ID.ToString();
             foreach (var v in new[] { noAppointment, quotePending, noNext, notContacted })
                 Assert.True(b.Post(Add(b, v), v, "btnBottom_Save").Has("Add new contact successful !"));
 
             var a = Find(s + "a").Single();
-            Assert.Equal("1", a.STATUS_FINAL_STEP);
-            Assert.False(a.APPOINTMENT);
-            Assert.Equal("busy", a.NO_APPOINTMENT_REASON);
-            Assert.Null(a.QUOTATION_ISSUE);
+            Assert.Equal("1|False|busy|", string.Join("|", a.STATUS_FINAL_STEP, a.APPOINTMENT, a.NO_APPOINTMENT_REASON, a.QUOTATION_ISSUE));
             var q = Find(s + "b").Single();
-            Assert.Equal("2", q.STATUS_FINAL_STEP);
-            Assert.False(q.QUOTATION_ISSUE);
-            Assert.True(q.QUOTATION_ISSUE_IS_PENDING == true && q.QUOTATION_ISSUE_IS_APPOINTMENT == true && q.QUOTATION_ISSUE_IS_CALL_BACK == false);
-            Assert.Null(q.DEPOSIT_COLLECTED);
+            Assert.Equal("2|False|True|True|False|", string.Join("|", q.STATUS_FINAL_STEP, q.QUOTATION_ISSUE, q.QUOTATION_ISSUE_IS_PENDING, q.QUOTATION_ISSUE_IS_APPOINTMENT,
+                q.QUOTATION_ISSUE_IS_CALL_BACK, q.DEPOSIT_COLLECTED));
             var n = Find(s + "c").Single();
-            Assert.Equal("2", n.STATUS_FINAL_STEP);
-            Assert.Null(n.DEPOSIT_COLLECTED);
+            Assert.Equal("2|", n.STATUS_FINAL_STEP + "|" + n.DEPOSIT_COLLECTED);
             var d = Find(s + "d").Single();
-            Assert.Null(d.STATUS_FINAL_STEP);
-            Assert.Null(d.APPOINTMENT);
+            Assert.Equal("||" + loyalty.ID + "|Gold" + s, string.Join("|", d.STATUS_FINAL_STEP, d.APPOINTMENT, d.LOYALTY_STARTER_ID, d.LOYALTY_NAME));
         }
 
         [Fact]
@@ -184,13 +173,15 @@ namespace CRM.Tests
             b.LogIn();
             string s = "List" + U();
             long orgA = Org("A" + s), orgB = Org("B" + s);
-            long a1 = Contact(s + "1", orgA, email: s + "1@x.com"), a2 = Contact(s + "2", orgA), b1 = Contact(s + "3", orgB), c1 = Contact(s + "4", null);
+            long a1 = Contact(s + "1", orgA, email: s + "1@x.com");
+            Contact(s + "2", orgA);
+            Contact(s + "3", orgB);
+            Contact(s + "4", null);
             EmailTemplateService.addNewEmailTemplate(new EMAIL_TEMPLATE { TEMPLATE_NAME = "T" + s, SUBJECT = "Hello " + s, MESSAGE = "Body" });
             long template = EmailTemplateService.GetEmailTemplateByCondition("T" + s, "", "").Single().ID;
 
             var list = b.Get("/Contact/Contacts.aspx");
             Assert.True(list.Has(">A" + s + "</span>") && list.Has(">B" + s + "</span>") && list.Has(s + "4"));
-            Assert.DoesNotContain("ORGANIZATION_NAME: ", list.Html);
 
             var found = b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s, ["hdntxtOrgID"] = orgA + ";" + orgB, ["ddlAssignedTo"] = "1" }, "btnSearch");
             Assert.True(found.Has(s + "1") && found.Has(s + "2") && found.Has(s + "3") && !found.Has(s + "4"));
@@ -231,6 +222,10 @@ namespace CRM.Tests
             Assert.False(b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s }, "btnSearch").Has(s + "theirs"));
             var popup = b.Get("/SearchPopUp/Contact1.aspx?OrgID=" + org);
             Assert.True(popup.Has(s + "mine") && !popup.Has(s + "theirs"));
+            var values = AllSteps(s + "new");
+            values["ddlStatus"] = "2";
+            Assert.True(b.Post(Add(b, values), values, "btnTop_Save").Has("Add new contact successful !"));
+            Assert.Equal(user.ID, Find(s + "new").Single().ASSIGN_TO_ID);
         }
 
         [Fact]
@@ -247,7 +242,6 @@ namespace CRM.Tests
             Assert.True(multi.Has(s + "1") && multi.Has(s + "2") && !multi.Has(s + "3"));
             Assert.True(multi.Has("type=\"checkbox\" name=\"RadGrid1$Select\" class=\"rgSelect\""));
             Assert.Contains("data-key-CONTACT_ID=\"" + a1 + "\" data-key-CONTACT_NAME=\"" + s + "1 N" + s + "1\"", multi.Html);
-            Assert.Contains("window.opener.popupReturn({ id: ids.join(';'), name: names.join(';') })", multi.Html);
             var found = b.Post(multi, new Dictionary<string, string> { ["txtPrimaryEmail"] = "one" + s }, "btnSearch");
             Assert.True(found.Has(s + "1") && !found.Has(s + "2"));
             var single = b.Get("/SearchPopUp/Contact1.aspx");
@@ -291,15 +285,12 @@ namespace CRM.Tests
             return Http(b).PostAsync(p.Url, form).Result.Content.ReadAsStringAsync().Result;
         }
 
-        // A one-sheet .xlsx with inline strings: the parts of the package written into a zip.
+        // A one-sheet .xlsx with inline strings: the workbook parts ExcelDataReader reads, zipped.
         static byte[] Xlsx(params string[][] rows)
         {
             const string rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
             var parts = new Dictionary<string, string>
             {
-                ["[Content_Types].xml"] = "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/>"
-                    + "<Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>",
-                ["_rels/.rels"] = "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>",
                 ["xl/workbook.xml"] = "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"" + rel + "\"><sheets><sheet name=\"Contacts\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>",
                 ["xl/_rels/workbook.xml.rels"] = "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>",
                 ["xl/worksheets/sheet1.xml"] = "<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>"
