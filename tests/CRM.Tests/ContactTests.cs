@@ -128,9 +128,7 @@ namespace CRM.Tests
         {
             var b = new Browser();
             b.LogIn();
-            Http(b).DefaultRequestHeaders.Referrer = new Uri("http://127.0.0.1:" + SiteFixture.Port + "/Contact/Contacts.aspx");
-            var p = b.Get("/Contact/AddNewContact.aspx");
-            Http(b).DefaultRequestHeaders.Referrer = null;
+            var p = b.Get("/Contact/AddNewContact.aspx", "/Contact/Contacts.aspx");
             Assert.EndsWith("/Contact/Contacts.aspx", b.Post(p, null, "btnTop_Cancel").Url.AbsolutePath);
         }
 
