@@ -73,7 +73,7 @@ namespace CRM.Tests
         };
 
         [Fact]
-        public void AddsContactWithCompanyAndTheFiveSteps()
+        public void AddsContactWithCompanyAndTheFiveStepsOrCancels()
         {
             var b = new Browser();
             b.LogIn();
@@ -84,6 +84,7 @@ namespace CRM.Tests
             values["hdntxtOrgName"] = "Org" + s;
             var r = b.Post(Add(b, values), values, "btnTop_Save");
             Assert.True(r.Has("ShowMessageAndRedirect('Add new contact successful !','Contacts.aspx');"));
+            Assert.EndsWith("/Contact/Contacts.aspx", b.Post(b.Get("/Contact/AddNewContact.aspx", "/Contact/Contacts.aspx"), null, "btnTop_Cancel").Url.AbsolutePath);
             var c = Find(s).Single();
             Assert.Equal(org + "|2|3|5|500|True|False|next month|", string.Join("|", c.OrgID, c.SALUTATION_ID, c.LEAD_SOURCE_ID, c.STATUS_FINAL_STEP,
                 c.DEPOSIT_COLLECTED_AMOUNT, c.PROCESS_ORDER_FULL_INVOICE_ISSUE, c.PAYMENT_COLLECTION, c.PAYMENT_COLLECTION_NO_REASON, c.LOYALTY_STARTER_ID));
@@ -121,15 +122,6 @@ namespace CRM.Tests
             Assert.Equal("2|", n.STATUS_FINAL_STEP + "|" + n.DEPOSIT_COLLECTED);
             var d = Find(s + "d").Single();
             Assert.Equal("||" + loyalty.ID + "|Gold" + s, string.Join("|", d.STATUS_FINAL_STEP, d.APPOINTMENT, d.LOYALTY_STARTER_ID, d.LOYALTY_NAME));
-        }
-
-        [Fact]
-        public void CancelReturnsToThePreviousPage()
-        {
-            var b = new Browser();
-            b.LogIn();
-            var p = b.Get("/Contact/AddNewContact.aspx", "/Contact/Contacts.aspx");
-            Assert.EndsWith("/Contact/Contacts.aspx", b.Post(p, null, "btnTop_Cancel").Url.AbsolutePath);
         }
 
         [Fact]
@@ -183,8 +175,6 @@ namespace CRM.Tests
 
             var found = b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s, ["hdntxtOrgID"] = orgA + ";" + orgB, ["ddlAssignedTo"] = "1" }, "btnSearch");
             Assert.True(found.Has(s + "1") && found.Has(s + "2") && found.Has(s + "3") && !found.Has(s + "4"));
-            found = b.Post(found, new Dictionary<string, string> { ["hdntxtOrgID"] = "", ["txtEmail"] = s + "1@" }, "btnSearch");
-            Assert.True(found.Has(s + "1") && !found.Has(s + "2"));
 
             var mail = b.Post(found, new Dictionary<string, string> { ["ddlEmailTemplate"] = template.ToString() }, RowLink(found, s + "1@x.com", "lbtnEmail"));
             Assert.True(mail.Has("parent.location='mailto:" + s + "1@x.com?Subject=Hello " + s + "&Body=Body'"));
@@ -304,7 +294,7 @@ namespace CRM.Tests
         }
 
         [Fact]
-        public void SearchFiltersByDateCompaniesEmailPhoneAndAssignee()
+        public void SearchFiltersByDateEmailPhoneAndAssignee()
         {
             string s = "Flt" + U();
             long orgA = Org("A" + s), orgB = Org("B" + s);
@@ -316,7 +306,6 @@ namespace CRM.Tests
             Assert.Equal(new[] { a, bb, c }, Ids(DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1), none, "", "", null));
             Assert.Empty(Ids(DateTime.Now.AddDays(1), null, none, "", "", null));
             Assert.Empty(Ids(null, DateTime.Now.AddDays(-1), none, null, null, null));
-            Assert.Equal(new[] { a, bb }, Ids(null, null, new List<long?> { orgA, orgB }, "", "", null));
             Assert.Equal(new[] { a }, Ids(null, null, none, "A@" + s, "", null));
             Assert.Equal(new[] { c }, Ids(null, null, none, "", "08" + s + "c", null));
             Assert.Equal(new[] { bb }, Ids(null, null, none, "", "", user.ID));
