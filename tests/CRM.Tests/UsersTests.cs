@@ -107,8 +107,8 @@ namespace CRM.Tests
             Assert.True(Lists(Search(b, p, "txtUserName", a), a, c));
             Assert.True(Lists(Search(b, p, "txtEmail", c + "@ex", "txtPhone", "555" + c), c, a));
             Assert.True(Lists(Search(b, p, "ddlRole", "1"), c, a));
-            Assert.True(Lists(Search(b, p, R + "grpAdmin", R + "RadButton1"), c, a));
-            Assert.True(Lists(Search(b, p, R + "grpAdmin", R + "RadButton2"), a, c));
+            Assert.True(Lists(Search(b, p, "txtUserName", c, R + "grpAdmin", R + "RadButton1"), c) && !Lists(Search(b, p, "txtUserName", a, R + "grpAdmin", R + "RadButton1"), a));
+            Assert.True(Lists(Search(b, p, "txtUserName", a, R + "grpAdmin", R + "RadButton2"), a) && !Lists(Search(b, p, "txtUserName", c, R + "grpAdmin", R + "RadButton2"), c));
             var csv = b.Post(b.Get("/Account/Users.aspx"), clicked: "lbtnExportToCSV").Html;
             Assert.Contains("\"" + a + "\",\"F" + a + "\",\"L" + a + "\",\"" + a + "@ex.com\",\"555" + a + "\",\"Sales\",\"True\",\"False\"", csv);
         }
