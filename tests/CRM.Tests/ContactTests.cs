@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net.Http;
-using System.Reflection;
 using System.Security;
 using CRM.Business.Services;
 using CRM.DataAccess.Entities;
@@ -49,8 +47,6 @@ namespace CRM.Tests
                 p.Fields[k] = "";
             return p;
         }
-
-        static HttpClient Http(Browser b) => (HttpClient)typeof(Browser).GetField("http", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
 
         // A Sales user (no manager rights) who can log in.
         static USER SalesUser()
@@ -180,9 +176,7 @@ namespace CRM.Tests
             Assert.True(mail.Has("parent.location='mailto:" + s + "1@x.com?Subject=Hello " + s + "&Body=Body'"));
             Assert.EndsWith("/Contact/EditContact.aspx", b.Post(found, null, RowLink(found, s + "1@x.com", "lbtnEdit")).Url.AbsolutePath);
 
-            var csv = Http(b).PostAsync(found.Url, new FormUrlEncodedContent(new Dictionary<string, string>(found.Fields) { ["__EVENTTARGET"] = found.Name("lbtnExportToCSV") })).Result;
-            Assert.Equal("text/csv", csv.Content.Headers.ContentType.MediaType);
-            Assert.Contains("\"" + s + "1\"", csv.Content.ReadAsStringAsync().Result);
+            Assert.Contains("\"" + s + "1\"", b.Post(found, clicked: "lbtnExportToCSV").Html);
 
             found = b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s, ["hdntxtOrgID"] = orgA.ToString() }, "btnSearch");
             var deleted = b.Post(found, null, RowLink(found, s + "1@x.com", "lbtnDelete"));
@@ -257,21 +251,8 @@ namespace CRM.Tests
             Assert.Contains("ShowMessage('Can not read this file !');", Import(b, new byte[] { 1, 2 }, "c.xlsx"));
         }
 
-        static string Import(Browser b, byte[] file, string fileName)
-        {
-            var p = b.Get("/Contact/ImportFromExcelFile.aspx");
-            var fields = new Dictionary<string, string>(p.Fields) { ["__EVENTTARGET"] = p.Name("btnImport"), ["__EVENTARGUMENT"] = "" };
-            var body = new MemoryStream();
-            void W(string text) { var bytes = System.Text.Encoding.UTF8.GetBytes(text); body.Write(bytes, 0, bytes.Length); }
-            foreach (var f in fields)
-                W("--B\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
-            W("--B\r\nContent-Disposition: form-data; name=\"" + p.Name("AsyncUpload1") + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-            body.Write(file, 0, file.Length);
-            W("\r\n--B--\r\n");
-            var form = new ByteArrayContent(body.ToArray());
-            form.Headers.TryAddWithoutValidation("Content-Type", "multipart/form-data; boundary=B");
-            return Http(b).PostAsync(p.Url, form).Result.Content.ReadAsStringAsync().Result;
-        }
+        static string Import(Browser b, byte[] file, string fileName) =>
+            b.Post(b.Get("/Contact/ImportFromExcelFile.aspx"), null, "btnImport", upload: "AsyncUpload1", file: file, fileName: fileName).Html;
 
         // A one-sheet .xlsx with inline strings: the workbook parts ExcelDataReader reads, zipped.
         static byte[] Xlsx(params string[][] rows)

@@ -87,8 +87,9 @@ namespace CRM.Tests
             return Read(http.SendAsync(request).Result);
         }
 
-        // values: control server IDs (or full names) to their values; clicked: the server ID of a button, or of a link/control raised through __doPostBack.
-        public Page Post(Page page, Dictionary<string, string> values = null, string clicked = null, string argument = "")
+        // values: control server IDs (or full names) to their values; clicked: the server ID of a button, or of a link/control raised through __doPostBack;
+        // upload: the server ID of a file input, sent as multipart with file under fileName.
+        public Page Post(Page page, Dictionary<string, string> values = null, string clicked = null, string argument = "", string upload = null, byte[] file = null, string fileName = null)
         {
             var f = new Dictionary<string, string>(page.Fields);
             foreach (var kv in values ?? new Dictionary<string, string>())
@@ -105,7 +106,15 @@ namespace CRM.Tests
                 else { f["__EVENTTARGET"] = name; f["__EVENTARGUMENT"] = argument; }
             }
             var action = WebUtility.HtmlDecode(Regex.Match(page.Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-            var request = new HttpRequestMessage(HttpMethod.Post, new Uri(page.Url, action)) { Content = new FormUrlEncodedContent(f) };
+            HttpContent content = new FormUrlEncodedContent(f);
+            if (upload != null)
+            {
+                var multipart = new MultipartFormDataContent();
+                foreach (var kv in f) multipart.Add(new StringContent(kv.Value), kv.Key);
+                multipart.Add(new ByteArrayContent(file), page.Name(upload), fileName);
+                content = multipart;
+            }
+            var request = new HttpRequestMessage(HttpMethod.Post, new Uri(page.Url, action)) { Content = content };
             request.Headers.Referrer = page.Url;
             return Read(http.SendAsync(request).Result);
         }

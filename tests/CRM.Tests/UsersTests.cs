@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using CRM.Business.Services;
 using CRM.DataAccess.Entities;
@@ -43,18 +41,8 @@ namespace CRM.Tests
             return b.Post(p, v);
         }
 
-        // Posts the page as multipart with a file in its upload control, as a browser does.
-        static Page PostFile(Browser b, Page p, Dictionary<string, string> values, string clicked, string upload)
-        {
-            var f = new Dictionary<string, string>(p.Fields);
-            foreach (var kv in values) f[p.Name(kv.Key)] = kv.Value;
-            f["__EVENTTARGET"] = p.Name(clicked);
-            var content = new MultipartFormDataContent();
-            foreach (var kv in f) content.Add(new StringContent(kv.Value), kv.Key);
-            content.Add(new ByteArrayContent(new byte[] { 137, 80, 78, 71 }), Regex.Match(p.Html, "name=\"([^\"]*" + upload + ")\"").Groups[1].Value, "a.png");
-            var r = ((HttpClient)typeof(Browser).GetField("http", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b)).PostAsync(p.Url, content).Result;
-            return (Page)typeof(Browser).GetMethod("Read", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { r });
-        }
+        static Page PostFile(Browser b, Page p, Dictionary<string, string> values, string clicked, string upload) =>
+            b.Post(p, values, clicked, upload: upload, file: new byte[] { 137, 80, 78, 71 }, fileName: "a.png");
 
         static Page AddUser(Browser b, string name, string role = "2", bool admin = false)
         {
