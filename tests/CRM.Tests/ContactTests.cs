@@ -173,7 +173,7 @@ namespace CRM.Tests
             Assert.True(found.Has(s + "1") && found.Has(s + "2") && found.Has(s + "3") && !found.Has(s + "4"));
 
             var mail = b.Post(found, new Dictionary<string, string> { ["ddlEmailTemplate"] = template.ToString() }, RowLink(found, s + "1@x.com", "lbtnEmail"));
-            Assert.True(mail.Has("parent.location='mailto:" + s + "1@x.com?Subject=Hello " + s + "&Body=Body'"));
+            Assert.True(mail.Has("parent.location='mailto:" + s + "1@x.com?Subject=Hello " + s + "&Body=Body';"));
             Assert.EndsWith("/Contact/EditContact.aspx", b.Post(found, null, RowLink(found, s + "1@x.com", "lbtnEdit")).Url.AbsolutePath);
 
             Assert.Contains("\"" + s + "1\"", b.Post(found, clicked: "lbtnExportToCSV").Html);

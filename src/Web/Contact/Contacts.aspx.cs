@@ -143,7 +143,7 @@ namespace Web.Contact
                 template = r;
             }
             string email = btn.Text;
-            var script = @"parent.location='mailto:"+HttpUtility.JavaScriptStringEncode(email)+"?Subject="+HttpUtility.JavaScriptStringEncode(template.SUBJECT)+"&Body="+HttpUtility.JavaScriptStringEncode(template.MESSAGE)+"'";
+            var script = @"parent.location='mailto:"+HttpUtility.JavaScriptStringEncode(email)+"?Subject="+HttpUtility.JavaScriptStringEncode(template.SUBJECT)+"&Body="+HttpUtility.JavaScriptStringEncode(template.MESSAGE)+"';";
             ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "", script, true);
         }
         private void LoadAllUser(RadComboBox ddlAssignedTo)
