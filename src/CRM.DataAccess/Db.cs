@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Data;
 using System.Linq;
 using Dapper;
 using Npgsql;
@@ -33,7 +34,7 @@ namespace CRM.DataAccess
             {
                 using (var c = Open())
                 {
-                    var id = c.ExecuteScalar<long>("INSERT INTO " + table + " (" + columns + ") VALUES (" + List(columns, "@{0}") + ") RETURNING id", entity);
+                    var id = c.ExecuteScalar<long>(InsertSql(table, columns), entity);
                     entity.GetType().GetProperty("ID").SetValue(entity, id);
                     return 1;
                 }
@@ -46,7 +47,28 @@ namespace CRM.DataAccess
 
         public static int Update(string table, string columns, object entity)
         {
-            return Write("UPDATE " + table + " SET " + List(columns, "{0} = @{0}") + " WHERE id = @ID", entity);
+            return Write(UpdateSql(table, columns, ""), entity);
+        }
+
+        // The same, inside a transaction: Insert returns the new id, Update the rows changed; more adds SET items.
+        public static long Insert(IDbTransaction t, string table, string columns, object entity)
+        {
+            return t.Connection.ExecuteScalar<long>(InsertSql(table, columns), entity, t);
+        }
+
+        public static int Update(IDbTransaction t, string table, string columns, object entity, string more = "")
+        {
+            return t.Connection.Execute(UpdateSql(table, columns, more), entity, t);
+        }
+
+        static string InsertSql(string table, string columns)
+        {
+            return "INSERT INTO " + table + " (" + columns + ") VALUES (" + List(columns, "@{0}") + ") RETURNING id";
+        }
+
+        static string UpdateSql(string table, string columns, string more)
+        {
+            return "UPDATE " + table + " SET " + List(columns, "{0} = @{0}") + more + " WHERE id = @ID";
         }
 
         static string List(string columns, string format)

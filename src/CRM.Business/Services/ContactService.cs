@@ -87,14 +87,14 @@ namespace CRM.Business.Services
                 using (var c = Db.Open())
                 using (var t = c.BeginTransaction())
                 {
-                    if (isNew) contact.ID = ItemService.Insert(t, "contact", Columns + ", status_note, points, loyalty_id", contact);
-                    else if (ItemService.Update(t, "contact", Columns, contact, ", status_note = COALESCE(@STATUS_NOTE, status_note), points = COALESCE(@POINTS, points), loyalty_id = COALESCE(@LOYALTY_ID, loyalty_id)") == 0) return 0;
+                    if (isNew) contact.ID = Db.Insert(t, "contact", Columns + ", status_note, points, loyalty_id", contact);
+                    else if (Db.Update(t, "contact", Columns, contact, ", status_note = COALESCE(@STATUS_NOTE, status_note), points = COALESCE(@POINTS, points), loyalty_id = COALESCE(@LOYALTY_ID, loyalty_id)") == 0) return 0;
                     for (int i = 0; i < steps.Length; i++)
                     {
                         c.Execute("DELETE FROM " + Steps[i, 0] + " WHERE contact_id = @ID", contact, t);
                         if (steps[i] == null) continue;
                         steps[i].GetType().GetProperty("CONTACT_ID").SetValue(steps[i], contact.ID);
-                        ItemService.Insert(t, Steps[i, 0], Steps[i, 1], steps[i]);
+                        Db.Insert(t, Steps[i, 0], Steps[i, 1], steps[i]);
                     }
                     t.Commit();
                     return 1;

@@ -66,8 +66,8 @@ namespace CRM.Business.Services
                     ItemService.SaveItem(t, item, itemDetails);
                     Stock(t, item.ID, 1);
                     invoice.ITEM_ID = item.ID;
-                    if (isNew) invoice.ID = ItemService.Insert(t, "invoice", Columns, invoice);
-                    else if (ItemService.Update(t, "invoice", Columns, invoice) == 0) return 0;
+                    if (isNew) invoice.ID = Db.Insert(t, "invoice", Columns, invoice);
+                    else if (Db.Update(t, "invoice", Columns, invoice) == 0) return 0;
                     t.Commit();
                     return 1;
                 }

@@ -33,25 +33,15 @@ namespace CRM.Business.Services
             }
         }
 
-        internal static long Insert(IDbTransaction t, string table, string columns, object entity)
-        {
-            return t.Connection.ExecuteScalar<long>("INSERT INTO " + table + " (" + columns + ") VALUES (@" + columns.ToUpperInvariant().Replace(", ", ", @") + ") RETURNING id", entity, t);
-        }
-
-        internal static int Update(IDbTransaction t, string table, string columns, object entity, string more = "")
-        {
-            return t.Connection.Execute("UPDATE " + table + " SET " + string.Join(", ", columns.Split(',').Select(x => x.Trim() + " = @" + x.Trim().ToUpperInvariant())) + more + " WHERE id = @ID", entity, t);
-        }
-
         internal static void SaveItem(IDbTransaction t, ITEM item, List<ITEM_DETAIL> lines)
         {
-            if (item.ID == 0) item.ID = Insert(t, "item", "date_created, date_modified, total_price", item);
-            else Update(t, "item", "date_modified, total_price", item);
+            if (item.ID == 0) item.ID = Db.Insert(t, "item", "date_created, date_modified, total_price", item);
+            else Db.Update(t, "item", "date_modified, total_price", item);
             t.Connection.Execute("DELETE FROM item_detail WHERE item_id = @ID", item, t);
             foreach (var d in lines.Where(x => x.PRODUCT_ID > 0))
             {
                 d.ITEM_ID = item.ID;
-                Insert(t, "item_detail", "item_id, product_id, quantity, price, unit_price, discount_percent, discount_price, gst", d);
+                Db.Insert(t, "item_detail", "item_id, product_id, quantity, price, unit_price, discount_percent, discount_price, gst", d);
             }
         }
     }

@@ -63,8 +63,8 @@ namespace CRM.Business.Services
                     if (quote.ITEM_ID != null) item.ID = quote.ITEM_ID.Value;
                     ItemService.SaveItem(t, item, itemDetails);
                     quote.ITEM_ID = item.ID;
-                    if (isNew) quote.ID = ItemService.Insert(t, "quote", Columns, quote);
-                    else if (ItemService.Update(t, "quote", Columns, quote) == 0) return 0;
+                    if (isNew) quote.ID = Db.Insert(t, "quote", Columns, quote);
+                    else if (Db.Update(t, "quote", Columns, quote) == 0) return 0;
                     t.Commit();
                     return 1;
                 }

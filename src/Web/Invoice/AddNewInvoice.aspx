@@ -11,7 +11,6 @@
             }
             function openOrganization() { return openRadWindow('rwOrganization', '<%= ResolveUrl("~/SearchPopUp/Organization.aspx") %>', { id: '<%= hdntxtOrgID.ClientID %>', name: ['<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>'] }); }
             function openContact() { var org = byId('<%= hdntxtOrgID.ClientID %>').value; return openRadWindow('rwContact', '<%= ResolveUrl("~/SearchPopUp/Contact1.aspx") %>' + (org ? '?OrgID=' + org : ''), { id: '<%= hdntxtConID.ClientID %>', name: ['<%= hdntxtConName.ClientID %>', '<%= txtContactName.ClientID %>'] }); }
-            function clearFields(ids) { ids.forEach(function (id) { byId(id).value = ''; }); return false; }
             function clearOrganization() { return clearFields(['<%= hdntxtOrgID.ClientID %>', '<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>']); }
             function clearContact() { return clearFields(['<%= hdntxtConID.ClientID %>', '<%= hdntxtConName.ClientID %>', '<%= txtContactName.ClientID %>']); }
             function printInvoice() {
@@ -19,21 +18,6 @@
                 if (!id) { ShowMessage('Save the invoice before printing it.'); return false; }
                 return openRadWindow('rwInvoiceReport', '<%= ResolveUrl("~/Invoice/InvoiceReport.aspx") %>?InvoiceID=' + id);
             }
-            // A line's total, its stock left and its discount box follow what is typed; the server reads them back on the postback.
-            document.addEventListener('change', function (e) {
-                var tr = e.target.closest ? e.target.closest('tr') : null;
-                if (!tr || !tr.querySelector('[name$="$rntxtTotalPrice"]')) return;
-                function f(n) { return tr.querySelector('[id*="_' + n + '"]'); }
-                function v(n) { return parseFloat(f(n).value) || 0; }
-                var per = f('rbtnPercent').checked;
-                f('divDiscountPercent').style.display = per ? 'block' : 'none';
-                f('divDiscountPrice').style.display = per ? 'none' : 'block';
-                var t = v('rntxtUnitPrice') * v('rntxtQuantity');
-                t += t * v('rntxtGST') / 100;
-                t -= per ? t * v('rntxtDiscountPercent') / 100 : v('rntxtDiscountPrice');
-                f('rntxtTotalPrice').value = Math.max(t, 0);
-                f('rntxtCurrentBalance').value = v('rntxtBalance') - v('rntxtQuantity');
-            }, true);
         </script>
     </telerik:RadCodeBlock>
     <h2>New invoice</h2>

@@ -4,7 +4,6 @@
         <script type="text/javascript">
             function openOrganizations() { return openRadWindow('rwOrganization', '<%= ResolveUrl("~/SearchPopUp/Organization.aspx") %>?flag=true', { id: '<%= hdntxtOrgID.ClientID %>', name: ['<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>'] }); }
             function openContacts() { return openRadWindow('rwContact', '<%= ResolveUrl("~/SearchPopUp/Contact1.aspx") %>?flag=true' + (byId('<%= hdntxtOrgID.ClientID %>').value ? '&OrgID=' + byId('<%= hdntxtOrgID.ClientID %>').value : ''), { id: '<%= hdntxtConID.ClientID %>', name: ['<%= hdntxtConName.ClientID %>', '<%= txtContactName.ClientID %>'] }); }
-            function clearFields(ids) { ids.forEach(function (id) { byId(id).value = ''; }); return false; }
             function clearOrganizations() { return clearFields(['<%= hdntxtOrgID.ClientID %>', '<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>']); }
             function clearContacts() { return clearFields(['<%= hdntxtConID.ClientID %>', '<%= hdntxtConName.ClientID %>', '<%= txtContactName.ClientID %>']); }
         </script>

@@ -11,27 +11,8 @@
             }
             function openOrganization() { return openRadWindow('rwOrganization', '<%= ResolveUrl("~/SearchPopUp/Organization.aspx") %>', { id: '<%= hdntxtOrgID.ClientID %>', name: ['<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>'] }); }
             function openContact() { var org = byId('<%= hdntxtOrgID.ClientID %>').value; return openRadWindow('rwContact', '<%= ResolveUrl("~/SearchPopUp/Contact1.aspx") %>' + (org ? '?OrgID=' + org : ''), { id: '<%= hdntxtConID.ClientID %>', name: ['<%= hdntxtConName.ClientID %>', '<%= txtContactName.ClientID %>'] }); }
-            function clearFields(ids) { ids.forEach(function (id) { byId(id).value = ''; }); return false; }
             function clearOrganization() { return clearFields(['<%= hdntxtOrgID.ClientID %>', '<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>']); }
             function clearContact() { return clearFields(['<%= hdntxtConID.ClientID %>', '<%= hdntxtConName.ClientID %>', '<%= txtContactName.ClientID %>']); }
-            // A line shows the discount box its radio picks; its total and the footer follow what is typed (the rntxt*_TextChanged handlers recompute them on the postback).
-            function line(tr, typed) {
-                function f(n) { return tr.querySelector('[id*="_' + n + '"]'); }
-                function v(n) { return parseFloat(f(n).value) || 0; }
-                var per = f('rbtnPercent').checked;
-                f('divDiscountPercent').style.display = per ? 'block' : 'none';
-                f('divDiscountPrice').style.display = per ? 'none' : 'block';
-                if (!typed) return;
-                var t = v('rntxtUnitPrice') * v('rntxtQuantity');
-                t += t * v('rntxtGST') / 100;
-                t -= per ? t * v('rntxtDiscountPercent') / 100 : v('rntxtDiscountPrice');
-                f('rntxtTotalPrice').value = Math.max(t, 0);
-                var sum = 0;
-                document.querySelectorAll('[name$="$rntxtTotalPrice"]').forEach(function (x) { sum += parseFloat(x.value) || 0; });
-                document.querySelector('[name$="$rntxtTotalPriceFooter"]').value = sum;
-            }
-            document.addEventListener('change', function (e) { var tr = e.target.closest('tr'); if (tr && tr.querySelector('[name$="$rntxtTotalPrice"]')) line(tr, true); }, true);
-            window.addEventListener('load', function () { document.querySelectorAll('[name$="$rntxtTotalPrice"]').forEach(function (x) { line(x.closest('tr'), false); }); });
         </script>
     </telerik:RadCodeBlock>
     <div id="divContent" runat="server">
