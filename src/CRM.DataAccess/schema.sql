@@ -74,6 +74,10 @@ CREATE TABLE terms_and_conditions (id bigserial PRIMARY KEY, date_created timest
 
 CREATE TABLE description_details (id bigserial PRIMARY KEY, date_created timestamp, description_name text, description text);
 
+CREATE TABLE delivery_note (id bigserial PRIMARY KEY, date_created timestamp);
+
+CREATE TABLE delivery_note_detail (id bigserial PRIMARY KEY, delivery_note_id bigint NOT NULL REFERENCES delivery_note, product_name text, product_description text, quantity text);
+
 CREATE TABLE organization (
     id bigserial PRIMARY KEY,
     created_by bigint,

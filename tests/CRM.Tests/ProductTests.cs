@@ -75,13 +75,16 @@ namespace CRM.Tests
             Assert.True(p.Has(DateTime.Today.AddDays(7).ToString("yyyy-MM-dd")) && p.Has("no_image_for_this_product.gif"));
             p = b.Post(p, new Dictionary<string, string> { ["txtProductName"] = name, ["txtSerialNo"] = "PN-" + name, ["rntxtUnitprice"] = "12.5",
                 ["chbGST"] = "on", ["rntxtGST"] = "10", ["chbSales"] = "on", ["rntxtSales"] = "5", ["rntxtService"] = "3", ["ddlUsageUnit"] = "2",
-                ["rntxtQuantity"] = "20", ["txtDescription"] = "Two boxes" }, "btnTop_Save");
+                ["ddlSupplier"] = "1", ["rntxtQuantity"] = "20", ["txtDescription"] = "Two boxes" }, "btnTop_Save");
             Assert.True(p.Has("ShowMessageAndRedirect('Add new product successful !','Products.aspx')"));
             var saved = Find(name);
             Assert.Equal(new double?[] { 12.5, 10, 5, null, 20, 20 }, new[] { saved.UNIT_PRICE, saved.GST_PERCENT, saved.SALES_PERCENT, saved.SERVICE_PERCENT, saved.QTY_IN_STOCK, saved.BALANCE });
             Assert.Equal(2, saved.USAGE_UNIT_ID);
             Assert.Equal(DateTime.Today.AddDays(30), saved.SUPPORT_EXPIRY_DATE);
             Assert.Equal("~/ProductImages/no_image_for_this_product.gif", saved.IMAGE);
+            b.Post(b.Get("/Product/AddNewProduct.aspx"), new Dictionary<string, string> { ["txtProductName"] = name + "B" }, "btnTop_Save");
+            saved = Find(name + "B");
+            Assert.True(saved.MANUFACTURER_ID == null && saved.SALES_PERCENT == null && saved.USAGE_UNIT_ID == null);
         }
 
         [Fact]

@@ -88,6 +88,7 @@ namespace CRM.Tests
             p = Pick(b, b.Post(p, null, "btnAddProduct"), 1, g);
             // An amount discount; the total the script wrote is off and the server works it out again.
             p = Type(b, p, 1, "rntxtDiscountPrice", new Dictionary<string, string> { ["rntxtQuantity"] = "3", ["Discount"] = Row(1, "rbtnPrice"), ["rntxtDiscountPrice"] = "20", ["rntxtTotalPrice"] = "1" });
+            p = Pick(b, p, 1, g);
             p = b.Post(p, null, "btnAddProduct");
             Assert.Equal(new[] { "198", "100", "0", "298" }, Totals(p, 3));
             p = Pick(b, p, 2, w);
@@ -161,7 +162,6 @@ namespace CRM.Tests
             Assert.True(!p.Has(s + "One") && p.Has(s + "Two"));
             p = Target(b, Search(), s + "One", "lbtnDelete");
             Assert.True(p.Has("ShowMessage('Delete quote successful !')") && !p.Has(s + "One") && p.Has(s + "Two"));
-            Assert.Null(ItemService.GetItemByID(one.ITEM_ID));
             var sales = new Browser(); sales.LogIn(user, "Sales@123");
             p = sales.Get("/Quote/Quotes.aspx");
             Assert.True(p.Has(s + "Two") && !p.Has("divAssignedTo"));
@@ -183,6 +183,7 @@ namespace CRM.Tests
             Assert.Equal(new[] { w.ID + " 1 0 0 10" }, Lines(now.ITEM_ID));
             Assert.Equal(1, QuoteService.DeleteQuote(now.ID));
             Assert.Equal(1, ItemService.DeleteItem(now.ITEM_ID.Value));
+            Assert.Equal(0, ItemService.DeleteItem(now.ITEM_ID.Value));
             Assert.Empty(Lines(now.ITEM_ID));
         }
     }

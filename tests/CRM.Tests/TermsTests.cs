@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using CRM.Business.Services;
+using CRM.DataAccess;
 using CRM.DataAccess.Entities;
+using Dapper;
 using Xunit;
 
 namespace CRM.Tests
@@ -110,19 +112,27 @@ namespace CRM.Tests
         }
 
         [Fact]
-        public void DeliveryNoteLinesAreAddedTypedAndRemoved()
+        public void DeliveryNoteLinesAreAddedTypedRemovedAndSaved()
         {
             var b = new Browser(); b.LogIn();
-            var p = b.Get("/Delivery_Note/AddNewDeliveryNote.aspx");
+            string add = "/Delivery_Note/AddNewDeliveryNote.aspx";
+            var p = b.Get(add, "/Home.aspx");
             Assert.Single(Names(p, "txtProduct"));
             p = b.Post(p, new Dictionary<string, string> { [Names(p, "txtProduct")[0]] = "Chair", [Names(p, "txtProductDescription")[0]] = "Oak", [Names(p, "txtQuantity")[0]] = "4" }, "lbtnAddRow");
             p = b.Post(p, new Dictionary<string, string> { [Names(p, "txtProduct")[1]] = "Table", [Names(p, "txtQuantity")[1]] = "1" }, "lbtnAddRow");
             Assert.Equal(3, Names(p, "txtProduct").Count);
             Assert.True(p.Has("value=\"Chair\"") && p.Has("value=\"Oak\"") && p.Has("value=\"Table\""));
 
-            p = b.Post(p, clicked: "lbtnDelete_0");
+            p = b.Post(p, new Dictionary<string, string> { [Names(p, "txtProduct")[2]] = "Lamp" }, "lbtnDelete_0");
             Assert.Equal(2, Names(p, "txtProduct").Count);
-            Assert.True(!p.Has("value=\"Chair\"") && p.Has("value=\"Table\""));
+            Assert.True(!p.Has("value=\"Chair\"") && p.Has("value=\"Table\"") && p.Has("value=\"Lamp\""));
+
+            p = b.Post(b.Post(p, clicked: "lbtnAddRow"), clicked: "btnSave");
+            Assert.True(p.Has("ShowMessageAndRedirect('Add new delivery note successful !','http://127.0.0.1:" + SiteFixture.Port + "/Home.aspx')"));
+            using (var c = Db.Open())
+                Assert.Equal(new[] { "Table  1", "Lamp  " }, c.Query<string>("SELECT concat_ws(' ', product_name, product_description, quantity) FROM delivery_note_detail WHERE delivery_note_id = (SELECT max(id) FROM delivery_note) ORDER BY id"));
+
+            Assert.EndsWith("/Home.aspx", b.Post(b.Get(add, "/Home.aspx"), clicked: "btnCancel").Url.AbsolutePath);
         }
 
         [Fact]

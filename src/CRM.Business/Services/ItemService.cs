@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -22,15 +21,7 @@ namespace CRM.Business.Services
 
         public static int DeleteItem(long itemID)
         {
-            try
-            {
-                using (var c = Db.Open()) c.Execute("DELETE FROM item WHERE id = @itemID", new { itemID });
-                return 1;
-            }
-            catch (Exception)
-            {
-                return 0;
-            }
+            return Db.Write("DELETE FROM item WHERE id = @itemID", new { itemID });
         }
 
         internal static void SaveItem(IDbTransaction t, ITEM item, List<ITEM_DETAIL> lines)

@@ -49,7 +49,7 @@ namespace CRM.Business.Services
 
         public static int DeleteQuote(long quoteID)
         {
-            return Db.Write("WITH i AS (DELETE FROM item WHERE id = (SELECT item_id FROM quote WHERE id = @quoteID)) DELETE FROM quote WHERE id = @quoteID", new { quoteID });
+            return Db.Write("DELETE FROM quote WHERE id = @quoteID", new { quoteID });
         }
 
         static int Save(QUOTE quote, ITEM item, List<ITEM_DETAIL> itemDetails, bool isNew)

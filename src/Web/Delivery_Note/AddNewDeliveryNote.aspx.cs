@@ -4,6 +4,8 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
+using CRM.Business.Services;
+using CRM.DataAccess.Entities;
 using Telerik.Web.UI;
 
 namespace Web.Delivery_Note
@@ -52,12 +54,22 @@ namespace Web.Delivery_Note
 
         protected void btn_Save_Click(object sender, EventArgs e)
         {
-
+            List<DELIVERY_NOTE_DETAIL> details = new List<DELIVERY_NOTE_DETAIL>();
+            foreach (DataRow dr in GetAllRow().Rows)
+            {
+                if (dr["ProductName"].ToString().Trim() != "")
+                    details.Add(new DELIVERY_NOTE_DETAIL { PRODUCT_NAME = dr["ProductName"].ToString(), PRODUCT_DESCRIPTION = dr["ProductDescription"].ToString(), QUANTITY = dr["Quantity"].ToString() });
+            }
+            int result = DeliveryNoteService.AddNewDeliveryNote(new DELIVERY_NOTE { DATE_CREATED = DateTime.Now }, details);
+            if (result == 1)
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Add new delivery note successful !','" + prevPage + "');");
+            else
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not add new delivery note !');");
         }
 
         protected void btn_Cancel_Click(object sender, EventArgs e)
         {
-
+            Response.Redirect(prevPage);
         }
 
         #endregion
@@ -112,7 +124,7 @@ namespace Web.Delivery_Note
             }
             else if (e.CommandName == "Delete")
             {
-                DataTable dtCurrentTable = (DataTable)ViewState["Products"];
+                DataTable dtCurrentTable = GetAllRow();
                 TextBox txtProduct = (TextBox)item.FindControl("txtProduct");
                 DataRow dataRow = null;
                 foreach (DataRow dt in dtCurrentTable.Rows)
@@ -126,6 +138,7 @@ namespace Web.Delivery_Note
                 if (dataRow != null)
                     dtCurrentTable.Rows.Remove(dataRow);
 
+                ViewState["Products"] = dtCurrentTable;
                 RadGrid1.DataSource = dtCurrentTable;
                 RadGrid1.DataBind();
             }

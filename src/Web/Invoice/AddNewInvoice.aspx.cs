@@ -399,7 +399,7 @@ namespace Web.Invoice
             Nullable<double> totalprice = 0;
             totalprice = unitprice * quantity;
             totalprice = totalprice + (totalprice * gst) / 100;
-            if (discountper != null)
+            if (discountper != null && discountper != 0)
                 totalprice = totalprice - (totalprice * discountper) / 100;
             else
                 if (discountpri != null)

@@ -74,7 +74,7 @@
                         <asp:Image ID="productImage" runat="server" Width="40" />
                         <asp:TextBox ID="txtProductName" runat="server" ReadOnly="true" Text='<%# Eval("ProductName") %>' />
                         <asp:LinkButton ID="lbtnProductSearch" runat="server" Text="Search" />
-                        <asp:LinkButton ID="lbtnProductClear" runat="server" CommandName="Clear" Text="Clear" />
+                        <asp:LinkButton ID="lbtnProductClear" runat="server" CommandName="Clear" Text="Clear" CausesValidation="false" />
                         <br /><asp:TextBox ID="txtProductDescription" runat="server" />
                     </ItemTemplate>
                 </telerik:GridTemplateColumn>
@@ -106,7 +106,7 @@
                     <FooterTemplate>Total: <telerik:RadNumericTextBox ID="rntxtTotalPriceFooter" runat="server" ReadOnly="true" /></FooterTemplate>
                 </telerik:GridTemplateColumn>
                 <telerik:GridTemplateColumn UniqueName="Delete" HeaderText="">
-                    <ItemTemplate><asp:LinkButton ID="lbtnDelete" runat="server" CommandName="Delete" Text="Delete" /></ItemTemplate>
+                    <ItemTemplate><asp:LinkButton ID="lbtnDelete" runat="server" CommandName="Delete" Text="Delete" CausesValidation="false" /></ItemTemplate>
                 </telerik:GridTemplateColumn>
             </Columns>
         </MasterTableView>

@@ -805,7 +805,7 @@ namespace Web.Invoice
 
             // check discount type
             // if Percent is choose
-            if (discountper != null)
+            if (discountper != null && discountper != 0)
             {
                 unitprice = rs;
                 quantity = rs * discountper / 100;

@@ -23,6 +23,7 @@ namespace Web.Product
             if (IsPostBack)
                 return;
             assignedToID = null;
+            product = new CRM.DataAccess.Entities.PRODUCT();
             if (Request.UrlReferrer != null)
             {
                 prevPage = Request.UrlReferrer.ToString();

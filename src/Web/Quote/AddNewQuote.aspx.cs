@@ -348,7 +348,7 @@ namespace Web.Quote
             double? p4 = p2 * p3 / 100;
             totalprice = p1 + p4;
 
-            if (discountper != null)
+            if (discountper != null && discountper != 0)
             {
                 double? per1 = totalprice;
                 double? per2 = totalprice;

@@ -458,7 +458,7 @@ namespace Web.Quote
             double? t2 = TotalPrice;
             double? gstPrice = t2 * gst / 100;
             TotalPrice = t1 + gstPrice;
-            if (discountper != null)
+            if (discountper != null && discountper != 0)
             {
                 double? t3 = TotalPrice;
                 double? t4 = TotalPrice;
