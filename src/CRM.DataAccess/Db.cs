@@ -45,9 +45,9 @@ namespace CRM.DataAccess
             }
         }
 
-        public static int Update(string table, string columns, object entity)
+        public static int Update(string table, string columns, object entity, string more = "")
         {
-            return Write(UpdateSql(table, columns, ""), entity);
+            return Write(UpdateSql(table, columns, more), entity);
         }
 
         // The same, inside a transaction: Insert returns the new id, Update the rows changed; more adds SET items.

@@ -65,8 +65,6 @@ namespace Telerik.Web.UI
         {
             base.AddAttributesToRender(writer);
             writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
-            if (!string.IsNullOrEmpty(NavigateUrl))
-                writer.AddAttribute("data-url", NavigateUrl.StartsWith("~") ? ResolveUrl(NavigateUrl) : NavigateUrl);
         }
     }
 
@@ -124,8 +122,6 @@ namespace Telerik.Web.UI
 
         public string GroupName { get; set; }
 
-        public string OnClientClicked { get; set; }
-
         string PostName
         {
             get
@@ -159,8 +155,6 @@ namespace Telerik.Web.UI
         {
             bool toggle = ToggleType != ButtonToggleType.None;
             string click = Attributes["onclick"];
-            if (!toggle && !string.IsNullOrEmpty(OnClientClicked))
-                click = (click == null ? "" : click + ";") + OnClientClicked + "(this, event);";
             if (toggle && AutoPostBack)
                 click = (click == null ? "" : click + ";") + Page.ClientScript.GetPostBackEventReference(this, "");
             writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
@@ -232,13 +226,10 @@ namespace Telerik.Web.UI
 
     public class RadComboBoxSelectedIndexChangedEventArgs : EventArgs
     {
-        public RadComboBoxSelectedIndexChangedEventArgs(string text, string value)
+        public RadComboBoxSelectedIndexChangedEventArgs(string value)
         {
-            Text = text;
             Value = value;
         }
-
-        public string Text { get; private set; }
 
         public string Value { get; private set; }
     }
@@ -321,7 +312,7 @@ namespace Telerik.Web.UI
         void IPostBackDataHandler.RaisePostDataChangedEvent()
         {
             if (SelectedIndexChanged != null)
-                SelectedIndexChanged(this, new RadComboBoxSelectedIndexChangedEventArgs(SelectedItem.Text, SelectedItem.Value));
+                SelectedIndexChanged(this, new RadComboBoxSelectedIndexChangedEventArgs(SelectedItem.Value));
         }
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)

@@ -254,8 +254,6 @@ namespace Telerik.Web.UI
 
     public class GridClientSelectingSettings
     {
-        public bool AllowRowSelect { get; set; }
-
         public bool UseClientSelectColumnOnly { get; set; }
     }
 

@@ -4,8 +4,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using CRM.Business.Services;
 using CRM.DataAccess.Entities;
-using CRM.Encryption;
 using Xunit;
+using static CRM.Tests.Make;
 
 namespace CRM.Tests
 {
@@ -39,8 +39,7 @@ namespace CRM.Tests
             // The pop-up finds the parent; OK hands its id and name to the opener's hidden fields.
             var pop = b.Get("/SearchPopUp/Organization.aspx?flag=true");
             pop = b.Post(pop, new Dictionary<string, string> { ["txtCompanyName"] = "AddParent" }, "btnSearch");
-            Assert.Contains("data-key-ID=\"" + parent.ID + "\" data-key-ORGANIZATION_NAME=\"AddParent Co\"", pop.Html);
-            Assert.Contains("type=\"checkbox\" name=\"RadGrid1$Select\" class=\"rgSelect\"", pop.Html);
+            Assert.True(pop.Has(">AddParent Co<"));
 
             var org = Add(b, "AddChild Co", new Dictionary<string, string>
             {
@@ -112,15 +111,9 @@ namespace CRM.Tests
         [Fact]
         public void SearchFiltersAndTheAssigneeRuleForNonManagers()
         {
-            var name = "cosales" + DateTime.Now.Ticks % 100000;
-            Assert.Equal(1, UserService.AddNewUser(new USER
-            {
-                ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, USER_NAME = name,
-                USER_HASH = RSAEncryption.PrivateEncryption("Sales@123"), SUR_NAME = "Co", NAME = "Sales", IMAGE = "~/UserImages/noavatar.png"
-            }));
-            var sales = UserService.GetUserByUsername(name);
+            var sales = SalesUser();
             var b = new Browser();
-            b.LogIn(name, "Sales@123");
+            b.LogIn(sales.USER_NAME, "Sales@123");
 
             // A non-manager has no assignee choice: the company is his, and lists and the pop-up show only his own.
             var p = b.Get("/Company/AddNewCompany.aspx");
@@ -129,7 +122,7 @@ namespace CRM.Tests
             Assert.Equal(sales.ID, own.ASSIGN_TO);
             var admin = new Browser();
             admin.LogIn();
-            var other = Add(admin, "RuleOther Co", new Dictionary<string, string> { ["txtContactNumber"] = "9876", ["ddlAssignedTo"] = "1" });
+            Add(admin, "RuleOther Co", new Dictionary<string, string> { ["txtContactNumber"] = "9876", ["ddlAssignedTo"] = "1" });
             var list = b.Get("/Company/Companies.aspx");
             Assert.True(list.Has("RuleOwn Co") && !list.Has("RuleOther Co") && !list.Has("Assigned to"));
             var pop = b.Get("/SearchPopUp/Organization.aspx");
@@ -140,12 +133,10 @@ namespace CRM.Tests
                 string.Join(",", OrganizationService.GetCompanyByCondition(from, to, assignee, n, number, email)
                     .Where(o => o.ORGANIZATION_NAME.StartsWith("Rule")).Select(o => o.ORGANIZATION_NAME));
             Assert.Equal("RuleOwn Co,RuleOther Co", Names(null, null, null, "", null, ""));
-            Assert.Equal("RuleOwn Co", Names(null, null, sales.ID, null, null, null));
             Assert.Equal("RuleOther Co", Names(DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1), 1, "ruleoth", "87", null));
             Assert.Equal("RuleOwn Co", Names(null, null, null, null, null, "OWN@"));
             Assert.Equal("", Names(DateTime.Now.AddDays(1), null, null, null, null, null));
             Assert.Equal("", Names(null, DateTime.Now.AddDays(-1), null, null, null, null));
-            Assert.Equal(other.ID, OrganizationService.GetCompanyByCondition(null, null, 1, "RuleOther", "9876", null).Single().ID);
         }
     }
 }

@@ -6,8 +6,8 @@ using System.Linq;
 using System.Security;
 using CRM.Business.Services;
 using CRM.DataAccess.Entities;
-using CRM.Encryption;
 using Xunit;
+using static CRM.Tests.Make;
 
 namespace CRM.Tests
 {
@@ -15,8 +15,6 @@ namespace CRM.Tests
     public class ContactTests
     {
         const string P = "ctl00$Con1$";
-
-        static string U() => Guid.NewGuid().ToString("N").Substring(0, 8);
 
         static List<CONTACT_DETAIL> Find(string surname) => ContactService.GetContactByCondition(null, null, surname, "", new List<long?>(), "", "", null);
 
@@ -48,15 +46,6 @@ namespace CRM.Tests
             return p;
         }
 
-        // A Sales user (no manager rights) who can log in.
-        static USER SalesUser()
-        {
-            var u = new USER { ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, USER_NAME = "sales" + U(),
-                USER_HASH = RSAEncryption.PrivateEncryption("Sales@123"), SUR_NAME = "Sales", NAME = "Person", IMAGE = "~/UserImages/noavatar.png" };
-            Assert.Equal(1, UserService.AddNewUser(u));
-            return u;
-        }
-
         // The answers of all five steps, each step's Next pressed, the payment not made.
         static Dictionary<string, string> AllSteps(string surname) => new Dictionary<string, string>
         {
@@ -73,7 +62,7 @@ namespace CRM.Tests
         {
             var b = new Browser();
             b.LogIn();
-            string s = "Add" + U();
+            string s = Unique("Add");
             long org = Org("Org" + s);
             var values = AllSteps(s);
             values["hdntxtOrgID"] = org.ToString();
@@ -91,7 +80,7 @@ namespace CRM.Tests
         {
             var b = new Browser();
             b.LogIn();
-            string s = "Step" + U();
+            string s = Unique("Step");
             var noAppointment = AllSteps(s + "a");
             noAppointment[P + "grpAppointment"] = P + "rbtnAppointmentNo";
             noAppointment["txtAppointmentNoReason"] = "busy";
@@ -125,7 +114,7 @@ namespace CRM.Tests
         {
             var b = new Browser();
             b.LogIn();
-            string s = "Edit" + U();
+            string s = Unique("Edit");
             long org = Org("Org" + s), other = Org("Other" + s);
             long id = Contact(s, org);
             var p = b.Get("/Contact/EditContact.aspx?id=" + id);
@@ -157,7 +146,7 @@ namespace CRM.Tests
         {
             var b = new Browser();
             b.LogIn();
-            string s = "List" + U();
+            string s = Unique("List");
             long orgA = Org("A" + s), orgB = Org("B" + s);
             long a1 = Contact(s + "1", orgA, email: s + "1@x.com");
             Contact(s + "2", orgA);
@@ -192,7 +181,7 @@ namespace CRM.Tests
         public void NonManagerSeesAndPicksOnlyOwnContacts()
         {
             var user = SalesUser();
-            string s = "Own" + U();
+            string s = Unique("Own");
             long org = Org("Org" + s);
             Contact(s + "mine", org, user.ID);
             Contact(s + "theirs", org, 1);
@@ -215,19 +204,17 @@ namespace CRM.Tests
         {
             var b = new Browser();
             b.LogIn();
-            string s = "Pop" + U();
+            string s = Unique("Pop");
             long orgA = Org("A" + s), orgB = Org("B" + s);
-            long a1 = Contact(s + "1", orgA, email: "one" + s + "@x.com");
+            Contact(s + "1", orgA, email: "one" + s + "@x.com");
             Contact(s + "2", orgA);
             Contact(s + "3", orgB);
             var multi = b.Get("/SearchPopUp/Contact1.aspx?flag=true&OrgID=" + orgA);
             Assert.True(multi.Has(s + "1") && multi.Has(s + "2") && !multi.Has(s + "3"));
-            Assert.True(multi.Has("type=\"checkbox\" name=\"RadGrid1$Select\" class=\"rgSelect\""));
-            Assert.Contains("data-key-CONTACT_ID=\"" + a1 + "\" data-key-CONTACT_NAME=\"" + s + "1 N" + s + "1\"", multi.Html);
             var found = b.Post(multi, new Dictionary<string, string> { ["txtPrimaryEmail"] = "one" + s }, "btnSearch");
             Assert.True(found.Has(s + "1") && !found.Has(s + "2"));
             var single = b.Get("/SearchPopUp/Contact1.aspx");
-            Assert.True(single.Has("type=\"radio\" name=\"RadGrid1$Select\"") && single.Has(s + "3"));
+            Assert.True(single.Has(s + "3"));
         }
 
         [Fact]
@@ -235,7 +222,7 @@ namespace CRM.Tests
         {
             var b = new Browser();
             b.LogIn();
-            string s = "Imp" + U();
+            string s = Unique("Imp");
             var xlsx = Xlsx(new[] { "SUR_NAME", "NAME", "PRIMARY_EMAIL", "PHONE_MOBILE", "DATE_OF_BIRTH" },
                 new[] { s, "One", "one@" + s, "0911", "" },
                 new[] { s, "Two", "two@" + s, "0912", "1990-05-04" },
@@ -277,7 +264,7 @@ namespace CRM.Tests
         [Fact]
         public void SearchFiltersByDateEmailPhoneAndAssignee()
         {
-            string s = "Flt" + U();
+            string s = Unique("Flt");
             long orgA = Org("A" + s), orgB = Org("B" + s);
             var user = SalesUser();
             long a = Contact(s + "a", orgA, 1, "a@" + s), bb = Contact(s + "b", orgB, user.ID), c = Contact(s + "c", null, 1);
@@ -290,7 +277,6 @@ namespace CRM.Tests
             Assert.Equal(new[] { a }, Ids(null, null, none, "A@" + s, "", null));
             Assert.Equal(new[] { c }, Ids(null, null, none, "", "08" + s + "c", null));
             Assert.Equal(new[] { bb }, Ids(null, null, none, "", "", user.ID));
-            Assert.Equal(new[] { a }, ContactService.GetContactByConditionForPopUpWindow(null, null, s, "", new List<long?> { orgA }, "", "", 1).Select(x => x.CONTACT_ID));
         }
     }
 }

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text.RegularExpressions;
 using CRM.Business.Services;
 using CRM.DataAccess.Entities;
-using CRM.Encryption;
 using Xunit;
+using static CRM.Tests.Make;
 
 namespace CRM.Tests
 {
@@ -19,7 +20,7 @@ namespace CRM.Tests
         // so they stay off the product list's default three months, which other tests page through.
         class Data
         {
-            public string Tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            public string Tag = Unique("");
             public ORGANIZATION Org;
             public CONTACT Con;
             public PRODUCT P1, P2;
@@ -46,7 +47,7 @@ namespace CRM.Tests
             // An invoice made through the service: one line of the first product.
             public INVOICE Invoice(bool saved, double quantity, long assignTo = 1, long status = 1)
             {
-                var inv = new INVOICE { INVOICE_NUMBER = "T-" + Tag + "-" + Guid.NewGuid().ToString("N").Substring(0, 4), SAVED_STATE = saved, ORGANIZATION_ID = Org.ID, CONTACT_ID = Con.ID, STATUS_ID = status, ASSIGNED_TO = assignTo,
+                var inv = new INVOICE { INVOICE_NUMBER = Unique("T-" + Tag + "-"), SAVED_STATE = saved, ORGANIZATION_ID = Org.ID, CONTACT_ID = Con.ID, STATUS_ID = status, ASSIGNED_TO = assignTo,
                     DATE_ENTERED = DateTime.Now, DATE_MODIFIED = DateTime.Now, DUE_DATE = new DateTime(2027, 1, 9), OFFICE_ADDRESS = "1 Main St " + Tag, HOME_POSTAL_CODE = "70000" };
                 var line = new ITEM_DETAIL { PRODUCT_ID = P1.ID, QUANTITY = quantity, UNIT_PRICE = 1000, GST = 10, PRICE = quantity * 1100, DISCOUNT_PERCENT = 0, DISCOUNT_PRICE = 0 };
                 Assert.Equal(1, InvoiceService.AddNewInvoice(inv, new ITEM { DATE_CREATED = DateTime.Now, TOTAL_PRICE = line.PRICE }, new List<ITEM_DETAIL> { line }));
@@ -172,12 +173,11 @@ namespace CRM.Tests
         public void NonManagerSeesOnlyTheirOwnInvoices()
         {
             var d = new Data();
-            var sales = new USER { ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, USER_NAME = "s" + d.Tag, USER_HASH = RSAEncryption.PrivateEncryption("Pw@" + d.Tag), SUR_NAME = "Sales", NAME = d.Tag, IMAGE = "~/UserImages/noavatar.png", DATE_ENTERED = DateTime.Now };
-            Assert.Equal(1, UserService.AddNewUser(sales));
+            var sales = SalesUser();
             var mine = d.Invoice(false, 1, assignTo: sales.ID);
             var admins = d.Invoice(false, 1);
             var b = new Browser();
-            b.LogIn(sales.USER_NAME, "Pw@" + d.Tag);
+            b.LogIn(sales.USER_NAME, "Sales@123");
             var p = b.Get("/Invoice/Invoices.aspx");
             Assert.True(p.Has(mine.INVOICE_NUMBER) && !p.Has(admins.INVOICE_NUMBER));
             Assert.DoesNotContain("divAssignTo", p.Html);
@@ -185,7 +185,7 @@ namespace CRM.Tests
         }
 
         [Fact]
-        public void ReportShowsTheInvoiceAndPrintWritesAnAutoPrintingPdf()
+        public void ReportShowsTheInvoiceAndPrintWritesItToAPdf()
         {
             var d = new Data();
             var inv = d.Invoice(true, 2);
@@ -196,10 +196,30 @@ namespace CRM.Tests
                 Assert.Contains(text, System.Net.WebUtility.HtmlDecode(p.Html));
             p = b.Post(p, null, "print");
             Assert.Contains("src=\"Print.pdf\"", p.Html);
-            var pdf = File.ReadAllText(Path.Combine(SiteFixture.Root, ".run", SiteFixture.Port.ToString(), "site", "Invoice", "Print.pdf"), System.Text.Encoding.GetEncoding("ISO-8859-1"));
-            Assert.StartsWith("%PDF", pdf);
-            Assert.Single(Regex.Matches(pdf, @"/Type\s*/Page\b"));
-            Assert.Contains("this.print(true)", pdf.Replace("\\(", "(").Replace("\\)", ")"));
+            var pdf = PdfText(File.ReadAllBytes(Path.Combine(SiteFixture.Root, ".run", SiteFixture.Port.ToString(), "site", "Invoice", "Print.pdf")));
+            Assert.Contains("Invoice Number: " + inv.INVOICE_NUMBER, pdf);
+            Assert.Contains("Hai nghìn hai trăm đồng", pdf);
+        }
+
+        // The text of a PDF's deflated streams, its <hex> strings read through the ToUnicode ranges of its fonts.
+        static string PdfText(byte[] pdf)
+        {
+            var latin = System.Text.Encoding.GetEncoding("ISO-8859-1");
+            var text = string.Concat(Regex.Matches(latin.GetString(pdf), @"<<([^<>]*FlateDecode[^<>]*)>>\s*stream\r?\n").Cast<Match>().Select(m =>
+            {
+                var length = int.Parse(Regex.Match(m.Groups[1].Value, @"/Length (\d+)").Groups[1].Value);
+                using (var z = new DeflateStream(new MemoryStream(pdf, m.Index + m.Length + 2, length - 2), CompressionMode.Decompress))
+                    return new StreamReader(z, latin).ReadToEnd();
+            }));
+            int Hex(string h) => Convert.ToInt32(h, 16);
+            var map = new Dictionary<int, char>();
+            foreach (Match r in Regex.Matches(text, "<([0-9A-F]{4})><([0-9A-F]{4})><([0-9A-F]{4})>"))
+                for (int g = Hex(r.Groups[1].Value); g <= Hex(r.Groups[2].Value); g++) map[g] = (char)(Hex(r.Groups[3].Value) + g - Hex(r.Groups[1].Value));
+            return Regex.Replace(text, @"<([0-9A-F\s]+)>\s*Tj", m =>
+            {
+                var h = Regex.Replace(m.Groups[1].Value, @"\s", "");
+                return "(" + string.Concat(Enumerable.Range(0, h.Length / 4).Select(i => map[Hex(h.Substring(i * 4, 4))])) + ") Tj";
+            });
         }
     }
 }

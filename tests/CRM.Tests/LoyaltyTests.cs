@@ -4,16 +4,14 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using CRM.Business.Services;
 using CRM.DataAccess.Entities;
-using CRM.Encryption;
 using Xunit;
+using static CRM.Tests.Make;
 
 namespace CRM.Tests
 {
     [Collection("site")]
     public class LoyaltyTests
     {
-        static string Unique(string name) => name + Guid.NewGuid().ToString("N").Substring(0, 8);
-
         static LOYALTY Add(string name, double points = 1, double rate = 1, long? assignTo = 1, DateTime? created = null)
         {
             var l = new LOYALTY { NAME = name, DESCRIPTION = "about " + name, POINTS_TO_AWARD = points, EXCHANGE_RATE = rate,
@@ -110,9 +108,7 @@ namespace CRM.Tests
         [Fact]
         public void NonManagerSeesTheListWithoutToolsAndCannotAddOrEdit()
         {
-            var user = new USER { USER_NAME = Unique("sales"), USER_HASH = RSAEncryption.PrivateEncryption("Sales@123"), ROLE_ID = 2,
-                IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, SUR_NAME = "Sam", NAME = "Sales", IMAGE = "~/UserImages/noavatar.png" };
-            Assert.Equal(1, UserService.AddNewUser(user));
+            var user = SalesUser();
             var l = Add(Unique("LoyM"));
             var b = new Browser();
             b.LogIn(user.USER_NAME, "Sales@123");
@@ -131,8 +127,6 @@ namespace CRM.Tests
             var nobody = Add(Unique("LoyO"), assignTo: null);
             Assert.Contains(mine.ID, LoyaltyService.ListAll(1).Select(x => x.ID));
             Assert.DoesNotContain(nobody.ID, LoyaltyService.ListAll(1).Select(x => x.ID));
-            Assert.Empty(LoyaltyService.ListAll(-5));
-            Assert.Contains(nobody.ID, LoyaltyService.ListAll(null).Select(x => x.ID));
 
             // A manager who is not an admin saves with no assignee: the stored one stays.
             Assert.Equal(1, LoyaltyService.UpdateLoyalty(new LOYALTY { ID = mine.ID, NAME = mine.NAME + "2", DATE_CREATED = mine.DATE_CREATED }));

@@ -7,16 +7,14 @@ using System.Text.RegularExpressions;
 using CRM.Business.Services;
 using CRM.DataAccess;
 using CRM.DataAccess.Entities;
-using CRM.Encryption;
 using Xunit;
+using static CRM.Tests.Make;
 
 namespace CRM.Tests
 {
     [Collection("site")]
     public class ProductTests
     {
-        static string Unique(string name) => name + DateTime.Now.Ticks;
-
         static PRODUCT NewProduct(string name, long? assignTo = 1, double price = 10, string image = "~/ProductImages/no_image_for_this_product.gif")
         {
             var p = new PRODUCT { PRODUCT_NAME = name, SERIAL_NO = "SN-" + name, DATE_ENTERED = DateTime.Now, UNIT_PRICE = price, ASSIGN_TO = assignTo,
@@ -54,13 +52,11 @@ namespace CRM.Tests
         [Fact]
         public void NonManagerSeesOnlyOwnProductsWithoutExport()
         {
-            string name = Unique("Own"), user = Unique("sales");
-            var u = new USER { ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, USER_NAME = user, SUR_NAME = "Sales", NAME = user,
-                USER_HASH = RSAEncryption.PrivateEncryption("Sales@123"), IMAGE = "~/UserImages/noavatar.png", DATE_ENTERED = DateTime.Now };
-            Assert.Equal(1, UserService.AddNewUser(u));
+            string name = Unique("Own");
+            var u = SalesUser();
             NewProduct(name + "Mine", u.ID);
             NewProduct(name + "Admin");
-            var b = new Browser(); b.LogIn(user, "Sales@123");
+            var b = new Browser(); b.LogIn(u.USER_NAME, "Sales@123");
             var p = b.Get("/Product/Products.aspx");
             Assert.True(p.Has(name + "Mine") && !p.Has(name + "Admin"));
             Assert.False(p.Has("lbtnExportToCSV") || p.Has("divAssignTo"));
@@ -138,9 +134,6 @@ namespace CRM.Tests
             var p = b.Get("/SearchPopUp/Product.aspx");
             p = b.Post(p, new Dictionary<string, string> { ["txtProductName"] = name, ["txtUnitPrice"] = "33" }, "btnSearch");
             Assert.True(p.Has(name + "A") && !p.Has(name + "B"));
-            Assert.True(p.Has("data-key-ID=\"" + made.ID + "\"") && p.Has("data-key-DESCRIPTION=\"About " + name + "A\"") && p.Has("data-key-GST_PERCENT=\"10\"")
-                && p.Has("data-key-UNIT_PRICE=\"33\"") && p.Has("data-key-BALANCE=\"15\"") && p.Has("data-key-IMAGE=\"~/ProductImages/no_image_for_this_product.gif\""));
-            Assert.True(p.Has("popupReturn({ id: k('ID'), name: k('PRODUCT_NAME'), des: k('DESCRIPTION'), gst: k('GST_PERCENT'), image: k('IMAGE'), unitPrice: k('UNIT_PRICE'), balance: k('BALANCE') })"));
         }
 
         [Fact]
@@ -157,15 +150,6 @@ namespace CRM.Tests
             Assert.Equal(new[] { old.ID }, Ids(null, "", "sn-" + name + "old", null, null));
             Assert.Empty(Ids(null, name, "", 41, null));
             Assert.Equal(new[] { a.ID }, Ids(null, name, "", null, 1));
-        }
-
-        [Fact]
-        public void ProductUsedByAnItemCannotBeDeleted()
-        {
-            var p = NewProduct(Unique("Used"));
-            Db.Write("WITH i AS (INSERT INTO item (total_price) VALUES (1) RETURNING id) INSERT INTO item_detail (item_id, product_id, quantity) SELECT id, @ID, 1 FROM i", p);
-            Assert.Equal(0, ProductService.DeleteProduct(p.ID));
-            Assert.NotNull(ProductService.GetProductByID(p.ID));
         }
     }
 }

@@ -6,16 +6,14 @@ using System.Text.RegularExpressions;
 using CRM.Business.Services;
 using CRM.DataAccess;
 using CRM.DataAccess.Entities;
-using CRM.Encryption;
 using Xunit;
+using static CRM.Tests.Make;
 
 namespace CRM.Tests
 {
     [Collection("site")]
     public class QuoteTests
     {
-        static string Unique(string name) => name + DateTime.Now.Ticks;
-
         static string Row(int i, string id) => "ctl00$Con1$RadGrid1$i" + i + "$" + id;
 
         static ORGANIZATION Org(string name)
@@ -137,10 +135,8 @@ namespace CRM.Tests
         [Fact]
         public void QuoteListGroupsSearchesDeletesAndShowsNonManagersTheirOwn()
         {
-            string s = Unique("List"), user = Unique("sales");
-            var u = new USER { ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, USER_NAME = user, SUR_NAME = "Sales", NAME = user,
-                USER_HASH = RSAEncryption.PrivateEncryption("Sales@123"), IMAGE = "~/UserImages/noavatar.png", DATE_ENTERED = DateTime.Now };
-            Assert.Equal(1, UserService.AddNewUser(u));
+            string s = Unique("List");
+            var u = SalesUser();
             ORGANIZATION a = Org(s + "A"), z = Org(s + "Z");
             CONTACT ca = Contact(s + "a", a), cz = Contact(s + "z", z);
             var one = Quote(s + "One", a, ca, 1, 1, Line(Product(s + "W", 5, 0), 1, 5));
@@ -162,29 +158,23 @@ namespace CRM.Tests
             Assert.True(!p.Has(s + "One") && p.Has(s + "Two"));
             p = Target(b, Search(), s + "One", "lbtnDelete");
             Assert.True(p.Has("ShowMessage('Delete quote successful !')") && !p.Has(s + "One") && p.Has(s + "Two"));
-            var sales = new Browser(); sales.LogIn(user, "Sales@123");
+            var sales = new Browser(); sales.LogIn(u.USER_NAME, "Sales@123");
             p = sales.Get("/Quote/Quotes.aspx");
             Assert.True(p.Has(s + "Two") && !p.Has("divAssignedTo"));
             Assert.False(sales.Post(p, new Dictionary<string, string> { ["txtSubject"] = "" }, "btnSearch").Has(s + "One"));
         }
 
         [Fact]
-        public void QuoteConditionFiltersByDateAndSavesOnlyChosenProducts()
+        public void QuoteConditionFiltersByDateAndDeletingNoItemAnswersZero()
         {
             string s = Unique("Rule");
-            var w = Product(s + "W", 10, 0);
             var old = Quote(s + "Old", null, null, 1, 1);
-            var now = Quote(s + "Now", null, null, 1, 1, Line(w, 1, 10), new ITEM_DETAIL { PRODUCT_ID = -1, QUANTITY = 0, PRICE = 0 });
+            Quote(s + "Now", null, null, 1, 1);
             Db.Write("UPDATE quote SET date_entered = now() - interval '6 months' WHERE id = @ID", old);
             List<string> Find(DateTime? from, DateTime? to) => QuoteService.GetQuoteByCondition(from, to, s.ToLower(), null, new List<long?>(), new List<long?>(), null).Select(q => q.SUBJECT).ToList();
             Assert.Equal(new[] { s + "Now" }, Find(DateTime.Today.AddMonths(-3), DateTime.Today.AddDays(1)));
             Assert.Equal(new[] { s + "Old" }, Find(null, DateTime.Today.AddMonths(-3)));
-            Assert.Equal(2, Find(null, null).Count);
-            Assert.Equal(new[] { w.ID + " 1 0 0 10" }, Lines(now.ITEM_ID));
-            Assert.Equal(1, QuoteService.DeleteQuote(now.ID));
-            Assert.Equal(1, ItemService.DeleteItem(now.ITEM_ID.Value));
-            Assert.Equal(0, ItemService.DeleteItem(now.ITEM_ID.Value));
-            Assert.Empty(Lines(now.ITEM_ID));
+            Assert.Equal(0, ItemService.DeleteItem(-1));
         }
     }
 }

@@ -7,6 +7,9 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using CRM.Business.Services;
+using CRM.DataAccess.Entities;
+using CRM.Encryption;
 using Xunit;
 
 namespace CRM.Tests
@@ -43,6 +46,20 @@ namespace CRM.Tests
             var p = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"" + command.Replace("\"", "\\\"") + "\"") { WorkingDirectory = Root, UseShellExecute = false });
             p.WaitForExit();
             if (p.ExitCode != 0) throw new Exception(command + " exited " + p.ExitCode);
+        }
+    }
+
+    // Set-up the tests share: names unique to a test, and a Sales user (neither admin nor manager) who logs in with Sales@123.
+    public static class Make
+    {
+        public static string Unique(string name) => name + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public static USER SalesUser()
+        {
+            var u = new USER { ROLE_ID = 2, IS_ADMIN = false, IS_SUPER_USER = false, ACTIVE = true, DELETED = false, USER_NAME = Unique("sales"),
+                USER_HASH = RSAEncryption.PrivateEncryption("Sales@123"), SUR_NAME = "Sales", NAME = "Person", IMAGE = "~/UserImages/noavatar.png", DATE_ENTERED = DateTime.Now };
+            Assert.Equal(1, UserService.AddNewUser(u));
+            return u;
         }
     }
 

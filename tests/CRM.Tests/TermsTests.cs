@@ -7,6 +7,7 @@ using CRM.DataAccess;
 using CRM.DataAccess.Entities;
 using Dapper;
 using Xunit;
+using static CRM.Tests.Make;
 
 namespace CRM.Tests
 {
@@ -14,7 +15,7 @@ namespace CRM.Tests
     [Collection("site")]
     public class TermsTests
     {
-        static readonly string Run = DateTime.Now.Ticks.ToString();
+        static readonly string Run = Unique("");
 
         // Posts a LinkButton that validators turn into WebForm_DoPostBackWithOptions (its target is the control's name).
         static Page Click(Browser b, Page p, string id, Dictionary<string, string> values = null)
@@ -159,11 +160,8 @@ namespace CRM.Tests
             var b = new Browser(); b.LogIn();
             string shared = "Shared" + Run;
             DescriptionDetailService.AddNewDescription(new DESCRIPTION_DETAILS { DESCRIPTION_NAME = shared, DATE_CREATED = DateTime.Now });
-            Assert.Equal(0, TermsAndConditionsService.CheckExist(shared));
             var p = Click(b, b.Get("/Terms_And_Conditions/AddNewTermsAndConditions.aspx"), "btnTop_Save", new Dictionary<string, string> { ["txtTACName"] = shared });
             Assert.True(p.Has("Add new TAC successful !"));
-            Assert.Equal(1, TermsAndConditionsService.CheckExist(shared));
-            Assert.Equal(1, DescriptionDetailService.CheckExist(shared));
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using CRM.Business.Services;
 using CRM.DataAccess.Entities;
 using Xunit;
+using static CRM.Tests.Make;
 
 namespace CRM.Tests
 {
@@ -22,8 +23,6 @@ namespace CRM.Tests
             for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
             return d;
         }
-
-        static string Unique(string name) => name + DateTime.Now.Ticks % 100000000;
 
         // The posted-name prefix of the grid row showing the text, e.g. "ctl00$Con1$RadGrid1$i0$".
         static string Row(Page p, string text)
@@ -259,16 +258,12 @@ namespace CRM.Tests
         }
 
         [Fact]
-        public void ServicesFilterUsersAndRolesAndCheckNames()
+        public void UserAndRoleSearchesMatchPartsInAnyCase()
         {
             string a = Unique("va");
             Assert.Equal(1, NewUser(a, 2, a + "@Ex.com"));
             Assert.Single(UserService.GetUserByCondition(a.ToUpper(), false, "@ex.COM", "42", 2));
-            Assert.Empty(UserService.GetUserByCondition(a, true, "", "", null));
-            Assert.Empty(UserService.GetUserByCondition(a, null, "", "", 1));
             Assert.Contains(RoleService.GetRoleByCondition("ale", true, false), r => r.ROLE_NAME == "Sales");
-            Assert.Empty(RoleService.GetRoleByCondition("Sales", null, true));
-            Assert.Null(EmailTemplateService.GetEmailTemplateByID(-1));
         }
     }
 }

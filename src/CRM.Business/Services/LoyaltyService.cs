@@ -37,9 +37,8 @@ namespace CRM.Business.Services
 
         public static int UpdateLoyalty(LOYALTY loyalty)
         {
-            return Db.Write(@"UPDATE loyalty SET date_created = @DATE_CREATED, date_modified = @DATE_MODIFIED, name = @NAME, description = @DESCRIPTION,
-                assign_to_id = COALESCE(@ASSIGN_TO_ID, assign_to_id), assign_to_name = COALESCE(@ASSIGN_TO_NAME, assign_to_name),
-                points_to_award = @POINTS_TO_AWARD, exchange_rate = @EXCHANGE_RATE WHERE id = @ID", loyalty);
+            return Db.Update("loyalty", "date_created, date_modified, name, description, points_to_award, exchange_rate", loyalty,
+                ", assign_to_id = COALESCE(@ASSIGN_TO_ID, assign_to_id), assign_to_name = COALESCE(@ASSIGN_TO_NAME, assign_to_name)");
         }
 
         public static int DeleteLoyalty(long loyaltyID)

@@ -1,10 +1,5 @@
 <%@ Page Title="Edit user" Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" CodeBehind="EditUser.aspx.cs" Inherits="Web.Account.EditUser" %>
 <asp:Content ContentPlaceHolderID="Con1" runat="server">
-    <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server">
-        <script type="text/javascript">
-            function checkMail(box, flagId, required) { document.getElementById(flagId).value = /^[^@\s]+@[^@\s]+$/.test(box.value) || (!required && box.value == '') ? 'ok' : ''; }
-        </script>
-    </telerik:RadCodeBlock>
     <h2>Edit user</h2>
     <div id="divError" runat="server" style="display:none">This user does not exist.</div>
     <div id="divContent" runat="server">

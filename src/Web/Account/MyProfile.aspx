@@ -1,10 +1,5 @@
 <%@ Page Title="My profile" Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" CodeBehind="MyProfile.aspx.cs" Inherits="Web.Account.MyProfile" %>
 <asp:Content ContentPlaceHolderID="Con1" runat="server">
-    <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server">
-        <script type="text/javascript">
-            function checkMail(box, flagId, required) { document.getElementById(flagId).value = /^[^@\s]+@[^@\s]+$/.test(box.value) || (!required && box.value == '') ? 'ok' : ''; }
-        </script>
-    </telerik:RadCodeBlock>
     <h2>My profile</h2>
     <p><asp:LinkButton ID="btnTop_Save" runat="server" Text="Save" OnClick="btn_Save_Click" />
         <asp:LinkButton ID="btnTop_Cancel" runat="server" Text="Cancel" OnClick="btn_Cancel_Click" CausesValidation="false" /></p>

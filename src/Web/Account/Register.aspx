@@ -1,10 +1,5 @@
 <%@ Page Title="Add user" Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" CodeBehind="Register.aspx.cs" Inherits="Web.Account.Register" %>
 <asp:Content ContentPlaceHolderID="Con1" runat="server">
-    <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server">
-        <script type="text/javascript">
-            function checkMail(box, flagId, required) { document.getElementById(flagId).value = /^[^@\s]+@[^@\s]+$/.test(box.value) || (!required && box.value == '') ? 'ok' : ''; }
-        </script>
-    </telerik:RadCodeBlock>
     <h2>Add user</h2>
     <asp:HiddenField ID="hdntxtPrevPage" runat="server" />
     <asp:HiddenField ID="hdntxtImageEntension" runat="server" />

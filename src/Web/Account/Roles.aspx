@@ -18,7 +18,6 @@
     </div>
     <telerik:RadGrid ID="RadGrid1" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="10"
         OnNeedDataSource="RadGrid1_NeedDataSource" OnItemCreated="RadGrid1_ItemCreated" OnItemCommand="RadGrid1_ItemCommand">
-        <ExportSettings FileName="Roles" IgnorePaging="true" OpenInNewWindow="true" />
         <MasterTableView DataKeyNames="ID">
             <Columns>
                 <telerik:GridBoundColumn DataField="ID" UniqueName="ID" HeaderText="ID" Display="false" />

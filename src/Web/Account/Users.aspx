@@ -19,7 +19,6 @@
     <telerik:RadGrid ID="RadGrid1" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="10"
         OnNeedDataSource="RadGrid1_NeedDataSource" OnItemCreated="RadGrid1_ItemCreated" OnItemDataBound="RadGrid1_ItemDataBound"
         OnItemCommand="RadGrid1_ItemCommand" OnPreRender="RadGrid1_PreRender">
-        <ExportSettings FileName="Users" IgnorePaging="true" OpenInNewWindow="true" />
         <MasterTableView DataKeyNames="UserID,ROLE_ID">
             <Columns>
                 <telerik:GridBoundColumn DataField="UserID" UniqueName="UserID" HeaderText="ID" Display="false" />

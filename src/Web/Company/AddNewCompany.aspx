@@ -16,10 +16,7 @@
             function openOrganization() {
                 return openRadWindow('rwOrganization', '<%= ResolveUrl("~/SearchPopUp/Organization.aspx") %>', { id: '<%= hdntxtOrgID.ClientID %>', name: ['<%= hdntxtOrgName.ClientID %>', '<%= txtMemberOf.ClientID %>'] });
             }
-            function clearOrganization() {
-                byId('<%= hdntxtOrgID.ClientID %>').value = byId('<%= hdntxtOrgName.ClientID %>').value = byId('<%= txtMemberOf.ClientID %>').value = '';
-                return false;
-            }
+            function clearOrganization() { return clearFields(['<%= hdntxtOrgID.ClientID %>', '<%= hdntxtOrgName.ClientID %>', '<%= txtMemberOf.ClientID %>']); }
         </script>
     </telerik:RadCodeBlock>
     <asp:HiddenField ID="hdntxtOrgName" runat="server" />

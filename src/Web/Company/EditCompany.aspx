@@ -16,10 +16,7 @@
             function openOrganization() {
                 return openRadWindow('rwOrganization', '<%= ResolveUrl("~/SearchPopUp/Organization.aspx") %>', { id: '<%= hdntxtOrgID.ClientID %>', name: ['<%= hdntxtOrgName.ClientID %>', '<%= txtSubsidary.ClientID %>'] });
             }
-            function clearOrganization() {
-                byId('<%= hdntxtOrgID.ClientID %>').value = byId('<%= hdntxtOrgName.ClientID %>').value = byId('<%= txtSubsidary.ClientID %>').value = '';
-                return false;
-            }
+            function clearOrganization() { return clearFields(['<%= hdntxtOrgID.ClientID %>', '<%= hdntxtOrgName.ClientID %>', '<%= txtSubsidary.ClientID %>']); }
         </script>
     </telerik:RadCodeBlock>
     <asp:HiddenField ID="hdntxtOrgName" runat="server" />

@@ -5,10 +5,7 @@
             function openOrganization() {
                 return openRadWindow('rwOrganization', '<%= ResolveUrl("~/SearchPopUp/Organization.aspx") %>?flag=true', { id: '<%= hdntxtOrgID.ClientID %>', name: ['<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>'] });
             }
-            function clearOrganization() {
-                ['<%= hdntxtOrgID.ClientID %>', '<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>'].forEach(function (id) { document.getElementById(id).value = ''; });
-                return false;
-            }
+            function clearOrganization() { return clearFields(['<%= hdntxtOrgID.ClientID %>', '<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>']); }
         </script>
     </telerik:RadCodeBlock>
     <asp:HiddenField ID="hdntxtOrgName" runat="server" />

@@ -1,40 +1,7 @@
 <%@ Page Title="Edit contact" Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" CodeBehind="EditContact.aspx.cs" Inherits="Web.Contact.EditContact" %>
 <asp:Content ID="Content2" ContentPlaceHolderID="Con1" runat="server">
     <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server">
-        <script type="text/javascript">
-            function el(id) { return document.getElementById(id); }
-            function show(id, on) { el(id).style.display = on ? 'block' : 'none'; }
-            function CheckNull() { el('<%= txtPrimaryEmailValidate.ClientID %>').value = el('<%= txtPrimaryEmail.ClientID %>').value; }
-            // The five steps: a tab shows its step; Next marks the step done and opens the next one.
-            var tabs = ['<%= aStep1.ClientID %>', '<%= aStep2.ClientID %>', '<%= aStep3.ClientID %>', '<%= aStep4.ClientID %>', '<%= aStep5.ClientID %>'];
-            var steps = ['<%= divStep1.ClientID %>', '<%= divStep2.ClientID %>', '<%= divStep3.ClientID %>', '<%= divStep4.ClientID %>', '<%= divStep5.ClientID %>'];
-            var nexts = ['<%= hdntxtNextStep1Clicked.ClientID %>', '<%= hdntxtNextStep2Clicked.ClientID %>', '<%= hdntxtNextStep3Clicked.ClientID %>', '<%= hdntxtNextStep4Clicked.ClientID %>'];
-            function showStep(n) { for (var i = 1; i <= 5; i++) show(steps[i - 1], i == n); return false; }
-            function nextStep(n) { el(nexts[n - 1]).value = '1'; show(tabs[n], true); showStep(n + 1); }
-            function refresh() {
-                show('<%= divContactedProcess.ClientID %>', el('<%= ddlStatus.ClientID %>').value == '1');
-                show('<%= divAppointmentNoReason.ClientID %>', el('<%= rbtnAppointmentNo.ClientID %>').checked);
-                show('<%= btnStep1Next.ClientID %>', el('<%= rbtnAppointmentYes.ClientID %>').checked);
-                show('<%= divQINoReason.ClientID %>', el('<%= rbtnQuotationIssueno.ClientID %>').checked);
-                show('<%= divQIPendingReason.ClientID %>', el('<%= ddlQINoReason.ClientID %>').value == '0');
-                show('<%= divQIRejectedReason.ClientID %>', el('<%= ddlQINoReason.ClientID %>').value == '1');
-                show('<%= btnStep2Next.ClientID %>', el('<%= rbtnQuotationIssueYes.ClientID %>').checked);
-                show('<%= divDCNoReason.ClientID %>', el('<%= rbtnDCNo.ClientID %>').checked);
-                show('<%= divDCAmount.ClientID %>', el('<%= rbtnDCYes.ClientID %>').checked);
-                show('<%= divDCDII.ClientID %>', el('<%= rbtnDCYes.ClientID %>').checked && +el('<%= rntxtAmount.ClientID %>').value != 0);
-                show('<%= divDCDIINoReason.ClientID %>', el('<%= rbtnDCDIINo.ClientID %>').checked);
-                show('<%= btnStep3Next.ClientID %>', el('<%= divDCDII.ClientID %>').style.display == 'block' && el('<%= rbtnDCDIIYes.ClientID %>').checked);
-                show('<%= divPOPendingDate.ClientID %>', el('<%= ddlPOStatus.ClientID %>').value == '0');
-                show('<%= divPOFullII.ClientID %>', el('<%= ddlPOStatus.ClientID %>').value == '1');
-                show('<%= btnStep4Next.ClientID %>', el('<%= ddlPOStatus.ClientID %>').value == '1' && el('<%= rbtnPOFullIIYes.ClientID %>').checked);
-                show('<%= divPaidNoReason.ClientID %>', el('<%= rbtnPaidNo.ClientID %>').checked);
-                show('<%= btnStep5Done.ClientID %>', el('<%= rbtnPaidYes.ClientID %>').checked);
-            }
-            window.addEventListener('load', function () { CheckNull(); refresh(); });
-            function openOrganization() {
-                return openRadWindow('rwOrganization', '<%= ResolveUrl("~/SearchPopUp/Organization.aspx") %>', { id: '<%= hdntxtOrgID.ClientID %>', name: ['<%= hdntxtOrgName.ClientID %>', '<%= txtOrganizationName.ClientID %>'] });
-            }
-        </script>
+        <!-- #include file="ContactScript.inc" -->
     </telerik:RadCodeBlock>
     <asp:HiddenField ID="hdntxtNextStep1Clicked" runat="server" />
     <asp:HiddenField ID="hdntxtNextStep2Clicked" runat="server" />

@@ -35,7 +35,6 @@
                     <asp:LinkButton ID="btnOK" runat="server" Text="OK" OnClientClick="return returnContacts();" />
                 </p>
                 <telerik:RadGrid ID="RadGrid1" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="10" OnNeedDataSource="RadGrid1_NeedDataSource">
-                    <ClientSettings><Selecting AllowRowSelect="true" /></ClientSettings>
                     <MasterTableView DataKeyNames="CONTACT_ID" ClientDataKeyNames="CONTACT_ID,CONTACT_NAME">
                         <Columns>
                             <telerik:GridClientSelectColumn UniqueName="Select" />

@@ -37,7 +37,6 @@
                 <asp:LinkButton ID="btnSearch" runat="server" Text="Search" OnClick="btnSearch_ServerClick" />
                 <telerik:RadGrid ID="RadGrid1" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="10"
                     OnNeedDataSource="RadGrid1_NeedDataSource" OnPreRender="RadGrid1_PreRender">
-                    <ClientSettings><Selecting AllowRowSelect="true" /></ClientSettings>
                     <MasterTableView DataKeyNames="ID" ClientDataKeyNames="ID,ORGANIZATION_NAME">
                         <Columns>
                             <telerik:GridClientSelectColumn UniqueName="Select" />

@@ -30,7 +30,6 @@
                     <button type="button" onclick="chooseProduct();">Choose</button></p>
                 <telerik:RadGrid ID="RadGrid1" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="10" AllowMultiRowSelection="false"
                     OnNeedDataSource="RadGrid1_NeedDataSource" OnItemCreated="RadGrid1_ItemCreated">
-                    <ClientSettings><Selecting AllowRowSelect="true" /></ClientSettings>
                     <MasterTableView DataKeyNames="ID" ClientDataKeyNames="ID,PRODUCT_NAME,DESCRIPTION,GST_PERCENT,IMAGE,UNIT_PRICE,BALANCE">
                         <Columns>
                             <telerik:GridClientSelectColumn UniqueName="Select" />
