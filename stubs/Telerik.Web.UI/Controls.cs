@@ -49,8 +49,6 @@ namespace Telerik.Web.UI
     {
         public RadWindow() : base(HtmlTextWriterTag.Div) { }
 
-        public string NavigateUrl { get; set; }
-
         [PersistenceMode(PersistenceMode.InnerProperty), TemplateInstance(TemplateInstance.Single)]
         public ITemplate ContentTemplate { get; set; }
 

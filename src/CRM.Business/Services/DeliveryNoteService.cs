@@ -18,7 +18,7 @@ namespace CRM.Business.Services
                     foreach (var d in details)
                     {
                         d.DELIVERY_NOTE_ID = note.ID;
-                        d.ID = Db.Insert(t, "delivery_note_detail", "delivery_note_id, product_name, product_description, quantity", d);
+                        Db.Insert(t, "delivery_note_detail", "delivery_note_id, product_name, product_description, quantity", d);
                     }
                     t.Commit();
                     return 1;
