@@ -7,7 +7,7 @@ ROOT=$(pwd)
 PORT=${PORT:-8080}
 DB=${DB:-crm}
 FCGI=$((PORT + 1000))
-MAILPORT=$((PORT + 2000))
+MAILPORT=2525
 RUN=$ROOT/.run/$PORT
 mkdir -p "$RUN/mail"
 pg_ctlcluster 15 main status >/dev/null 2>&1 || pg_ctlcluster 15 main start
@@ -21,6 +21,7 @@ fi
 SITE=$ROOT/src/Web
 if [ "$DB" != crm ] || [ "$PORT" != 8080 ]; then
     SITE=$RUN/site
+    MAILPORT=$((PORT + 2000))
     rm -rf "$SITE" && cp -r "$ROOT/src/Web" "$SITE"
     sed -i "s/Database=crm;/Database=$DB;/; s/port=\"2525\"/port=\"$MAILPORT\"/" "$SITE/Web.config"
 fi

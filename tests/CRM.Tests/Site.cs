@@ -89,10 +89,11 @@ namespace CRM.Tests
     public class Browser
     {
         readonly HttpClient http;
+        readonly CookieContainer cookies = new CookieContainer();
 
         public Browser()
         {
-            http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true })
+            http = new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = true })
             { BaseAddress = new Uri("http://127.0.0.1:" + SiteFixture.Port) };
         }
 
@@ -157,6 +158,12 @@ namespace CRM.Tests
             foreach (Match m in Regex.Matches(p.Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
                 p.Fields[WebUtility.HtmlDecode(m.Groups[1].Value)] = WebUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\n'));
             return p;
+        }
+
+        // The session ends on the server (as after its timeout) while the sign-in cookie stays.
+        public void LoseSession()
+        {
+            foreach (Cookie c in cookies.GetCookies(http.BaseAddress)) if (c.Name == "ASP.NET_SessionId") c.Expired = true;
         }
 
         public Page LogIn(string user = "admin", string password = "Admin@123")

@@ -78,6 +78,8 @@ namespace CRM.Tests
             var u = UserService.GetUserByUsername(c);
             Assert.True(u.IMAGE.StartsWith("~/") && u.IMAGE.EndsWith(".png") && u.ADDRESS_CITY == "Rome" && u.ROLE_ID == 2);
             Assert.True(AddUser(b, a).Has("Username already exists !"));
+            b.Post(b.Get("/Account/Register.aspx"), D("txtUsername", c + "i", "txtPassword", "x", "ddlRole", "2", "chbIsActive", null), "btnTop_Save");
+            Assert.False(UserService.GetUserByUsername(c + "i").ACTIVE);
             Assert.EndsWith("/Account/Users.aspx", b.Post(b.Get("/Account/Register.aspx", "/Account/Users.aspx"), clicked: "btnTop_Cancel").Url.AbsolutePath);
         }
 
@@ -198,6 +200,7 @@ namespace CRM.Tests
             AddUser(Admin(), a);
             var p = new Browser().Get("/Account/Login.aspx");
             Assert.True(new Browser().Post(p, D("txtForgotUserName", Unique("nobody")), "btn_submit").Has("User is not exist !"));
+            Assert.True(new Browser().Post(p, D("txtForgotUserName", a, "txtEmail", "other@ex.com"), "btn_submit").Has("Email is not correct !"));
             Assert.True(new Browser().Post(p, D("txtForgotUserName", a, "txtEmail", a + "@ex.com"), "btn_submit").Has("Successful ! Please check your email !"));
             string mail = null;
             for (int i = 0; i < 20 && mail == null; i++, System.Threading.Thread.Sleep(250))
@@ -241,6 +244,48 @@ namespace CRM.Tests
             var other = new Browser(); other.LogIn(c, "Pw@123");
             Assert.EndsWith("/Home.aspx", other.Get("/Account/Users.aspx").Url.AbsolutePath);
             Assert.EndsWith("/Home.aspx", other.Get("/Account/Roles.aspx").Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void TwoSessionsKeepTheirOwnUserListRoleListReturnPageAndEditedUser()
+        {
+            var a = Admin();
+            string k = Unique(""), u = "w1" + k, v = "w2" + k, m = "wm" + k, role = "Wr" + k;
+            RoleService.AddNewRole(new ROLE { ROLE_NAME = role, ACTIVE = true, IS_MANAGER = true });
+            AddUser(a, u); AddUser(a, v); AddUser(a, m, RoleId(role).ToString());
+            var b = new Browser(); b.LogIn(m, "Pw@123");
+            var p = Search(a, a.Get("/Account/Users.aspx"), "txtUserName", u);
+            var roles = Search(a, a.Get("/Account/Roles.aspx"), "txtRoleName", role);
+            b.Get("/Account/Roles.aspx");
+            b.Post(b.Get("/Account/Users.aspx"), clicked: "lbtnExportToCSV");
+            string size = Regex.Match(p.Html, "name=\"([^\"]*PageSizeComboBox)\"").Groups[1].Value;
+            p = a.Post(p, D(size, "20", "__EVENTTARGET", size));
+            Assert.True(p.Has(">Admin</th>") && Regex.IsMatch(p.Html, "ddlRoleName\"[^>]*>\\s*<option"));
+            Assert.True(Lists(a.Post(roles, D(size, "20", "__EVENTTARGET", size)), role, "Sales"));
+            var cancel = a.Get("/Account/Register.aspx", "/Account/Users.aspx");
+            b.Get("/Account/Register.aspx", "/Home.aspx");
+            Assert.EndsWith("/Account/Users.aspx", a.Post(cancel, clicked: "btnTop_Cancel").Url.AbsolutePath);
+            var e = a.Get("/Account/EditUser.aspx?id=" + UserService.GetUserByUsername(u).ID);
+            b.Get("/Account/EditUser.aspx?id=" + UserService.GetUserByUsername(v).ID);
+            Assert.True(a.Post(e, D("txtTitle", "Boss"), "btnTop_Save").Has("Update user successful !"));
+            Assert.True(UserService.GetUserByUsername(u).TITLE == "Boss" && UserService.GetUserByUsername(v).TITLE != "Boss");
+        }
+
+        [Fact]
+        public void PostbacksOfALostSessionChangeNothing()
+        {
+            var b = Admin();
+            string k = Unique(""), u = "lu" + k, role = "Lr" + k;
+            AddUser(b, u); RoleService.AddNewRole(new ROLE { ROLE_NAME = role, ACTIVE = true });
+            var users = Search(b, b.Get("/Account/Users.aspx"), "txtUserName", u);
+            var roles = Search(b, b.Get("/Account/Roles.aspx"), "txtRoleName", role);
+            var register = b.Get("/Account/Register.aspx");
+            b.LoseSession();
+            string r = Row(users, u);
+            Assert.EndsWith("/Account/Login.aspx", Click(b, users, r + "chbIsAdmin", D(r + "chbIsAdmin", "on")).Url.AbsolutePath);
+            Assert.EndsWith("/Account/Login.aspx", Click(b, roles, Row(roles, role) + "lbtnDelete").Url.AbsolutePath);
+            Assert.EndsWith("/Account/Login.aspx", b.Post(register, D("txtUsername", "ln" + k, "txtPassword", "x", "ddlRole", "2"), "btnTop_Save").Url.AbsolutePath);
+            Assert.True(UserService.GetUserByUsername(u).IS_ADMIN == false && RoleService.CheckExist(role) == 1 && UserService.GetUserByUsername("ln" + k) == null);
         }
 
         [Fact]

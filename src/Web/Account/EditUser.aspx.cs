@@ -14,27 +14,16 @@ namespace Web.Account
 {
     public partial class EditUser : System.Web.UI.Page
     {
-        private static long UserID;
-        private static USER user;
-        private static USER usersession;
-        private static ROLE r = null;
-        private static string prevPage = string.Empty;
+        private long UserID { get { return (long?)ViewState["UserID"] ?? 0; } set { ViewState["UserID"] = value; } }
+        private USER user;
+        private USER usersession;
+        private ROLE r = null;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
         private static string defaultImage = "~/UserImages/noavatar.png";
-        private static bool clickdelete = false;
+        private bool clickdelete { get { return (bool?)ViewState["clickdelete"] ?? false; } set { ViewState["clickdelete"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (IsPostBack)
-                return;
-
-            clickdelete = false;
-
-            if (Request.UrlReferrer != null)
-            {
-                prevPage = Request.UrlReferrer.ToString();
-                hdntxtPrevPage.Value = prevPage;
-            }
-
             usersession = (USER)Session["User"];
 
             if (usersession != null)
@@ -43,6 +32,17 @@ namespace Web.Account
 
                 if (usersession.IS_ADMIN.Value || r.IS_MANAGER)
                 {
+                    if (IsPostBack)
+                        return;
+
+                    clickdelete = false;
+
+                    if (Request.UrlReferrer != null)
+                    {
+                        prevPage = Request.UrlReferrer.ToString();
+                        hdntxtPrevPage.Value = prevPage;
+                    }
+
                     string id = Request.QueryString["id"];
 
                     if (id != null)
@@ -62,6 +62,10 @@ namespace Web.Account
                 {
                     Response.Redirect("../Home.aspx");
                 }
+            }
+            else
+            {
+                Response.Redirect("Login.aspx");
             }
         }
 
@@ -121,7 +125,7 @@ namespace Web.Account
 
             u.CREATED_BY = 1;
             u.DATE_ENTERED = DateTime.Now; //  Modified Date
-            u.MODIFIED_USER_ID = 1;
+            u.MODIFIED_USER_ID = usersession.ID;
             u.DATE_MODIFIED = u.DATE_ENTERED; //  Modified Date
             u.PWD_LAST_CHANGED = u.DATE_ENTERED; //  Modified Date
             u.USER_NAME = txtUsername.Text;

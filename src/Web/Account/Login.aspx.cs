@@ -80,6 +80,13 @@ namespace Web.Account
             if (resultId == 1)
             {
                 USER u = UserService.GetUserByUsername(txtForgotUserName.Text.Trim());
+                if (!string.Equals(u.PRIMARY_EMAIL, txtEmail.Text.Trim(), StringComparison.OrdinalIgnoreCase))
+                {
+                    System.Web.UI.ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "",
+                                       "alert('Email is not correct !');",
+                                                             true);
+                    return;
+                }
 
                 // Reset Password
                 string newPassword = RandomString(8);

@@ -8,24 +8,23 @@ namespace Web.Account
 {
     public partial class Register : System.Web.UI.Page
     {
-        private static string prevPage = string.Empty;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
         private static string defaultImage = "~/UserImages/noavatar.png";
-        private static USER user;
-        private static long UserID;
-        private static ROLE r = null;
+        private USER user;
+        private long UserID;
+        private ROLE r = null;
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (IsPostBack) return;
-            if (Request.UrlReferrer != null)
-                prevPage = Request.UrlReferrer.ToString();
-
             user = (USER)Session["User"];
             if (user != null)
             {
                 r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                 if (user.IS_ADMIN.Value || r.IS_MANAGER)
                 {
+                    if (IsPostBack) return;
+                    if (Request.UrlReferrer != null)
+                        prevPage = Request.UrlReferrer.ToString();
                     LoadRole();
                     if (!user.IS_SUPER_USER.Value)
                     {
@@ -37,6 +36,10 @@ namespace Web.Account
                 {
                     Response.Redirect("../Home.aspx");
                 }
+            }
+            else
+            {
+                Response.Redirect("Login.aspx");
             }
         }
 
@@ -51,9 +54,9 @@ namespace Web.Account
         {
             USER u = new USER();
             u.DELETED = false;
-            u.CREATED_BY = 1;
+            u.CREATED_BY = user.ID;
             u.DATE_ENTERED = DateTime.Now; //  Modified Date
-            u.MODIFIED_USER_ID = 1;
+            u.MODIFIED_USER_ID = user.ID;
             u.DATE_MODIFIED = u.DATE_ENTERED; //  Modified Date
             u.PWD_LAST_CHANGED = u.DATE_ENTERED; //  Modified Date
             u.USER_NAME = txtUsername.Text;
@@ -73,7 +76,6 @@ namespace Web.Account
             {
                 u.ROLE_ID = -1;
             }
-            u.ACTIVE = true;
             u.TITLE = txtTitle.Text;
             u.FAX = txtFax.Text;
             u.DEPARTMENT = txtDepartment.Text;

@@ -11,33 +11,35 @@ namespace Web.Account
 {
     public partial class Roles : System.Web.UI.Page
     {
-        private static List<ROLE> lRole;
-        private static USER user;
-        private static ROLE r;
+        private List<ROLE> lRole { get { return (List<ROLE>)ViewState["lRole"]; } set { ViewState["lRole"] = value; } }
+        private USER user;
+        private ROLE r;
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
+            USER user = (USER)Session["User"];
+            if (user != null)
             {
-                USER user = (USER)Session["User"];
-                if (user != null)
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+                if (user.IS_ADMIN.Value || r.IS_MANAGER)
                 {
-                    r = RoleService.GetRoleByID(user.ROLE_ID.Value);
-                    if (user.IS_ADMIN.Value || r.IS_MANAGER)
-                    {
-                        lRole = bindGrid("", null, null);
-                        RadGrid1.DataSource = lRole;
-                        RadGrid1.DataBind();
-                    }
-                    else
-                    {
-                        Response.Redirect("../Home.aspx");
-                    }
-
+                    if (IsPostBack) return;
+                    lRole = bindGrid("", null, null);
+                    RadGrid1.DataSource = lRole;
+                    RadGrid1.DataBind();
                 }
                 else
                 {
-                    RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Please login before continue !','Login.aspx');");
+                    Response.Redirect("../Home.aspx");
                 }
+
+            }
+            else if (IsPostBack)
+            {
+                Response.Redirect("Login.aspx");
+            }
+            else
+            {
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Please login before continue !','Login.aspx');");
             }
         }
         private List<ROLE> bindGrid(string RoleName, bool? isActive, bool? isManager)

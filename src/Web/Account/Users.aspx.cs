@@ -12,40 +12,41 @@ namespace Web.Account
 {
     public partial class Users : System.Web.UI.Page
     {
-        private static List<USER_DETAIL> UserDetails = new List<USER_DETAIL>();
-        private static USER user;
-        private static bool check;
-        private static ROLE r;
+        private List<USER_DETAIL> UserDetails { get { return (List<USER_DETAIL>)ViewState["UserDetails"]; } set { ViewState["UserDetails"] = value; } }
+        private USER user;
+        private bool check;
+        private ROLE r;
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
+            user = (USER)Session["User"];
+            if (user != null)
             {
-                user = (USER)Session["User"];
-                if (user != null)
+
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+                if (user.IS_ADMIN.Value || r.IS_MANAGER)
                 {
-
-                    r = RoleService.GetRoleByID(user.ROLE_ID.Value);
-                    if (user.IS_ADMIN.Value || r.IS_MANAGER)
-                    {
-                        check = false;
-                        List<USER_DETAIL> lUser = bindGrid("", null, "", "", null);
-                        LoadRole();
-                        LoadEmailTemplate();
-                        UserDetails = LoadListUser(lUser);
-                        RadGrid1.DataSource = UserDetails;
-                        RadGrid1.DataBind();
-                    }
-                    else
-                    {
-                        Response.Redirect("../Home.aspx");
-                    }
-
+                    if (IsPostBack) return;
+                    check = false;
+                    List<USER_DETAIL> lUser = bindGrid("", null, "", "", null);
+                    LoadRole();
+                    LoadEmailTemplate();
+                    UserDetails = LoadListUser(lUser);
+                    RadGrid1.DataSource = UserDetails;
+                    RadGrid1.DataBind();
                 }
                 else
                 {
-                    RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Please login before continue !','Login.aspx');");
+                    Response.Redirect("../Home.aspx");
                 }
 
+            }
+            else if (IsPostBack)
+            {
+                Response.Redirect("Login.aspx");
+            }
+            else
+            {
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Please login before continue !','Login.aspx');");
             }
         }
         public List<USER_DETAIL> LoadListUser(List<USER_DETAIL> uds)
