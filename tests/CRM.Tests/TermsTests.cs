@@ -31,6 +31,15 @@ namespace CRM.Tests
             return b.Post(b.Get(list), new Dictionary<string, string> { [nameBox] = name }, "btnSearch");
         }
 
+        // A second signed-in session, to show that pages keep each session's record and list apart.
+        static Browser LoggedIn()
+        {
+            var b = new Browser(); b.LogIn();
+            return b;
+        }
+
+        static readonly Dictionary<string, string> NoEndDate = new Dictionary<string, string> { ["dpDateCreatedTo"] = "" };
+
         [Fact]
         public void TermsAreAddedOnceListedSearchedExportedAndCancelled()
         {
@@ -44,7 +53,9 @@ namespace CRM.Tests
             Assert.True(b.Get("/Terms_And_Conditions/TermsAndConditions.aspx").Has(name));
             p = Search(b, "/Terms_And_Conditions/TermsAndConditions.aspx", "txtTACName", name);
             Assert.True(p.Has("Pay in 30 days"));
+            Search(LoggedIn(), "/Terms_And_Conditions/TermsAndConditions.aspx", "txtTACName", "none" + Run);
             Assert.Contains(name, b.Post(p, clicked: "lbtnExportToCSV").Html);
+            Assert.True(b.Post(p, NoEndDate, "btnSearch").Has("Pay in 30 days"));
 
             p = Click(b, b.Get(add, "/Terms_And_Conditions/TermsAndConditions.aspx"), "btnTop_Cancel");
             Assert.EndsWith("/Terms_And_Conditions/TermsAndConditions.aspx", p.Url.AbsolutePath);
@@ -60,8 +71,10 @@ namespace CRM.Tests
 
             var p = b.Post(Search(b, list, "txtTACName", "TacEd1" + Run), clicked: "lbtnEdit_0");
             Assert.Contains("EditTermsAndConditions.aspx", p.Url.AbsolutePath);
+            LoggedIn().Get("/Terms_And_Conditions/EditTermsAndConditions.aspx?id=" + TermsAndConditionsService.GetTACByCondition(null, null, "TacEd2" + Run).Single().ID);
             p = Click(b, p, "btnTop_Save", new Dictionary<string, string> { ["txtTACName"] = "TacEd1New" + Run });
             Assert.True(p.Has("Update TAC successful !"));
+            Assert.Single(TermsAndConditionsService.GetTACByCondition(null, null, "TacEd2" + Run));
             p = Click(b, p, "btnTop_Delete");
             Assert.True(p.Has("Delete TAC successful !"));
 
@@ -83,7 +96,9 @@ namespace CRM.Tests
             Assert.True(b.Get(list).Has(name));
             p = Search(b, list, "txtDescriptionName", name);
             Assert.True(p.Has("Blue box"));
+            Search(LoggedIn(), list, "txtDescriptionName", "none" + Run);
             Assert.Contains(name, b.Post(p, clicked: "lbtnExportToCSV").Html);
+            Assert.True(b.Post(p, NoEndDate, "btnSearch").Has("Blue box"));
 
             Assert.EndsWith(list, b.Post(b.Get(add, list), clicked: "btnCancel").Url.AbsolutePath);
         }
@@ -98,8 +113,10 @@ namespace CRM.Tests
 
             var p = b.Post(Search(b, list, "txtDescriptionName", "DdEd1" + Run), clicked: "lbtnEdit_0");
             Assert.Contains("EditDescriptionDetail.aspx", p.Url.AbsolutePath);
+            LoggedIn().Get("/Description_Details/EditDescriptionDetail.aspx?id=" + DescriptionDetailService.GetDescriptionByCondition(null, null, "DdEd2" + Run).Single().ID);
             p = b.Post(p, new Dictionary<string, string> { ["txtDescriptionName"] = "DdEd1New" + Run }, "btnSave");
             Assert.True(p.Has("Update Description successful !"));
+            Assert.Single(DescriptionDetailService.GetDescriptionByCondition(null, null, "DdEd2" + Run));
             Assert.True(b.Post(p, clicked: "btnDelete").Has("Delete Description successful !"));
 
             p = b.Post(Search(b, list, "txtDescriptionName", "DdEd2" + Run), clicked: "lbtnDelete_0");
@@ -134,6 +151,30 @@ namespace CRM.Tests
                 Assert.Equal(new[] { "Table  1", "Lamp  " }, c.Query<string>("SELECT concat_ws(' ', product_name, product_description, quantity) FROM delivery_note_detail WHERE delivery_note_id = (SELECT max(id) FROM delivery_note) ORDER BY id"));
 
             Assert.EndsWith("/Home.aspx", b.Post(b.Get(add, "/Home.aspx"), clicked: "btnCancel").Url.AbsolutePath);
+            Assert.True(b.Post(b.Get(add, "/Home.aspx?by=O'Brien"), clicked: "btnSave").Has("/Home.aspx?by=O\\u0027Brien')"));
+        }
+
+        [Fact]
+        public void EmailTemplatesAreEditedAndDeletedInTheirOwnSession()
+        {
+            var b = LoggedIn();
+            var other = LoggedIn();
+            string tag = "Et" + Run;
+            var ids = new[] { "1", "2", "3" }.Select(n =>
+            {
+                var t = new EMAIL_TEMPLATE { TEMPLATE_NAME = tag + n, SUBJECT = "S", DESCRIPTION = "D", MESSAGE = "M" };
+                EmailTemplateService.addNewEmailTemplate(t);
+                return t.ID;
+            }).ToArray();
+            var p = b.Get("/EmailTemplate/EditEmailTemplate.aspx?id=" + ids[0]);
+            other.Get("/EmailTemplate/EditEmailTemplate.aspx?id=" + ids[1]);
+            Assert.True(b.Post(p, new Dictionary<string, string> { ["txtTemplateName"] = tag + "1x" }, "btnTop_Save").Has("Update email template successful !"));
+            Assert.Equal(new[] { tag + "1x", tag + "2" }, ids.Take(2).Select(id => EmailTemplateService.GetEmailTemplateByID(id).TEMPLATE_NAME));
+
+            p = Search(b, "/EmailTemplate/EmailTemplates.aspx", "txtTemplateName", tag);
+            Search(other, "/EmailTemplate/EmailTemplates.aspx", "txtTemplateName", tag + "3");
+            p = b.Post(p, clicked: "lbtnDelete_0");
+            Assert.True(p.Has("Delete email template successful !") && !p.Has(">" + tag + "1x<") && p.Has(">" + tag + "2<") && p.Has(">" + tag + "3<"));
         }
 
         [Fact]

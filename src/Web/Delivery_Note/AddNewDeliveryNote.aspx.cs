@@ -12,7 +12,7 @@ namespace Web.Delivery_Note
 {
     public partial class AddNewDeliveryNote : System.Web.UI.Page
     {
-        private static string prevPage = string.Empty;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -62,7 +62,7 @@ namespace Web.Delivery_Note
             }
             int result = DeliveryNoteService.AddNewDeliveryNote(new DELIVERY_NOTE { DATE_CREATED = DateTime.Now }, details);
             if (result == 1)
-                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Add new delivery note successful !','" + prevPage + "');");
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Add new delivery note successful !','" + HttpUtility.JavaScriptStringEncode(prevPage) + "');");
             else
                 RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not add new delivery note !');");
         }

@@ -11,7 +11,7 @@ namespace Web.Description_Details
 {
     public partial class AddNewDescriptionDetail : System.Web.UI.Page
     {
-        private static string prevPage = string.Empty;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -13,8 +13,8 @@ namespace Web.Description_Details
 {
     public partial class DescriptionDetails : System.Web.UI.Page
     {
-        private static List<DESCRIPTION_DETAILS> dds;
-        private static USER user;
+        private List<DESCRIPTION_DETAILS> dds { get { return (List<DESCRIPTION_DETAILS>)ViewState["dds"]; } set { ViewState["dds"] = value; } }
+        private USER user;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -62,7 +62,7 @@ namespace Web.Description_Details
 
         protected void btnSearch_ServerClick(object sender, EventArgs e)
         {
-            dds = bindGrid(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate.Value.AddHours(24), txtDescriptionName.Text.Trim());
+            dds = bindGrid(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate?.AddHours(24), txtDescriptionName.Text.Trim());
 
             RadGrid1.DataSource = dds;
             RadGrid1.DataBind();

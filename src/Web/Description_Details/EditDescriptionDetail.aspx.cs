@@ -11,9 +11,9 @@ namespace Web.Description_Details
 {
     public partial class EditDescriptionDetail : System.Web.UI.Page
     {
-        private static string prevPage = string.Empty;
-        private static DESCRIPTION_DETAILS dd;
-        private static long ddID;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
+        private DESCRIPTION_DETAILS dd { get { return (DESCRIPTION_DETAILS)ViewState["dd"]; } set { ViewState["dd"] = value; } }
+        private long ddID { get { return (long?)ViewState["ddID"] ?? 0; } set { ViewState["ddID"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -52,6 +52,8 @@ namespace Web.Description_Details
 
         private int updateDescription()
         {
+            if (dd == null)
+                return 0;
             dd.DESCRIPTION_NAME = txtDescriptionName.Text.Trim();
             dd.DESCRIPTION = txtDescription.Text.Trim();
 

@@ -14,7 +14,7 @@ namespace Web.EmailTemplate
 {
     public partial class AddNewEmailTemplate : System.Web.UI.Page
     {
-        private static string prevPage = string.Empty;
+        private string prevPage = string.Empty;
         #region Protected Members
 
         protected void Page_Load(object sender, EventArgs e)
@@ -46,6 +46,8 @@ namespace Web.EmailTemplate
                 {
                     RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Create new email template successful !','EmailTemplates.aspx');");
                 }
+                else
+                    RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not create email template !');");
             }
             catch
             {

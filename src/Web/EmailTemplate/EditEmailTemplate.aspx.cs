@@ -14,9 +14,9 @@ namespace Web.EmailTemplate
 {
     public partial class EditEmailTemplate : System.Web.UI.Page
     {
-        private static string prevPage = string.Empty;
-        private static string requestEdit = string.Empty;
-        private static EMAIL_TEMPLATE emailtemplate;
+        private string prevPage = string.Empty;
+        private string requestEdit = string.Empty;
+        private EMAIL_TEMPLATE emailtemplate { get { return (EMAIL_TEMPLATE)ViewState["emailtemplate"]; } set { ViewState["emailtemplate"] = value; } }
         #region Protected Members
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -65,7 +65,7 @@ namespace Web.EmailTemplate
         protected void btn_Save_Click(object sender, EventArgs e)
         {
             EMAIL_TEMPLATE entity = new EMAIL_TEMPLATE();
-            entity.ID = emailtemplate.ID;
+            entity.ID = emailtemplate?.ID ?? 0;
             entity.DESCRIPTION = txtDescription.Text;
             entity.MESSAGE=txtMessage.Text;
             entity.SUBJECT = txtSubject.Text;

@@ -12,7 +12,7 @@ namespace Web.EmailTemplate
 {
     public partial class EmailTemplates : System.Web.UI.Page
     {
-        private static List<EMAIL_TEMPLATE> emails;
+        private List<EMAIL_TEMPLATE> emails { get { return (List<EMAIL_TEMPLATE>)ViewState["emails"]; } set { ViewState["emails"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -71,12 +71,11 @@ namespace Web.EmailTemplate
 
                     long emailID = Convert.ToInt64(item.GetDataKeyValue("ID").ToString());
 
-                    EMAIL_TEMPLATE dt_remove = emails.Where(x => x.ID == emailID).FirstOrDefault();
-                    emails.Remove(dt_remove);
-
                     int result = EmailTemplateService.DeleteEmailTemplate(emailID);
                     if (result == 1)
                     {
+                        EMAIL_TEMPLATE dt_remove = emails.Where(x => x.ID == emailID).FirstOrDefault();
+                        emails.Remove(dt_remove);
                         RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Delete email template successful !');");
                     }
                     else

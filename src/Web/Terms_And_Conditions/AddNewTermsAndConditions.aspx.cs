@@ -5,7 +5,7 @@ namespace Web.Terms_And_Conditions
 {
     public partial class AddNewTermsAndConditions : System.Web.UI.Page
     {
-        private static string prevPage = string.Empty;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (IsPostBack)

@@ -5,9 +5,9 @@ namespace Web.Terms_And_Conditions
 {
     public partial class EditTermsAndConditions : System.Web.UI.Page
     {
-        private static string prevPage = string.Empty;
-        private static TERMS_AND_CONDITIONS TAC = null;
-        private static long tacID;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
+        private TERMS_AND_CONDITIONS TAC { get { return (TERMS_AND_CONDITIONS)ViewState["TAC"]; } set { ViewState["TAC"] = value; } }
+        private long tacID { get { return (long?)ViewState["tacID"] ?? 0; } set { ViewState["tacID"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (IsPostBack)
@@ -40,6 +40,8 @@ namespace Web.Terms_And_Conditions
         }
         private int updateTAC()
         {
+            if (TAC == null)
+                return 0;
             TAC.NAME = txtTACName.Text.Trim();
             TAC.DESCRIPTION = txtDescription.Text.Trim();
             return TermsAndConditionsService.UpdateTAC(TAC);

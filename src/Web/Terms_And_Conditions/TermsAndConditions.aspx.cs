@@ -7,8 +7,8 @@ namespace Web.Terms_And_Conditions
 {
     public partial class TermsAndConditions : System.Web.UI.Page
     {
-        private static List<TERMS_AND_CONDITIONS> TACs = null;
-        private static USER user = null;
+        private List<TERMS_AND_CONDITIONS> TACs { get { return (List<TERMS_AND_CONDITIONS>)ViewState["TACs"]; } set { ViewState["TACs"] = value; } }
+        private USER user = null;
         protected void Page_Load(object sender, EventArgs e)
         {
             //Checking Auto Postback
@@ -46,7 +46,7 @@ namespace Web.Terms_And_Conditions
 
         protected void btnSearch_ServerClick(object sender, EventArgs e)
         {
-            TACs = bindGrid(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate.Value.AddHours(24), txtTACName.Text.Trim());
+            TACs = bindGrid(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate?.AddHours(24), txtTACName.Text.Trim());
             RadGrid1.DataSource = TACs;
             RadGrid1.DataBind();
         }
