@@ -31,6 +31,15 @@ namespace CRM.Tests
             return Regex.Match(row, "id=\"([^\"]*_" + tool + "_\\d+)\"").Groups[1].Value;
         }
 
+        // Another session: a Sales user who has searched the list for nothing.
+        static Browser SalesSearch()
+        {
+            var b = new Browser();
+            b.LogIn(SalesUser().USER_NAME, "Sales@123");
+            b.Post(b.Get("/Loyalty/Loyalty.aspx"), new Dictionary<string, string> { ["txtLoyaltyName"] = "none" }, "btnSearch");
+            return b;
+        }
+
         [Fact]
         public void ListSearchesByDateNamePointsRateAndAssignee()
         {
@@ -52,6 +61,8 @@ namespace CRM.Tests
             Assert.Equal(new[] { prefix + "A" }, Rows(p));
             p = b.Post(p, new Dictionary<string, string> { ["ddlAssignedTo"] = "-1", ["dpDateCreatedFrom"] = "2001-05-01", ["dpDateCreatedTo"] = "2001-05-31" }, "btnSearch");
             Assert.Equal(new[] { prefix + "C" }, Rows(p));
+            p = b.Post(p, new Dictionary<string, string> { ["dpDateCreatedTo"] = "" }, "btnSearch");
+            Assert.Equal(new[] { prefix + "A", prefix + "B", prefix + "C" }, Rows(p));
         }
 
         [Fact]
@@ -67,9 +78,11 @@ namespace CRM.Tests
             Assert.EndsWith("/Loyalty/NewLoyalty.aspx", b.Post(list, clicked: "btnAddLoyalty").Url.AbsolutePath);
             Assert.EndsWith("/Loyalty/EditLoyalty.aspx?id=" + l.ID, b.Post(list, clicked: Tool(list, name, "lbtnEdit")).Url.PathAndQuery);
 
+            SalesSearch();
             var p = b.Post(list, clicked: Tool(list, name, "lbtnDelete"));
             Assert.True(p.Has("ShowMessage('Delete loyalty successful !')"));
-            Assert.DoesNotContain(name, Rows(p));
+            Assert.Equal(new[] { name + "Used" }, Rows(p));
+            Assert.True(p.Has("lbtnEdit"));
             Assert.Null(LoyaltyService.GetLoyaltyByID(l.ID));
 
             p = b.Post(p, clicked: Tool(p, name + "Used", "lbtnDelete"));
@@ -84,6 +97,7 @@ namespace CRM.Tests
             var b = new Browser();
             b.LogIn();
             var p = b.Get("/Loyalty/NewLoyalty.aspx");
+            SalesSearch().Get("/Loyalty/NewLoyalty.aspx");
             p = b.Post(p, new Dictionary<string, string> { ["txtName"] = name, ["txtDescription"] = "new one", ["rntxtPointToAward"] = "12.5", ["rntxtExchangeRate"] = "0.5", ["ddlAssignedTo"] = "1" }, "btnTop_Save");
             Assert.True(p.Has("ShowMessageAndRedirect('Add new loyalty successful !','Loyalty.aspx')"));
             var saved = LoyaltyService.GetLoyaltyByCondition(null, null, name, null, null, null).Single();
@@ -99,6 +113,9 @@ namespace CRM.Tests
             var p = b.Get("/Loyalty/EditLoyalty.aspx?id=" + l.ID);
             Assert.Equal(l.NAME, p.Fields[p.Name("txtName")]);
             Assert.Equal("4", p.Fields[p.Name("rntxtPointToAward")]);
+            var other = new Browser();
+            other.LogIn();
+            other.Get("/Loyalty/EditLoyalty.aspx?id=" + Add(Unique("LoyE")).ID);
             p = b.Post(p, new Dictionary<string, string> { ["txtName"] = l.NAME + "X", ["rntxtExchangeRate"] = "6" }, "btnBottom_Save");
             Assert.True(p.Has("ShowMessageAndRedirect('Update loyalty successful !','Loyalty.aspx')"));
             var saved = LoyaltyService.GetLoyaltyByID(l.ID);

@@ -12,34 +12,36 @@ namespace Web.Loyalty
     public partial class EditLoyalty : System.Web.UI.Page
     {
         #region Members
-        private static LOYALTY loy;
-        private static USER user;
-        private static string prevPage = string.Empty;
-        private static string requestEdit = string.Empty;
-        private static long? assignedToID = null;
-        private static ROLE r;
+        private LOYALTY loy { get { return (LOYALTY)ViewState["loy"]; } set { ViewState["loy"] = value; } }
+        private USER user;
+        private string prevPage = string.Empty;
+        private string requestEdit = string.Empty;
+        private long? assignedToID = null;
+        private ROLE r;
         #endregion
 
         #region Events
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user == null && IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (!IsPostBack)
             {
-                EditLoyalty.assignedToID = null;
+                assignedToID = null;
 
                 if (Request.UrlReferrer != null)
                 {
-                    EditLoyalty.prevPage = Request.UrlReferrer.ToString();
-                    hdntxtPrevPage.Value = EditLoyalty.prevPage;
+                    prevPage = Request.UrlReferrer.ToString();
+                    hdntxtPrevPage.Value = prevPage;
                 }
-                EditLoyalty.user = (USER)Session["User"];
-                if (EditLoyalty.user != null)
+                if (user != null)
                 {
-                    r = RoleService.GetRoleByID(EditLoyalty.user.ROLE_ID.Value);
-                    if (EditLoyalty.user.IS_ADMIN.Value || r.IS_MANAGER)
+                    r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+                    if (user.IS_ADMIN.Value || r.IS_MANAGER)
                     {
-                        r = RoleService.GetRoleByID(EditLoyalty.user.ROLE_ID.Value);
+                        r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                         requestEdit = Request.QueryString["id"].Trim();
                         LoadAllUser();
                         LoadLoyaltyInfo();
@@ -77,13 +79,13 @@ namespace Web.Loyalty
         {
             try
             {
-                loy = LoyaltyService.GetLoyaltyByID(Convert.ToInt64(EditLoyalty.requestEdit));
-                txtName.Text = EditLoyalty.loy.NAME;
-                txtDescription.Text = EditLoyalty.loy.DESCRIPTION;
-                rntxtPointToAward.Value = EditLoyalty.loy.POINTS_TO_AWARD;
-                rntxtExchangeRate.Value = EditLoyalty.loy.EXCHANGE_RATE;
+                loy = LoyaltyService.GetLoyaltyByID(Convert.ToInt64(requestEdit));
+                txtName.Text = loy.NAME;
+                txtDescription.Text = loy.DESCRIPTION;
+                rntxtPointToAward.Value = loy.POINTS_TO_AWARD;
+                rntxtExchangeRate.Value = loy.EXCHANGE_RATE;
 
-                RadComboBoxItem item = ddlAssignedTo.FindItemByValue(EditLoyalty.loy.ASSIGN_TO_ID.ToString());
+                RadComboBoxItem item = ddlAssignedTo.FindItemByValue(loy.ASSIGN_TO_ID.ToString());
                 if (item != null)
                 {
                     ddlAssignedTo.ClearSelection();
@@ -91,18 +93,22 @@ namespace Web.Loyalty
                 }
             }
             catch
-            { }
+            {
+                RadAjaxManager.GetCurrent(this).ResponseScripts.Add(@"ShowMessage('Can not load this loyalty !');");
+            }
         }
 
         private int updateInvoice()
         {            
+            if (loy == null)
+                return 0;
             LOYALTY lyEdit = new LOYALTY();
-            lyEdit.ID = EditLoyalty.loy.ID;
+            lyEdit.ID = loy.ID;
 
             //Update Date Modify
             DateTime dateNow = DateTime.Now;
             lyEdit.DATE_MODIFIED = dateNow;
-            lyEdit.DATE_CREATED = EditLoyalty.loy.DATE_CREATED;
+            lyEdit.DATE_CREATED = loy.DATE_CREATED;
 
             lyEdit.NAME = txtName.Text;
             lyEdit.DESCRIPTION = txtDescription.Text;
@@ -111,7 +117,7 @@ namespace Web.Loyalty
 
             //Assigned Name
 
-            if (EditLoyalty.user.IS_ADMIN.Value)
+            if (user.IS_ADMIN.Value)
             {
                 if (ddlAssignedTo.SelectedValue != "-1")
                 {

@@ -13,16 +13,20 @@ namespace Web.Loyalty
 {
     public partial class Loyalty : System.Web.UI.Page
     {
-        private static USER user = null;
-        private static List<CRM.DataAccess.Entities.LOYALTY> loyals = null;
-        private static CRM.DataAccess.Entities.ROLE r;
-        private static Int64? assignedtoID;
+        private USER user = null;
+        private List<CRM.DataAccess.Entities.LOYALTY> loyals { get { return (List<CRM.DataAccess.Entities.LOYALTY>)ViewState["loyals"]; } set { ViewState["loyals"] = value; } }
+        private CRM.DataAccess.Entities.ROLE r;
+        private Int64? assignedtoID { get { return (Int64?)ViewState["assignedtoID"]; } set { ViewState["assignedtoID"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (CRM.DataAccess.Entities.USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID((long)user.ROLE_ID);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (!IsPostBack)
             {
                 assignedtoID = null;
-                user = (CRM.DataAccess.Entities.USER)Session["User"];
                 if (user != null)
                 {
                     DateTime dateTime = System.DateTime.Now;
@@ -31,7 +35,6 @@ namespace Web.Loyalty
                     this.dpDateCreatedTo.SelectedDate = System.DateTime.Now;
 
                     LoadAllUser();
-                    r = RoleService.GetRoleByID((long)user.ROLE_ID);
                     if (user.IS_ADMIN.Value == false && r.IS_MANAGER == false)
                     {
                         divAssignedTo.Visible = false;
@@ -118,10 +121,10 @@ namespace Web.Loyalty
                     break;
                 case "Delete":
                     Int64 loID = Convert.ToInt64(item.GetDataKeyValue("ID").ToString());
-                    loyals.Remove(loyals.Where(x => x.ID == loID).FirstOrDefault());
                     int res = LoyaltyService.DeleteLoyalty(loID);
                     if (res == 1)
                     {
+                        loyals.Remove(loyals.Where(x => x.ID == loID).FirstOrDefault());
                         RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Delete loyalty successful !');");
                     }
                     else RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not delete loyalty !');");
@@ -148,7 +151,7 @@ namespace Web.Loyalty
             }
 
             loyals = getDataSource(this.dpDateCreatedFrom.SelectedDate
-                                  , this.dpDateCreatedTo.SelectedDate.Value.AddHours(24)
+                                  , this.dpDateCreatedTo.SelectedDate?.AddHours(24)
                                   , this.txtLoyaltyName.Text.Trim()
                                   , this.rntxtPointToAward.Value
                                   , this.rntxtExchangeRate.Value, assignedtoID);

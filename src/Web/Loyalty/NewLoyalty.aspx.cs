@@ -12,16 +12,18 @@ namespace Web.Loyalty
 {
     public partial class NewLoyalty : System.Web.UI.Page
     {
-        private static string prevPage = String.Empty;
-        private static CRM.DataAccess.Entities.USER user;
-        private static CRM.DataAccess.Entities.ROLE r;
-        private static Int64? assignedToID;
+        private string prevPage = String.Empty;
+        private CRM.DataAccess.Entities.USER user;
+        private CRM.DataAccess.Entities.ROLE r;
+        private Int64? assignedToID;
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (CRM.DataAccess.Entities.USER)Session["User"];
+            if (user == null && IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (!IsPostBack)
             {
                 assignedToID = null;
-                user = (CRM.DataAccess.Entities.USER)Session["User"];
                 if (user != null)
                 {
                     r = RoleService.GetRoleByID((long)user.ROLE_ID);
