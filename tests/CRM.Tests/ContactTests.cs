@@ -73,6 +73,12 @@ namespace CRM.Tests
             var c = Find(s).Single();
             Assert.Equal(org + "|2|3|5|500|True|False|next month|", string.Join("|", c.OrgID, c.SALUTATION_ID, c.LEAD_SOURCE_ID, c.STATUS_FINAL_STEP,
                 c.DEPOSIT_COLLECTED_AMOUNT, c.PROCESS_ORDER_FULL_INVOICE_ISSUE, c.PAYMENT_COLLECTION, c.PAYMENT_COLLECTION_NO_REASON, c.LOYALTY_STARTER_ID));
+
+            // The program restarts while the form is open: the session's user is gone, the save adds nothing and leads to the login.
+            var open = b.Get("/Contact/AddNewContact.aspx");
+            SiteFixture.Sh($"sh stop.sh {SiteFixture.Port} && PORT={SiteFixture.Port} DB={SiteFixture.Db} NOBUILD=1 sh start.sh");
+            Assert.EndsWith("/Account/Login.aspx", b.Post(open, new Dictionary<string, string> { ["txtSurname"] = s + "Lost" }, "btnTop_Save").Url.AbsolutePath);
+            Assert.Empty(Find(s + "Lost"));
         }
 
         [Fact]
@@ -121,6 +127,11 @@ namespace CRM.Tests
             Assert.True(p.Has("value=\"" + s + "\"") && p.Has("Org" + s));
             Assert.Equal(P + "rbtnQuotationIssueYes", p.Fields[P + "grpQuotationIssue"]);
 
+            // Another user opens another contact meanwhile; the save and the delete still act on this one.
+            var otherUser = new Browser();
+            otherUser.LogIn();
+            string otherPage = "/Contact/EditContact.aspx?id=" + Contact(Unique("Else"), other);
+            otherUser.Get(otherPage);
             var r = b.Post(p, new Dictionary<string, string> { ["txtLastName"] = "Changed" }, "btnTop_Save");
             Assert.True(r.Has("ShowMessageAndRedirect('Update contact successful !','Contacts.aspx');"));
             var c = Find(s).Single();
@@ -132,13 +143,22 @@ namespace CRM.Tests
             Assert.True(r.Has("ShowMessageAndRedirect('Company has changed! Add new Contact successful!','Contacts.aspx');"));
             Assert.Equal(new long?[] { org, other }, Find(s).Select(x => x.OrgID).ToArray());
 
-            r = b.Post(b.Get("/Contact/EditContact.aspx?id=" + id), null, "btnTop_Delete");
+            p = b.Get("/Contact/EditContact.aspx?id=" + id);
+            otherUser.Get(otherPage);
+            r = b.Post(p, null, "btnTop_Delete");
             Assert.True(r.Has("ShowMessageAndRedirect('Delete contact successful !','Contacts.aspx');"));
             Assert.Equal(new long?[] { other }, Find(s).Select(x => x.OrgID).ToArray());
 
             p = b.Get("/Contact/EditContact.aspx?id=" + id);
             Assert.Matches("id=\"[^\"]*divContent\" style=\"display:none;\"", p.Html);
             Assert.Matches("id=\"[^\"]*divError\" style=\"display:block;\"", p.Html);
+
+            // No salutation nor lead source, a deposit collected and no deposit invoice answer yet: the page shows, Yes chosen and its Next shown.
+            var bare = new CONTACT { SUR_NAME = Unique("Bare"), ORGANIZATION_ID = other, STATUS_ID = 1, ASSIGNED_USER_ID = 1, DATE_ENTERED = DateTime.Now };
+            ContactService.AddNewContact(bare, new APPOINTMENT { APPOINTMENT1 = true }, new QUOTATION_ISSUES { QUOTATION_ISSUE = true }, new DEPOSIT_COLLECTIONS { DEPOSIT_COLLECTED = true, AMOUNT = 250 }, null, null);
+            p = b.Get("/Contact/EditContact.aspx?id=" + bare.ID);
+            Assert.Equal(P + "rbtnDCDIIYes", p.Fields[P + "grpDCDII"]);
+            Assert.Matches("id=\"[^\"]*btnStep3Next\"[^>]*style=\"display:block;\"", p.Html);
         }
 
         [Fact]
@@ -195,7 +215,11 @@ namespace CRM.Tests
             Assert.True(popup.Has(s + "mine") && !popup.Has(s + "theirs"));
             var values = AllSteps(s + "new");
             values["ddlStatus"] = "2";
-            Assert.True(b.Post(Add(b, values), values, "btnTop_Save").Has("Add new contact successful !"));
+            var form = Add(b, values);
+            var admin = new Browser();
+            admin.LogIn();
+            admin.Get("/Contact/AddNewContact.aspx");
+            Assert.True(b.Post(form, values, "btnTop_Save").Has("Add new contact successful !"));
             Assert.Equal(user.ID, Find(s + "new").Single().ASSIGN_TO_ID);
         }
 
@@ -209,8 +233,16 @@ namespace CRM.Tests
             Contact(s + "1", orgA, email: "one" + s + "@x.com");
             Contact(s + "2", orgA);
             Contact(s + "3", orgB);
-            var multi = b.Get("/SearchPopUp/Contact1.aspx?flag=true&OrgID=" + orgA);
-            Assert.True(multi.Has(s + "1") && multi.Has(s + "2") && !multi.Has(s + "3"));
+            long orgZ = Org("Z" + s);
+            for (int i = 0; i < 9; i++)
+                Contact(s + "p" + i, orgZ);
+            var multi = b.Get("/SearchPopUp/Contact1.aspx?flag=true&OrgID=" + orgA + ";" + orgZ);
+            Assert.True(multi.Has(s + "1") && multi.Has(s + "2") && !multi.Has(s + "3") && !multi.Has(s + "p8"));
+            // A Sales user opens the pop-up meanwhile; paging and searching keep this user's list and filters.
+            var sales = new Browser();
+            sales.LogIn(SalesUser().USER_NAME, "Sales@123");
+            sales.Get("/SearchPopUp/Contact1.aspx");
+            Assert.True(b.Post(multi, null, "Next").Has(s + "p8"));
             var found = b.Post(multi, new Dictionary<string, string> { ["txtPrimaryEmail"] = "one" + s }, "btnSearch");
             Assert.True(found.Has(s + "1") && !found.Has(s + "2"));
             var single = b.Get("/SearchPopUp/Contact1.aspx");
@@ -223,8 +255,8 @@ namespace CRM.Tests
             var b = new Browser();
             b.LogIn();
             string s = Unique("Imp");
-            var xlsx = Xlsx(new[] { "SUR_NAME", "NAME", "PRIMARY_EMAIL", "PHONE_MOBILE", "DATE_OF_BIRTH" },
-                new[] { s, "One", "one@" + s, "0911", "" },
+            var xlsx = Xlsx(new[] { "SUR_NAME", "NAME", "PRIMARY_EMAIL", "PHONE_MOBILE", "DATE_OF_BIRTH", "ASSIGNED_USER_ID", "POINTS" },
+                new[] { s, "One", "one@" + s, "0911", "", "7", "100" },
                 new[] { s, "Two", "two@" + s, "0912", "1990-05-04" },
                 new[] { "", "", "nobody@" + s, "", "" },
                 new[] { s, "Bad", "", "", "not a date" });
@@ -233,6 +265,7 @@ namespace CRM.Tests
             Assert.Equal(new[] { "One", "Two" }, added.Select(c => c.NAME));
             Assert.Equal(new DateTime(1990, 5, 4), added[1].DATE_OF_BIRTH);
             Assert.True(added.All(c => c.ASSIGN_TO_ID == 1 && c.SALUTATION_ID != null && c.DATE_ENTERED != null));
+            Assert.True(ContactService.GetContactByID(added[0].CONTACT_ID).POINTS == 0);
             Assert.True(b.Get("/Contact/EditContact.aspx?id=" + added[0].CONTACT_ID).Has("value=\"one@" + s + "\""));
             Assert.Contains("ShowMessage('Please choose an .xlsx file !');", Import(b, new byte[] { 1, 2 }, "c.txt"));
             Assert.Contains("ShowMessage('Can not read this file !');", Import(b, new byte[] { 1, 2 }, "c.xlsx"));

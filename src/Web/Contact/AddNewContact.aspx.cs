@@ -8,12 +8,15 @@ namespace Web.Contact
     public partial class AddNewContact : System.Web.UI.Page
     {
         #region Declaration
-        private static string prevPage = string.Empty;
-        private static USER user;
-        private static ROLE r;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
+        private USER user;
+        private ROLE r;
         #endregion
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null) r = RoleService.GetRoleByID((long)user.ROLE_ID);
+            else if (IsPostBack) Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack) return;
             this.txtPrimaryEmail.Attributes.Add("onblur", "CheckNull();");
             if (Request.UrlReferrer != null)
@@ -21,7 +24,6 @@ namespace Web.Contact
                 prevPage = Request.UrlReferrer.ToString();
                 hdntxtPrevPage.Value = prevPage;
             }
-            user = (USER)Session["User"];
             if (user == null) return;
             this.LoadLoyalty();
             LoadStatus();
@@ -35,7 +37,6 @@ namespace Web.Contact
         private void LoadLoyalty()
         {
             long? CreatedByID = null;
-            r = RoleService.GetRoleByID((long)user.ROLE_ID);
             if (!(bool)user.IS_ADMIN & !r.IS_MANAGER)
             {
                 CreatedByID = user.ID;

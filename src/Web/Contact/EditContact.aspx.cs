@@ -11,17 +11,20 @@ namespace Web.Contact
 {
     public partial class EditContact : System.Web.UI.Page
     {
-        private static bool Checkchangecompany = false;
-        private static string prevPage = string.Empty;
-        private static string requestEdit = string.Empty;
-        private static string oldOrgID = string.Empty;
-        private static List<HtmlAnchor> aStepControls;
-        private static List<HtmlGenericControl> divStepControls;
-        private static USER user;
-        private static CONTACT_DETAIL conDe;
-        private static ROLE r;
+        private bool Checkchangecompany = false;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
+        private string requestEdit { get { return (string)ViewState["requestEdit"] ?? string.Empty; } set { ViewState["requestEdit"] = value; } }
+        private string oldOrgID { get { return (string)ViewState["oldOrgID"] ?? string.Empty; } set { ViewState["oldOrgID"] = value; } }
+        private List<HtmlAnchor> aStepControls;
+        private List<HtmlGenericControl> divStepControls;
+        private USER user;
+        private CONTACT_DETAIL conDe { get { return (CONTACT_DETAIL)ViewState["conDe"]; } set { ViewState["conDe"] = value; } }
+        private ROLE r;
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null) r = RoleService.GetRoleByID((long)user.ROLE_ID);
+            else if (IsPostBack) Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack)
                 return;
 
@@ -33,7 +36,6 @@ namespace Web.Contact
                 hdntxtPrevPage.Value = prevPage;
             }
 
-            user = (USER)Session["User"];
             if (user != null)
             {
                 Checkchangecompany = false;
@@ -69,7 +71,6 @@ namespace Web.Contact
         private void LoadLoyalty()
         {
             long? uID = null;
-            r = RoleService.GetRoleByID((long)user.ROLE_ID);
 
             if (!(bool)user.IS_ADMIN && !r.IS_MANAGER)
             {
@@ -104,7 +105,9 @@ namespace Web.Contact
             conDe = ContactService.GetContactDetailByID(ConID);
             if (conDe != null)
             {
-                ddlSalutationType.FindItemByValue(conDe.SALUTATION_ID.ToString()).Selected = true;
+                RadComboBoxItem rsal = ddlSalutationType.FindItemByValue(conDe.SALUTATION_ID.ToString());
+                if (rsal != null)
+                    rsal.Selected = true;
 
                 txtSurname.Text = conDe.SUR_NAME;
                 txtLastName.Text = conDe.NAME;
@@ -137,7 +140,9 @@ namespace Web.Contact
                 hdntxtOrgID.Value = conDe.OrgID.ToString();
                 oldOrgID = conDe.OrgID.ToString();
                 txtMobilePhone.Text = conDe.PHONE_MOBILE;
-                ddlLeadSource.FindItemByValue(conDe.LEAD_SOURCE_ID.ToString()).Selected = true;
+                RadComboBoxItem rlead = ddlLeadSource.FindItemByValue(conDe.LEAD_SOURCE_ID.ToString());
+                if (rlead != null)
+                    rlead.Selected = true;
                 txtHomePhone.Text = conDe.PHONE_HOME;
                 txtDesignation.Text = conDe.DESIGNATION;
                 txtSecondaryPhone.Text = conDe.PHONE_SECONDARY;
@@ -224,7 +229,7 @@ namespace Web.Contact
                         divDCAmount.Style["display"] = rbtnDCYes.Checked ? "block" : "none";
                         divDCDII.Style["display"] = (rntxtAmount.Value != null && rntxtAmount.Value != 0) ? "block" : "none";
                         divDCDIINoReason.Style["display"] = (conDe.DEPOSIT_INVOICE_ISSUE == false) ? "block" : "none";
-                        btnStep3Next.Style["display"] = (conDe.DEPOSIT_INVOICE_ISSUE == true) ? "block" : "none";
+                        btnStep3Next.Style["display"] = rbtnDCDIIYes.Checked ? "block" : "none";
 
                         showStep("3");
 

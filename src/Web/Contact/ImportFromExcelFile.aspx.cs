@@ -53,14 +53,14 @@ namespace Web.Contact
             RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('" + added + " contact(s) added, " + skipped + " row(s) skipped !','Contacts.aspx');");
         }
 
-        // Sets the named fields of the contact; false when a value does not fit its field.
+        // Sets the named fields of the contact but its id, assigned user and points, which stay as the page set them; false when a value does not fit its field.
         private static bool ReadRow(IExcelDataReader reader, string[] fields, CONTACT c)
         {
             for (int i = 0; i < fields.Length && i < reader.FieldCount; i++)
             {
                 var property = typeof(CONTACT).GetProperty(fields[i]);
                 object value = reader.GetValue(i);
-                if (property == null || property.Name == "ID" || value == null || Convert.ToString(value).Trim() == "")
+                if (property == null || new[] { "ID", "ASSIGNED_USER_ID", "POINTS" }.Contains(property.Name) || value == null || Convert.ToString(value).Trim() == "")
                     continue;
                 Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
                 try

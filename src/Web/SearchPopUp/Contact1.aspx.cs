@@ -6,25 +6,25 @@ namespace Web.SearchPopUp
 {
     public partial class Contact1 : System.Web.UI.Page
     {
-        private static string requestFind = string.Empty;
-        private static string Flag = string.Empty;
-        private static USER user = null;
-        private static long? assignedtoID = null;
+        private string requestFind = string.Empty;
+        private string Flag = string.Empty;
+        private USER user = null;
+        private long? assignedtoID { get { return (long?)ViewState["assignedtoID"]; } set { ViewState["assignedtoID"] = value; } }
 
-        private static long? OrgID = null;
-        private static List<long?> ListOrgID;
+        private long? OrgID = null;
+        private List<long?> ListOrgID { get { return (List<long?>)ViewState["ListOrgID"]; } set { ViewState["ListOrgID"] = value; } }
 
-        private static List<CONTACT_DETAIL> contactDetails = null;
+        private List<CONTACT_DETAIL> contactDetails { get { return (List<CONTACT_DETAIL>)ViewState["contactDetails"]; } set { ViewState["contactDetails"] = value; } }
 
-        private static ROLE r = null;
+        private ROLE r = null;
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
             if (IsPostBack)
                 return;
 
             assignedtoID = null;
-            user = (USER)Session["User"];
             if (user != null)
             {
                 RadGrid1.ClientSettings.Selecting.UseClientSelectColumnOnly = true;
@@ -87,6 +87,7 @@ namespace Web.SearchPopUp
 
         protected void btnSearch_ServerClick(object sender, EventArgs e)
         {
+            if (user == null) return;
             contactDetails = getDatasource(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate.Value.AddHours(24), txtSurName.Text, txtName.Text, ListOrgID, txtPrimaryEmail.Text, "", assignedtoID);
             RadGrid1.DataSource = contactDetails;
             RadGrid1.DataBind();
