@@ -67,6 +67,10 @@ namespace CRM.Tests
 
             var p = b.Get("/Company/EditCompany.aspx?id=" + org.ID);
             Assert.Equal("EditParent Co", p.Fields["ctl00$Con1$txtSubsidary"]);
+            // Another user opens the parent meanwhile; the save and the delete still act on this company.
+            var other = new Browser();
+            other.LogIn();
+            other.Get("/Company/EditCompany.aspx?id=" + parent.ID);
             p = b.Post(p, new Dictionary<string, string> { ["txtFax"] = "777", ["ddlRating"] = "3" }, "btnTop_Save");
             Assert.True(p.Has("ShowMessageAndRedirect('Update Company successful !','Companies.aspx');"));
             var saved = OrganizationService.GetOrganizationByID(org.ID);
@@ -76,6 +80,7 @@ namespace CRM.Tests
             Assert.Equal(org.DATE_ENTERED, saved.DATE_ENTERED);
 
             p = b.Get("/Company/EditCompany.aspx?id=" + org.ID);
+            other.Get("/Company/EditCompany.aspx?id=" + parent.ID);
             p = b.Post(p, null, "btnBottom_Delete");
             Assert.True(p.Has("ShowMessageAndRedirect('Delete Company successful !','Companies.aspx');"));
             Assert.Null(OrganizationService.GetOrganizationByID(org.ID));
@@ -83,6 +88,12 @@ namespace CRM.Tests
             p = b.Get("/Company/EditCompany.aspx?id=" + org.ID);
             Assert.Contains("divError\" style=\"display:block;\"", p.Html);
             Assert.Contains("divContent\" style=\"display:none;\"", p.Html);
+
+            // A company whose assigned user was deleted still opens.
+            var gone = SalesUser();
+            var orphan = Add(b, "EditOrphan Co", new Dictionary<string, string> { ["ddlAssignedTo"] = gone.ID.ToString() });
+            UserService.DeleteUser(gone.ID);
+            Assert.Equal("EditOrphan Co", b.Get("/Company/EditCompany.aspx?id=" + orphan.ID).Fields["ctl00$Con1$txtOrganizationName"]);
         }
 
         [Fact]
@@ -118,11 +129,18 @@ namespace CRM.Tests
             // A non-manager has no assignee choice: the company is his, and lists and the pop-up show only his own.
             var p = b.Get("/Company/AddNewCompany.aspx");
             Assert.False(p.Has("ddlAssignedTo"));
-            var own = Add(b, "RuleOwn Co", new Dictionary<string, string> { ["txtPrimaryEmail"] = "own@rule.example" });
-            Assert.Equal(sales.ID, own.ASSIGN_TO);
+            // An administrator opens the page meanwhile; the company is still the Sales user's, created by him.
             var admin = new Browser();
             admin.LogIn();
-            Add(admin, "RuleOther Co", new Dictionary<string, string> { ["txtContactNumber"] = "9876", ["ddlAssignedTo"] = "1" });
+            admin.Get("/Company/AddNewCompany.aspx");
+            Assert.True(b.Post(p, new Dictionary<string, string> { ["txtOrganizationName"] = "RuleOwn Co", ["txtPrimaryEmail"] = "own@rule.example" }, "btnTop_Save").Has("Add new company successful !"));
+            var own = OrganizationService.GetCompanyByCondition(null, null, null, "RuleOwn Co", null, null).Single();
+            Assert.Equal(sales.ID, own.ASSIGN_TO);
+            Assert.Equal(sales.ID, own.CREATED_BY);
+            var others = Add(admin, "RuleOther Co", new Dictionary<string, string> { ["txtContactNumber"] = "9876", ["ddlAssignedTo"] = "1" });
+            // Nor can he open another's company by its id.
+            var foreign = b.Get("/Company/EditCompany.aspx?id=" + others.ID);
+            Assert.True(foreign.Has("divError\" style=\"display:block;\"") && !foreign.Has("RuleOther Co"));
             var list = b.Get("/Company/Companies.aspx");
             Assert.True(list.Has("RuleOwn Co") && !list.Has("RuleOther Co") && !list.Has("Assigned to"));
             var pop = b.Get("/SearchPopUp/Organization.aspx");

@@ -8,12 +8,16 @@ namespace Web.Company
 {
     public partial class AddNewCompany : System.Web.UI.Page
     {
-        private static USER user;
-        private static Nullable<long> assignedToID = null;
-        private static string prevPage = string.Empty;
-        private static ROLE r;
+        private USER user;
+        private Nullable<long> assignedToID = null;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
+        private ROLE r;
         protected void Page_Load(object sender, EventArgs e)
         {
+            // Lay userid
+            user = (USER)Session["User"];
+            if (user != null) r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack) Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack)
                 return;
 
@@ -26,11 +30,8 @@ namespace Web.Company
 
             // Check di romg
             assignedToID = null;
-            // Lay userid
-            user = (USER)Session["User"];
             if (user != null)
             {
-                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                 if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
                 {
                     assignedToID = user.ID;
@@ -92,7 +93,7 @@ namespace Web.Company
             // add gia tri tren form sau do return
 
             var now = DateTime.Now;
-            org.CREATED_BY = 1;
+            org.CREATED_BY = user.ID;
             org.DATE_ENTERED = now;
             org.DATE_MODIFIED = now;
             org.ORGANIZATION_NAME = txtOrganizationName.Text;

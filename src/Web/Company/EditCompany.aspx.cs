@@ -8,14 +8,18 @@ namespace Web.Edit
 {
     public partial class EditCompany : System.Web.UI.Page
     {
-        private static USER user;
-        private static long OrgID;
-        private static Nullable<long> assignedToID = null;
-        private static string prevPage = string.Empty;
-        private static ROLE r;
+        private USER user;
+        private long OrgID { get { return (long?)ViewState["OrgID"] ?? 0; } set { ViewState["OrgID"] = value; } }
+        private Nullable<long> assignedToID = null;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
+        private ROLE r;
         ORGANIZATION org = new ORGANIZATION();
         protected void Page_Load(object sender, EventArgs e)
         {
+            // Lay userid
+            user = (USER)Session["User"];
+            if (user != null) r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack) Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack)
                 return;
 
@@ -26,11 +30,8 @@ namespace Web.Edit
                 prevPage = Request.UrlReferrer.ToString();
                 hdntxtPrevPage.Value = prevPage;
             }
-            // Lay userid
-            user = (USER)Session["User"];
             if (user != null)
             {
-                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                 if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
                 {
                     assignedToID = user.ID;
@@ -59,7 +60,8 @@ namespace Web.Edit
         {
             ORGANIZATION_DETAIL resultListOrg = OrganizationService.GetOrganizationDetailByID(OrgID);
 
-            if (resultListOrg != null)
+            // A non-manager edits only the companies assigned to him.
+            if (resultListOrg != null && (assignedToID == null || resultListOrg.ASSIGN_TO_ID == assignedToID))
             {
                 txtOrganizationName.Text = resultListOrg.ORGANIZATION_NAME;
                 txtCompanyWebsite.Text = resultListOrg.COMPANY_WEBSITE;
@@ -80,7 +82,7 @@ namespace Web.Edit
                     ddlRating.FindItemByValue(resultListOrg.RATING_ID.ToString()).Selected = true;
                 if (resultListOrg.TYPE_ID != null)
                     ddlType.FindItemByValue(resultListOrg.TYPE_ID.ToString()).Selected = true;
-                if (resultListOrg.ASSIGN_TO_ID != null)
+                if (resultListOrg.ASSIGN_TO_ID != null && ddlAssignedTo.FindItemByValue(resultListOrg.ASSIGN_TO_ID.ToString()) != null)
                     ddlAssignedTo.FindItemByValue(resultListOrg.ASSIGN_TO_ID.ToString()).Selected = true;
                 txtCompanyRegistrationNumber.Text = resultListOrg.COMPANY_REGISTRATION_NUMBER;
                 txtOfficeAddress.Text = resultListOrg.OFFICE_ADDRESS;
@@ -99,6 +101,7 @@ namespace Web.Edit
 
             else
             {
+                OrgID = 0;
                 divContent.Style["display"] = "none";
                 divError.Style["display"] = "block";
             }
