@@ -72,6 +72,9 @@ namespace CRM.Tests
             var b = new Browser(); b.LogIn();
             var e = b.Get("/SalesPipeline/EditSalesPipeline.aspx?ContactID=" + c.ID);
             Assert.True(e.Has("PlEdit note") && e.Has("id=\"divError\" style=\"display:none\""));
+            // Another user opens another contact meanwhile; the save still goes to this one.
+            var other = new Browser(); other.LogIn();
+            other.Get("/SalesPipeline/EditSalesPipeline.aspx?ContactID=" + Contact("PlOther", "1").ID);
             // The user clicks Next on the quotation step, answers the deposit step and saves.
             e.Fields["grpDC"] = "rbtnDCYes"; e.Fields["grpDCDII"] = "rbtnDCDIIYes";
             e = b.Post(e, new Dictionary<string, string> { ["txtNotes"] = "PlEdit deposit paid", ["hdntxtNextStep2Clicked"] = "1", ["rntxtAmount"] = "250" }, "btnSave");
@@ -81,6 +84,10 @@ namespace CRM.Tests
             var p = b.Get(Page);
             Assert.Equal("Deposit Invoice Issue", GroupOf(p, "PlEdit"));
             Assert.True(p.Has("PlEdit deposit paid"));
+
+            // A deposit collected and no deposit invoice answer yet: Yes is chosen and its Next shown.
+            e = b.Get("/SalesPipeline/EditSalesPipeline.aspx?ContactID=" + Contact("PlNoInvoice", "31").ID);
+            Assert.True(e.Fields["grpDCDII"] == "rbtnDCDIIYes" && Regex.IsMatch(e.Html, "id=\"btnStep3Next\"[^>]*style=\"display:block;\""));
 
             var missing = b.Get("/SalesPipeline/EditSalesPipeline.aspx?ContactID=999999");
             Assert.True(missing.Has("id=\"divError\" style=\"display:block;\"") && missing.Has("id=\"divContent\" style=\"display:none;\""));

@@ -13,11 +13,11 @@ namespace Web.SalesPipeline
     #region class variables
     public partial class EditSalesPipeline : System.Web.UI.Page
     {
-        static string requestEdit = string.Empty;
-        static List<HtmlAnchor> aStepControls;
-        static List<HtmlGenericControl> divStepControls;
-        static USER user;
-        static CONTACT_DETAIL conDe;
+        string requestEdit { get { return (string)ViewState["requestEdit"] ?? string.Empty; } set { ViewState["requestEdit"] = value; } }
+        List<HtmlAnchor> aStepControls;
+        List<HtmlGenericControl> divStepControls;
+        USER user;
+        CONTACT_DETAIL conDe { get { return (CONTACT_DETAIL)ViewState["conDe"]; } set { ViewState["conDe"] = value; } }
         #endregion
         #region events handlers
 
@@ -29,9 +29,9 @@ namespace Web.SalesPipeline
         /// <param name="e"></param>
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
             if (IsPostBack) return;
             Title = "Edit SalesPipline";
-            user = (USER)Session["User"];
             if (user != null)
             {
                 requestEdit = Request.QueryString["ContactID"];
@@ -132,7 +132,7 @@ namespace Web.SalesPipeline
                     divDCAmount.Style["display"] = (rbtnDCYes.Checked ? "block" : "none");
                     divDCDII.Style["display"] = (rntxtAmount.Value == null || rntxtAmount.Value == 0 ? "none": "block");
                     divDCDIINoReason.Style["display"] = (conDe.DEPOSIT_INVOICE_ISSUE == false ? "block" : "none");
-                    btnStep3Next.Style["display"] = (conDe.DEPOSIT_INVOICE_ISSUE == true ? "block" : "none");
+                    btnStep3Next.Style["display"] = (rbtnDCDIIYes.Checked ? "block" : "none");
 
                     showStep("3");
                 }
@@ -298,6 +298,7 @@ namespace Web.SalesPipeline
         /// <param name="e"></param>
         protected void btnSave_ServerClick(object sender, EventArgs e)
         {
+            if (user == null) return;
             int result = UpdateSalesPipeline();
             if (result == 1)
             {
