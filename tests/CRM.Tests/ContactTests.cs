@@ -74,9 +74,9 @@ namespace CRM.Tests
             Assert.Equal(org + "|2|3|5|500|True|False|next month|", string.Join("|", c.OrgID, c.SALUTATION_ID, c.LEAD_SOURCE_ID, c.STATUS_FINAL_STEP,
                 c.DEPOSIT_COLLECTED_AMOUNT, c.PROCESS_ORDER_FULL_INVOICE_ISSUE, c.PAYMENT_COLLECTION, c.PAYMENT_COLLECTION_NO_REASON, c.LOYALTY_STARTER_ID));
 
-            // The program restarts while the form is open: the session's user is gone, the save adds nothing and leads to the login.
+            // The session ends while the form is open: the save adds nothing and leads to the login.
             var open = b.Get("/Contact/AddNewContact.aspx");
-            SiteFixture.Sh($"sh stop.sh {SiteFixture.Port} && PORT={SiteFixture.Port} DB={SiteFixture.Db} NOBUILD=1 sh start.sh");
+            b.LoseSession();
             Assert.EndsWith("/Account/Login.aspx", b.Post(open, new Dictionary<string, string> { ["txtSurname"] = s + "Lost" }, "btnTop_Save").Url.AbsolutePath);
             Assert.Empty(Find(s + "Lost"));
         }
