@@ -38,7 +38,7 @@ namespace CRM.Tests
 
             // The pop-up finds the parent; OK hands its id and name to the opener's hidden fields.
             var pop = b.Get("/SearchPopUp/Organization.aspx?flag=true");
-            pop = b.Post(pop, new Dictionary<string, string> { ["txtCompanyName"] = "AddParent" }, "btnSearch");
+            pop = b.Post(pop, new Dictionary<string, string> { ["txtCompanyName"] = "AddParent", ["dpDateCreatedTo"] = "" }, "btnSearch");
             Assert.True(pop.Has(">AddParent Co<"));
 
             var org = Add(b, "AddChild Co", new Dictionary<string, string>

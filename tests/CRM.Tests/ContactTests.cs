@@ -187,7 +187,7 @@ namespace CRM.Tests
 
             Assert.Contains("\"" + s + "1\"", b.Post(found, clicked: "lbtnExportToCSV").Html);
 
-            found = b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s, ["hdntxtOrgID"] = orgA.ToString() }, "btnSearch");
+            found = b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s, ["hdntxtOrgID"] = orgA.ToString(), ["dpDateCreatedTo"] = "" }, "btnSearch");
             var deleted = b.Post(found, null, RowLink(found, s + "1@x.com", "lbtnDelete"));
             Assert.True(deleted.Has("ShowMessage('Delete contact successful !');"));
             Assert.Null(ContactService.GetContactByID(a1));
@@ -243,7 +243,7 @@ namespace CRM.Tests
             sales.LogIn(SalesUser().USER_NAME, "Sales@123");
             sales.Get("/SearchPopUp/Contact1.aspx");
             Assert.True(b.Post(multi, null, "Next").Has(s + "p8"));
-            var found = b.Post(multi, new Dictionary<string, string> { ["txtPrimaryEmail"] = "one" + s }, "btnSearch");
+            var found = b.Post(multi, new Dictionary<string, string> { ["txtPrimaryEmail"] = "one" + s, ["dpDateCreatedTo"] = "" }, "btnSearch");
             Assert.True(found.Has(s + "1") && !found.Has(s + "2"));
             var single = b.Get("/SearchPopUp/Contact1.aspx");
             Assert.True(single.Has(s + "3"));

@@ -36,7 +36,7 @@ namespace CRM.Tests
             var b = new Browser(); b.LogIn();
             var p = b.Get("/Product/Products.aspx");
             Assert.True(p.Has(name + "A") && p.Has(name + "B") && p.Has(name + ".gif"));
-            p = b.Post(p, new Dictionary<string, string> { ["txtProductName"] = name, ["txtUnitPrice"] = "77.5" }, "btnSearch");
+            p = b.Post(p, new Dictionary<string, string> { ["txtProductName"] = name, ["txtUnitPrice"] = "77.5", ["dpDateCreatedTo"] = "" }, "btnSearch");
             Assert.True(p.Has(name + "A") && !p.Has(name + "B"));
             var csv = b.Post(p, null, "lbtnExportToCSV");
             Assert.Contains("\"" + name + "A\"", csv.Html);

@@ -122,7 +122,7 @@ namespace Web.Contact
                     ListOrgID.Add(Convert.ToInt64(id));
                 }
             }
-            contactDetails = getDatasource(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate.Value.AddHours(24), txtSurName.Text.Trim(), txtName.Text.Trim(), ListOrgID, txtEmail.Text.Trim(), txtPhone.Text.Trim(), assignedtoID);
+            contactDetails = getDatasource(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate?.AddHours(24), txtSurName.Text.Trim(), txtName.Text.Trim(), ListOrgID, txtEmail.Text.Trim(), txtPhone.Text.Trim(), assignedtoID);
             RadGrid1.DataSource = contactDetails;
             RadGrid1.DataBind();
             Thread.Sleep(1000);

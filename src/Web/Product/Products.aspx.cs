@@ -104,7 +104,7 @@ namespace Web.Product
                 assignedtoID = (temp == -1 ? null : temp);
             }
 
-            products = this.getDataSource(this.dpDateCreatedFrom.SelectedDate, this.dpDateCreatedTo.SelectedDate.Value.AddHours(24),
+            products = this.getDataSource(this.dpDateCreatedFrom.SelectedDate, this.dpDateCreatedTo.SelectedDate?.AddHours(24),
                 this.txtProductName.Text.Trim(), txtPartNumber.Text.Trim() ,unitPrice, assignedtoID);
 
             this.RadGrid1.DataSource = products;

@@ -88,7 +88,7 @@ namespace Web.SearchPopUp
         protected void btnSearch_ServerClick(object sender, EventArgs e)
         {
             if (user == null) return;
-            contactDetails = getDatasource(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate.Value.AddHours(24), txtSurName.Text, txtName.Text, ListOrgID, txtPrimaryEmail.Text, "", assignedtoID);
+            contactDetails = getDatasource(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate?.AddHours(24), txtSurName.Text, txtName.Text, ListOrgID, txtPrimaryEmail.Text, "", assignedtoID);
             RadGrid1.DataSource = contactDetails;
             RadGrid1.DataBind();
         }
