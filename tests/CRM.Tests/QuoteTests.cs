@@ -141,6 +141,7 @@ namespace CRM.Tests
             CONTACT ca = Contact(s + "a", a), cz = Contact(s + "z", z);
             var one = Quote(s + "One", a, ca, 1, 1, Line(Product(s + "W", 5, 0), 1, 5));
             Quote(s + "Two", z, cz, u.ID, 2);
+            Quote(s + "Three", z, cz, 1, 2);
             var b = new Browser(); b.LogIn();
             var p = b.Get("/Quote/Quotes.aspx");
             Assert.True(p.Has(">" + s + "A</span>") && p.Has(">" + s + "Z</span>") && p.Has(s + "One") && p.Has(s + "Two"));
@@ -156,12 +157,15 @@ namespace CRM.Tests
             Assert.True(p.Has(s + "One") && !p.Has(s + "Two"));
             p = Search("ddlAssignedTo", u.ID.ToString());
             Assert.True(!p.Has(s + "One") && p.Has(s + "Two"));
+            Assert.True(Search("dpDateCreatedTo", "").Has(s + "One"));
             p = Target(b, Search(), s + "One", "lbtnDelete");
             Assert.True(p.Has("ShowMessage('Delete quote successful !')") && !p.Has(s + "One") && p.Has(s + "Two"));
             var sales = new Browser(); sales.LogIn(u.USER_NAME, "Sales@123");
             p = sales.Get("/Quote/Quotes.aspx");
             Assert.True(p.Has(s + "Two") && !p.Has("divAssignedTo"));
-            Assert.False(sales.Post(p, new Dictionary<string, string> { ["txtSubject"] = "" }, "btnSearch").Has(s + "One"));
+            b.Get("/Quote/Quotes.aspx");
+            p = sales.Post(p, new Dictionary<string, string> { ["txtSubject"] = "" }, "btnSearch");
+            Assert.True(p.Has(s + "Two") && !p.Has(s + "Three") && !p.Has(">Assigned to</th>"));
         }
 
         [Fact]

@@ -12,26 +12,29 @@ namespace Web.Quote
 {
     public partial class Quotes : System.Web.UI.Page
     {
-        private static System.Nullable<long> assignedtoID = null;
-        private static USER user;
-        private static List<QUOTE_DETAIL> quoteDetails;
-        private static ROLE r;
-        private static List<System.Nullable<long>> ListOrgID;
-        private static List<System.Nullable<long>> ListConID;
+        private System.Nullable<long> assignedtoID { get { return (long?)ViewState["assignedtoID"]; } set { ViewState["assignedtoID"] = value; } }
+        private USER user;
+        private List<QUOTE_DETAIL> quoteDetails { get { return (List<QUOTE_DETAIL>)ViewState["quoteDetails"]; } set { ViewState["quoteDetails"] = value; } }
+        private ROLE r;
+        private List<System.Nullable<long>> ListOrgID;
+        private List<System.Nullable<long>> ListConID;
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack)
                 return;
             assignedtoID = null;
-            user = (USER)Session["User"];
             if (user != null)
             {
                 dpDateCreatedFrom.SelectedDate = new DateTime(
                     DateTime.Now.AddMonths(-3).Year,
                     DateTime.Now.AddMonths(-3).Month, 1);
                 dpDateCreatedTo.SelectedDate = DateTime.Now;
-                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                 if (!(user.IS_ADMIN.Value == true || r.IS_MANAGER == true))
                 {
                     assignedtoID = user.ID;
@@ -93,10 +96,12 @@ namespace Web.Quote
                     break;
                 case "Delete":
                     long quoteID = Convert.ToInt64(item.GetDataKeyValue("QuoteID").ToString());
-                    quoteDetails.Remove(quoteDetails.Where(x => x.QuoteID == quoteID).FirstOrDefault());
                     int valid = QuoteService.DeleteQuote(quoteID);
                     if(valid == 1)
+                    {
+                        quoteDetails.Remove(quoteDetails.Where(x => x.QuoteID == quoteID).FirstOrDefault());
                         RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Delete quote successful !');");
+                    }
                     else
                         RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not delete quote !');");
                     break;
@@ -135,7 +140,7 @@ namespace Web.Quote
                     ListOrgID.Add(Convert.ToInt64(org_id));
                 }
             }
-            quoteDetails = getDataSource(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate.Value.AddHours(24), txtSubject.Text.Trim(), quoteStageID, ListConID, ListOrgID, assignedtoID);
+            quoteDetails = getDataSource(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate?.AddHours(24), txtSubject.Text.Trim(), quoteStageID, ListConID, ListOrgID, assignedtoID);
             RadGrid1.DataSource = quoteDetails;
             RadGrid1.DataBind();
         }
