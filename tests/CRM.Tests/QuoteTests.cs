@@ -92,8 +92,10 @@ namespace CRM.Tests
             p = Pick(b, p, 2, w);
             p = b.Post(p, new Dictionary<string, string> { ["__EVENTTARGET"] = Row(2, "lbtnProductClear") });
             Assert.Equal("", p.Fields[Row(2, "txtProductDescription")]);
+            p = Type(b, p, 2, "rntxtQuantity", new Dictionary<string, string> { ["rntxtQuantity"] = "" });
             p = b.Post(b.Post(p, null, "btnAddProduct"), new Dictionary<string, string> { ["__EVENTTARGET"] = Row(3, "lbtnDelete") });
             Assert.Equal(new[] { "198", "100", "0", "298" }, Totals(p, 3));
+            var sales = new Browser(); sales.LogIn(SalesUser().USER_NAME, "Sales@123"); sales.Get("/Quote/AddNewQuote.aspx");
             p = b.Post(p, new Dictionary<string, string> { ["txtSubject"] = s, ["hdntxtOrgID"] = o.ID.ToString(), ["hdntxtOrgName"] = o.ORGANIZATION_NAME,
                 ["txtOrganizationName"] = o.ORGANIZATION_NAME, ["hdntxtConID"] = c.ID.ToString(), ["txtContactName"] = "Mr " + s, ["ddlQuoteStage"] = "3", ["ddlAssignedTo"] = "1",
                 ["dpValidUntil"] = "2027-03-01", ["txtOfficeCity"] = "Hanoi" }, "btnBottom_Save");
@@ -120,10 +122,16 @@ namespace CRM.Tests
             p = Type(b, p, 0, "rntxtQuantity", new Dictionary<string, string> { ["rntxtQuantity"] = "4", ["rntxtTotalPrice"] = "440" });
             p = b.Post(p, new Dictionary<string, string> { ["txtSubject"] = s + "X" }, "btnTop_Save");
             Assert.True(p.Has("ShowMessageAndRedirect('Update quote successful !','Quotes.aspx')"));
-            var saved = QuoteService.GetQuoteDetailByID(q.ID);
+            var saved = QuoteService.GetQuoteDetailByID(q.ID, null);
             Assert.Equal(s + "X " + o.ID + " " + q.ITEM_ID, saved.SUBJECT + " " + saved.OrgID + " " + saved.ITEM_ID);
             Assert.Equal(new[] { w.ID + " 4 0 0 440" }, Lines(q.ITEM_ID));
             Assert.Equal(440, ItemService.GetItemByID(q.ITEM_ID).TOTAL_PRICE);
+            var sales = new Browser(); sales.LogIn(SalesUser().USER_NAME, "Sales@123");
+            var foreign = sales.Get("/Quote/EditQuote.aspx?id=" + q.ID);
+            Assert.True(foreign.Fields["ctl00$Con1$txtSubject"] == "" && foreign.Has("divError\" style=\"display:block"));
+            Assert.True(sales.Post(foreign, new Dictionary<string, string> { ["txtSubject"] = "Mine" }, "btnTop_Save").Has("ShowMessage('Can not update quote !')"));
+            Assert.True(sales.Post(foreign, null, "btnBottom_Delete").Has("ShowMessage('Can not delete quote !')"));
+            Assert.Equal(s + "X 1", QuoteService.GetQuoteByID(q.ID).SUBJECT + " " + QuoteService.GetQuoteByID(q.ID).ASSIGNED_TO);
             p = b.Post(b.Get("/Quote/EditQuote.aspx?id=" + q.ID), null, "btnBottom_Delete");
             Assert.True(p.Has("ShowMessageAndRedirect('Delete quote successful !','Quotes.aspx')"));
             Assert.Null(QuoteService.GetQuoteByID(q.ID));

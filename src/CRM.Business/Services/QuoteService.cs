@@ -27,9 +27,9 @@ namespace CRM.Business.Services
             using (var c = Db.Open()) return c.Query<QUOTE_STAGE>("SELECT * FROM quote_stage ORDER BY id").AsList();
         }
 
-        public static QUOTE_DETAIL GetQuoteDetailByID(long quoteID)
+        public static QUOTE_DETAIL GetQuoteDetailByID(long quoteID, long? assignedToID)
         {
-            using (var c = Db.Open()) return c.QueryFirstOrDefault<QUOTE_DETAIL>("SELECT * FROM quote_detail WHERE quoteid = @quoteID", new { quoteID });
+            using (var c = Db.Open()) return c.QueryFirstOrDefault<QUOTE_DETAIL>("SELECT * FROM quote_detail WHERE quoteid = @quoteID AND (@assignedToID IS NULL OR assign_to_id = @assignedToID)", new { quoteID, assignedToID });
         }
 
         public static QUOTE GetQuoteByID(long quoteID)

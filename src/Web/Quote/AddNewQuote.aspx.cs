@@ -16,16 +16,20 @@ namespace Web.Quote
 {
     public partial class AddNewQuote : Page
     {
-        private static string prevPage = string.Empty;
-        private static USER user;
-        private static long? assignedToID = new long?();
-        private static ROLE r;
-        private static int rowIndex = 0;
+        private string prevPage = string.Empty;
+        private USER user;
+        private long? assignedToID = new long?();
+        private ROLE r;
+        private int rowIndex { get { return (int?)ViewState["rowIndex"] ?? 0; } set { ViewState["rowIndex"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack) return;
             assignedToID = null;
-            user = (USER)Session["User"];
             if (user != null)
             {
                 if (Request.UrlReferrer != null)
@@ -33,7 +37,6 @@ namespace Web.Quote
                     prevPage = Request.UrlReferrer.ToString();
                     hdntxtPrevPage.Value = prevPage;
                 }
-                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                 if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
                 {
                     assignedToID = user.ID;
@@ -305,8 +308,8 @@ namespace Web.Quote
                     {
                         productImage.ImageUrl = dr["Image"].ToString();
                         txtProductDescription.Text = dr["ProductDescription"].ToString();
-                        txtGST.Value = convertCurrencyToDouble(dr["GST"].ToString());
-                        txtUnitPrice.Value = convertCurrencyToDouble(dr["UnitPrice"].ToString());
+                        txtGST.Value = convertCurrencyToDouble(Convert.ToString(dr["GST"], new CultureInfo("en-US")));
+                        txtUnitPrice.Value = convertCurrencyToDouble(Convert.ToString(dr["UnitPrice"], new CultureInfo("en-US")));
                         rbtnpri.Checked = (dr["DiscountType"].ToString() == "Pri" ? true : false);
                         rbtnper.Checked = (dr["DiscountType"].ToString() == "Per" ? true : false);
                         txtQuantity.Value = Convert.ToDouble(dr["Quantity"].ToString());
@@ -333,6 +336,7 @@ namespace Web.Quote
                 GridFooterItem item = (GridFooterItem)e.Item;
                 RadNumericTextBox txt = item["TotalPrice"].FindControl("rntxtTotalPriceFooter") as RadNumericTextBox;
                 txt.Value = sum;
+                sum = 0;
             }
         }
 
@@ -394,15 +398,15 @@ namespace Web.Quote
                 {
                     if (dr["ID"].ToString() == ((GridEditableItem)item).GetDataKeyValue("ID").ToString())
                     {
-                        dr["UnitPrice"] = txtUnitPrice.Value;
-                        dr["GST"] = txtGST.Value;
-                        dr["Quantity"] = txtQuantity.Value;
+                        dr["UnitPrice"] = txtUnitPrice.Value ?? 0;
+                        dr["GST"] = txtGST.Value ?? 0;
+                        dr["Quantity"] = txtQuantity.Value ?? 0;
                         dr["DiscountType"] = (rbtnper.Checked) ? "Per" : "Pri";
-                        dr["DiscountPrice"] = (rbtnper.Checked) ? 0 : txtPri.Value;
-                        dr["DiscountPercent"] = (rbtnper.Checked) ? txtPer.Value : 0;
+                        dr["DiscountPrice"] = (rbtnper.Checked) ? 0 : txtPri.Value ?? 0;
+                        dr["DiscountPercent"] = (rbtnper.Checked) ? txtPer.Value ?? 0 : 0;
                         double? totaltmp = 0;
                         totaltmp = (rbtnper.Checked) ? getTotalPrice(txtUnitPrice.Value, txtQuantity.Value, txtPer.Value, null, txtGST.Value) : getTotalPrice(txtUnitPrice.Value, txtQuantity.Value, null, txtPri.Value, txtGST.Value);
-                        dr["Totalprice"] = totaltmp;
+                        dr["Totalprice"] = totaltmp ?? 0;
                         break;
                     }
                 }
@@ -468,7 +472,7 @@ namespace Web.Quote
                 if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = (rbtnper.Checked) ? "Per" : "Pri";
-                    dr["DiscountPercent"] = txt.Value;
+                    dr["DiscountPercent"] = txt.Value ?? 0;
                     break;
                 }
             }
@@ -486,7 +490,7 @@ namespace Web.Quote
                 if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = (rbtnper.Checked) ? "Per" : "Pri";
-                    dr["DiscountPrice"] = txt.Value;
+                    dr["DiscountPrice"] = txt.Value ?? 0;
                     break;
                 }
             }
@@ -510,7 +514,7 @@ namespace Web.Quote
             {
                 if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
                 {
-                    dr["Quantity"] = txt.Value;
+                    dr["Quantity"] = txt.Value ?? 0;
                     break;
                 }
             }
@@ -526,7 +530,7 @@ namespace Web.Quote
             {
                 if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
                 {
-                    dr["GST"] = txt.Value;
+                    dr["GST"] = txt.Value ?? 0;
                     break;
                 }
             }
@@ -542,7 +546,7 @@ namespace Web.Quote
             {
                 if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
                 {
-                    dr["UnitPrice"] = txt.Value;
+                    dr["UnitPrice"] = txt.Value ?? 0;
                     break;
                 }
             }
@@ -597,7 +601,7 @@ namespace Web.Quote
                     double? tmp1 = tmp;
                     double? tmp2 = 0;
                     if (tmp1 < tmp2) tmp = 0;
-                    dr["TotalPrice"] = tmp;
+                    dr["TotalPrice"] = tmp ?? 0;
                     break;
                 }
             }

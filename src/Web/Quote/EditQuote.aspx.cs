@@ -13,19 +13,23 @@ namespace Web.Quote
 {
     public partial class EditQuote : System.Web.UI.Page
     {
-        private static string prevPage = string.Empty;
-        private static string requestEdit = string.Empty;
-        private static string itemID = string.Empty;
-        private static USER user;
-        private static ROLE r;
-        private static long? assignedToID;
-        private static int rowIndex = 0;
+        private string prevPage = string.Empty;
+        private string requestEdit { get { return (string)ViewState["requestEdit"]; } set { ViewState["requestEdit"] = value; } }
+        private string itemID { get { return (string)ViewState["itemID"]; } set { ViewState["itemID"] = value; } }
+        private USER user;
+        private ROLE r;
+        private long? assignedToID { get { return (long?)ViewState["assignedToID"]; } set { ViewState["assignedToID"] = value; } }
+        private int rowIndex { get { return (int?)ViewState["rowIndex"] ?? 0; } set { ViewState["rowIndex"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID((long)user.ROLE_ID);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack)
                 return;
             assignedToID = null;
-            user = (USER)Session["User"];
             if (user != null)
             {
                 if (Request.UrlReferrer != null)
@@ -33,7 +37,6 @@ namespace Web.Quote
                     prevPage = Request.UrlReferrer.ToString();
                     hdntxtPrevPage.Value = prevPage;
                 }
-                r = RoleService.GetRoleByID((long)user.ROLE_ID);
                 if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
                 {
                     assignedToID = user.ID;
@@ -51,7 +54,7 @@ namespace Web.Quote
 
         private void LoadQuoteInfo(long quoteID)
         {
-            QUOTE_DETAIL quote = QuoteService.GetQuoteDetailByID(quoteID);
+            QUOTE_DETAIL quote = QuoteService.GetQuoteDetailByID(quoteID, assignedToID);
             if (quote != null)
             {
                 //Id Item
@@ -206,6 +209,8 @@ namespace Web.Quote
         #region addnew,update
         private int updateQuote()
         {
+            if (QuoteService.GetQuoteDetailByID(Convert.ToInt64(requestEdit), assignedToID) == null)
+                return 0;
             QUOTE quote = QuoteService.GetQuoteByID(Convert.ToInt64(requestEdit));
             ITEM item = ItemService.GetItemByID(quote.ITEM_ID);
             if (item == null)
@@ -498,15 +503,15 @@ namespace Web.Quote
                     
                     if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                     {
-                        dr["UnitPrice"] = rntxtUnitPrice.Value;
-                        dr["GST"] = rntxtGST.Value;
-                        dr["Quantity"] = rntxtQuantity.Value;
+                        dr["UnitPrice"] = rntxtUnitPrice.Value ?? 0;
+                        dr["GST"] = rntxtGST.Value ?? 0;
+                        dr["Quantity"] = rntxtQuantity.Value ?? 0;
                         dr["DiscountType"] = rbtnPercent.Checked ? "Per" : "Pri";
-                        dr["DiscountPrice"] = rbtnPercent.Checked ? 0 : rntxtDiscountPrice.Value;
-                        dr["DiscountPercent"] = rbtnPercent.Checked ? rntxtDiscountPercent.Value : 0;
+                        dr["DiscountPrice"] = rbtnPercent.Checked ? 0 : rntxtDiscountPrice.Value ?? 0;
+                        dr["DiscountPercent"] = rbtnPercent.Checked ? rntxtDiscountPercent.Value ?? 0 : 0;
                         double? TotalPrice = 0;
                         TotalPrice = rbtnPercent.Checked ? getTotalPrice(rntxtUnitPrice.Value, rntxtQuantity.Value, rntxtDiscountPercent.Value, null, rntxtGST.Value) : getTotalPrice(rntxtUnitPrice.Value, rntxtQuantity.Value, null, rntxtDiscountPrice.Value, rntxtGST.Value);                                              
-                        dr["Totalprice"] = TotalPrice;
+                        dr["Totalprice"] = TotalPrice ?? 0;
                         break;
                     }
                 }
@@ -577,7 +582,7 @@ namespace Web.Quote
                 if (dr["ID"].ToString() == editedItem.GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = rbtnPercent.Checked ? "Per" : "Pri";
-                    dr["DiscountPercent"] = txtDiscountPercent.Value;
+                    dr["DiscountPercent"] = txtDiscountPercent.Value ?? 0;
                     break;
                 }
             }
@@ -594,7 +599,7 @@ namespace Web.Quote
                 if (dr["ID"].ToString() == editedItem.GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = rbtnPercent.Checked ? "Per" : "Pri";
-                    dr["DiscountPrice"] = txtDiscountPrice.Value;
+                    dr["DiscountPrice"] = txtDiscountPrice.Value ?? 0;
                     break;
                 }
             }
@@ -609,7 +614,7 @@ namespace Web.Quote
             {
                 if (dr["ID"].ToString() == editedItem.GetDataKeyValue("ID").ToString())
                 {
-                    dr["Quantity"] = rntxtQuantity.Value;
+                    dr["Quantity"] = rntxtQuantity.Value ?? 0;
                     break;
                 }
             }
@@ -624,7 +629,7 @@ namespace Web.Quote
             {
                 if (dr["ID"].ToString() == editedItem.GetDataKeyValue("ID").ToString())
                 {
-                    dr["GST"] = rntxtGST.Value;
+                    dr["GST"] = rntxtGST.Value ?? 0;
                     break;
                 }
             }
@@ -639,7 +644,7 @@ namespace Web.Quote
             {
                 if (dr["ID"].ToString() == editedItem.GetDataKeyValue("ID").ToString())
                 {
-                    dr["UnitPrice"] = rntxtUnitPrice.Value;
+                    dr["UnitPrice"] = rntxtUnitPrice.Value ?? 0;
                     break;
                 }
             }
@@ -679,7 +684,7 @@ namespace Web.Quote
                     TotalPrice = t5 - t6;
                     if (TotalPrice < 0)
                         TotalPrice = 0;
-                    dr["TotalPrice"] = TotalPrice;
+                    dr["TotalPrice"] = TotalPrice ?? 0;
                     break;
                 }
             }
@@ -697,7 +702,7 @@ namespace Web.Quote
         #region Delete
         protected void btn_Delete_ServerClick(object sender, EventArgs e)
         {
-            int x = QuoteService.DeleteQuote(Convert.ToInt64(requestEdit));
+            int x = QuoteService.GetQuoteDetailByID(Convert.ToInt64(requestEdit), assignedToID) == null ? 0 : QuoteService.DeleteQuote(Convert.ToInt64(requestEdit));
             int i = ItemService.DeleteItem(Convert.ToInt64(itemID));
             if (x == 1 && i==1)
             {
