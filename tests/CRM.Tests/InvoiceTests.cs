@@ -181,7 +181,14 @@ namespace CRM.Tests
             var p = b.Get("/Invoice/Invoices.aspx");
             Assert.True(p.Has(mine.INVOICE_NUMBER) && !p.Has(admins.INVOICE_NUMBER));
             Assert.DoesNotContain("divAssignTo", p.Html);
-            Assert.Matches("id=\"ctl00_Con1_divError\" style=\"display:block;\"", b.Get("/Invoice/EditInvoice.aspx?id=" + admins.ID).Html);
+            var admin = new Browser();
+            admin.LogIn();
+            admin.Get("/Invoice/Invoices.aspx");
+            Assert.False(b.Post(p, null, "btnSearch").Has(admins.INVOICE_NUMBER));
+            var foreign = b.Get("/Invoice/EditInvoice.aspx?id=" + admins.ID);
+            Assert.Matches("id=\"ctl00_Con1_divError\" style=\"display:block;\"", foreign.Html);
+            Assert.Contains("ShowMessage('Can not update this invoice !');", b.Post(foreign, new Dictionary<string, string> { ["txtPurchaseOrder"] = "Mine" }, "btnTop_SaveAsDraft").Html);
+            Assert.Equal("1 ", InvoiceService.GetInvoiceByID(admins.ID).ASSIGNED_TO + " " + InvoiceService.GetInvoiceByID(admins.ID).PURCHASE_ORDER);
         }
 
         [Fact]

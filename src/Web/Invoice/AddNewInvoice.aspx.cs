@@ -15,16 +15,21 @@ namespace Web.Invoice
 {
     public partial class AddNewInvoice : System.Web.UI.Page
     {
-        static string prevPage = string.Empty;
-        static Nullable<long> assignedtoID = null;
-        private static USER user = null;
-        private static ROLE r = null;
-        private static int rowIndex = 0;
+        string prevPage = string.Empty;
+        Nullable<long> assignedtoID = null;
+        private USER user = null;
+        private ROLE r = null;
+        private int rowIndex { get { return (int?)ViewState["rowIndex"] ?? 0; } set { ViewState["rowIndex"] = value; } }
         Nullable<double> sum = 0;
-        static bool Saved_state = false;
+        bool Saved_state = false;
         protected void Page_Load(object sender, EventArgs e)
         {
             Saved_state = false;
+            user = (CRM.DataAccess.Entities.USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack) return;
 
             assignedtoID = null;
@@ -36,14 +41,12 @@ namespace Web.Invoice
                 hdntxtPrevPage.Value = prevPage;
             }
 
-            user = (CRM.DataAccess.Entities.USER)Session["User"];
             if (user != null)
             {
                 //Khoi tao lai index
                 rowIndex = 0;
                 ViewState["Product"] = null;
 
-                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                 if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
                 {
                     ddlAssignedTo.Visible = false;
@@ -427,20 +430,20 @@ namespace Web.Invoice
                 {
                     if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                     {
-                        item["UnitPrice"] = product_unitprice.Value;
-                        item["GST"] = product_GST.Value;
-                        item["Quantity"] = product_quantity.Value;
-                        item["Balance"] = product_balance.Value;
-                        item["CurrentBalance"] = product_currentbalance.Value;
+                        item["UnitPrice"] = product_unitprice.Value ?? 0;
+                        item["GST"] = product_GST.Value ?? 0;
+                        item["Quantity"] = product_quantity.Value ?? 0;
+                        item["Balance"] = product_balance.Value ?? 0;
+                        item["CurrentBalance"] = product_currentbalance.Value ?? 0;
                         item["DiscountType"] = pecent.Checked ? "Per" : "Pri";
-                        item["DiscountPrice"] = pecent.Checked ? 0 : product_discountpri.Value;
-                        item["DiscountPercent"] = pecent.Checked ? product_discountper.Value : 0;
+                        item["DiscountPrice"] = pecent.Checked ? 0 : product_discountpri.Value ?? 0;
+                        item["DiscountPercent"] = pecent.Checked ? product_discountper.Value ?? 0 : 0;
                         Nullable<double> tp = new Nullable<double>(0);
                         if (pecent.Checked)
                             tp = getTotalPrice(product_unitprice.Value, product_quantity.Value, product_discountper.Value, null, product_GST.Value);
                         else
                             tp = getTotalPrice(product_unitprice.Value, product_quantity.Value, null, product_discountpri.Value, product_GST.Value);
-                        item["Totalprice"] = tp;
+                        item["Totalprice"] = tp ?? 0;
                         break;
                     }
                 }
@@ -590,7 +593,7 @@ namespace Web.Invoice
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
                     item["DiscountType"] = pecent.Checked ? "Per" : "Pri";
-                    item["DiscountPercent"] = rntb.Value;
+                    item["DiscountPercent"] = rntb.Value ?? 0;
                     break;
                 }
             }
@@ -607,7 +610,7 @@ namespace Web.Invoice
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
                     item["DiscountType"] = pecent.Checked ? "Per" : "Pri";
-                    item["DiscountPrice"] = rntb.Value;
+                    item["DiscountPrice"] = rntb.Value ?? 0;
                     break;
                 }
             }
@@ -623,7 +626,7 @@ namespace Web.Invoice
             {
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
-                    item["Balance"] = rntb.Value;
+                    item["Balance"] = rntb.Value ?? 0;
                     break;
                 }
             }
@@ -639,7 +642,7 @@ namespace Web.Invoice
             {
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
-                    item["CurrentBalance"] = rntb.Value;
+                    item["CurrentBalance"] = rntb.Value ?? 0;
                     break;
                 }
             }
@@ -657,7 +660,7 @@ namespace Web.Invoice
             {
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
-                    item["Quantity"] = rntb.Value;
+                    item["Quantity"] = rntb.Value ?? 0;
                     break;
                 }
             }
@@ -696,7 +699,7 @@ namespace Web.Invoice
                     temp = totalprice - discountprice;
                     totalprice = temp;
                     if (temp < 0) totalprice = 0;
-                    item["TotalPrice"] = totalprice;
+                    item["TotalPrice"] = totalprice ?? 0;
                     break;
                 }
             }
@@ -775,7 +778,7 @@ namespace Web.Invoice
             {
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
-                    item["GST"] = rntb.Value;
+                    item["GST"] = rntb.Value ?? 0;
                     break;
                 }
             }
@@ -790,7 +793,7 @@ namespace Web.Invoice
             {
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
-                    item["UnitPrice"] = rntb.Value;
+                    item["UnitPrice"] = rntb.Value ?? 0;
                     break;
                 }
             }

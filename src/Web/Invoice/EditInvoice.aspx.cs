@@ -14,17 +14,17 @@ namespace Web.Invoice
 {
     public class EditInvoice : System.Web.UI.Page
     {
-        private static bool Saved_state = false;
-        private static string prevPage = string.Empty;
-        private static string requestEdit = string.Empty;
-        private static long InvID;
-        private static string itemID = string.Empty;
-        private static int rowIndex = 0;
-        private static Nullable<long> assignedToID = null;
-        private static USER user;
-        private static ROLE r;
-        private static double[,] arr;
-        private static int size;
+        private bool Saved_state = false;
+        private string prevPage = string.Empty;
+        private string requestEdit { get { return (string)ViewState["requestEdit"]; } set { ViewState["requestEdit"] = value; } }
+        private long InvID { get { return (long?)ViewState["InvID"] ?? 0; } set { ViewState["InvID"] = value; } }
+        private string itemID = string.Empty;
+        private int rowIndex { get { return (int?)ViewState["rowIndex"] ?? 0; } set { ViewState["rowIndex"] = value; } }
+        private Nullable<long> assignedToID { get { return (long?)ViewState["assignedToID"]; } set { ViewState["assignedToID"] = value; } }
+        private USER user;
+        private ROLE r;
+        private double[,] arr;
+        private int size;
 
         protected RadCodeBlock RadCodeBlock1;
         protected HiddenField hdntxtPrevPage;
@@ -92,6 +92,12 @@ namespace Web.Invoice
         {
             Saved_state = false;
 
+            user = (USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID((long)user.ROLE_ID);
+            else if (this.IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
+
             if (this.IsPostBack) return;
 
             assignedToID = null;
@@ -102,13 +108,9 @@ namespace Web.Invoice
                 hdntxtPrevPage.Value = prevPage;
             }
 
-            user = (USER)Session["User"];
-
             if (user != null)
             {
                 rowIndex = 0;
-
-                r = RoleService.GetRoleByID((long)user.ROLE_ID);
 
                 if (user.IS_ADMIN.Value == false && r.IS_MANAGER == false)
                 {
@@ -440,6 +442,8 @@ namespace Web.Invoice
         // update before save
         private int updateInvoice()
         {
+            if (InvoiceService.GetInvoiceDetailByID(Convert.ToInt64(requestEdit), assignedToID) == null)
+                return 0;
             INVOICE inv = InvoiceService.GetInvoiceByID(Convert.ToInt64(requestEdit));
             ITEM it = ItemService.GetItemByID(inv.ITEM_ID);
 
@@ -849,12 +853,12 @@ namespace Web.Invoice
                 {
                     if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
                     {
-                        dr["Quantity"] = quantity.Value;
-                        dr["Balance"] = balance.Value;
-                        dr["CurrentBalance"] = currentBalance.Value;
+                        dr["Quantity"] = quantity.Value ?? 0;
+                        dr["Balance"] = balance.Value ?? 0;
+                        dr["CurrentBalance"] = currentBalance.Value ?? 0;
                         dr["DiscountType"] = discountype.Checked ? "Per" : "Pri";
-                        dr["DiscountPrice"] = discountype.Checked ? 0 : discountPri.Value;
-                        dr["DiscountPercent"] = discountype.Checked ? discountPer.Value : 0;
+                        dr["DiscountPrice"] = discountype.Checked ? 0 : discountPri.Value ?? 0;
+                        dr["DiscountPercent"] = discountype.Checked ? discountPer.Value ?? 0 : 0;
                         Nullable<double> totalP = 0;
                         if (discountype.Checked == true)
                             totalP = getTotalPrice(unitPrice.Value, quantity.Value,
@@ -863,7 +867,7 @@ namespace Web.Invoice
                             totalP = getTotalPrice(unitPrice.Value, quantity.Value,
                             null, discountPri.Value, gst.Value);
 
-                        dr["Totalprice"] = totalP;
+                        dr["Totalprice"] = totalP ?? 0;
 
                         break;
                     }
@@ -1046,7 +1050,7 @@ namespace Web.Invoice
                 if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = b.Checked ? "Per" : "Pri";
-                    dr["DiscountPercent"] = rntPer.Value;
+                    dr["DiscountPercent"] = rntPer.Value ?? 0;
                     break;
                 }
             }
@@ -1064,7 +1068,7 @@ namespace Web.Invoice
                 if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = b.Checked ? "Per" : "Pri";
-                    dr["DiscountPrice"] = rntPri.Value;
+                    dr["DiscountPrice"] = rntPri.Value ?? 0;
                     break;
                 }
             }
@@ -1081,7 +1085,7 @@ namespace Web.Invoice
             {
                 if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
                 {
-                    dr["Balance"] = txt.Value;
+                    dr["Balance"] = txt.Value ?? 0;
                     break;
                 }
             }
@@ -1098,7 +1102,7 @@ namespace Web.Invoice
             {
                 if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
                 {
-                    dr["CurrentBalance"] = txt.Value;
+                    dr["CurrentBalance"] = txt.Value ?? 0;
                     break;
                 }
             }
@@ -1118,7 +1122,7 @@ namespace Web.Invoice
             {
                 if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
                 {
-                    dr["Quantity"] = txt.Value;
+                    dr["Quantity"] = txt.Value ?? 0;
                     break;
                 }
             }
@@ -1170,7 +1174,7 @@ namespace Web.Invoice
                     if (unitprice < 0)
                         rs = 0;
 
-                    dr["TotalPrice"] = rs;
+                    dr["TotalPrice"] = rs ?? 0;
                     break;
                 }
             }
@@ -1195,7 +1199,7 @@ namespace Web.Invoice
             {
                 if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
                 {
-                    dr["GST"] = rnt.Value;
+                    dr["GST"] = rnt.Value ?? 0;
                     break;
                 }
             }
@@ -1211,7 +1215,7 @@ namespace Web.Invoice
             {
                 if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
                 {
-                    dr["UnitPrice"] = rnt.Value;
+                    dr["UnitPrice"] = rnt.Value ?? 0;
                     break;
                 }
             }

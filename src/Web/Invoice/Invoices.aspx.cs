@@ -12,18 +12,22 @@ namespace Web.Invoice
 {
     public partial class Invoices : System.Web.UI.Page
     {
-        private static USER user;
-        private static List<INVOICE_DETAIL> invoiceDetails;
-        private static long? assignedtoID = null;
-        private static ROLE r;
-        private static List<long?> ListOrgID;
-        private static List<long?> ListConID;
+        private USER user;
+        private List<INVOICE_DETAIL> invoiceDetails { get { return (List<INVOICE_DETAIL>)ViewState["invoiceDetails"]; } set { ViewState["invoiceDetails"] = value; } }
+        private long? assignedtoID { get { return (long?)ViewState["assignedtoID"]; } set { ViewState["assignedtoID"] = value; } }
+        private ROLE r;
+        private List<long?> ListOrgID;
+        private List<long?> ListConID;
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack) return;
             assignedtoID = null;
-            user = (USER)Session["User"];
             if (user != null)
             {
                 //gan trang 3 thang gan nhat
@@ -32,8 +36,6 @@ namespace Web.Invoice
                 dpDateCreatedFrom.SelectedDate = new DateTime(startDate.Year, startDate.Month, 1);
                 dpDateCreatedTo.SelectedDate = DateTime.Now;
 
-                long roleID = user.ROLE_ID.Value;
-                r = RoleService.GetRoleByID(roleID);
                 if (!(user.IS_ADMIN.Value || r.IS_MANAGER))
                 {
                     assignedtoID = user.ID;
@@ -105,7 +107,7 @@ namespace Web.Invoice
             }
             invoiceDetails = getDataSource(
                             dpDateCreatedFrom.SelectedDate, 
-                            dpDateCreatedTo.SelectedDate.Value.AddHours(24), 
+                            dpDateCreatedTo.SelectedDate?.AddHours(24), 
                             ddlstatus,
                             ListConID,
                             ListOrgID,

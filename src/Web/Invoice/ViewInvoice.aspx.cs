@@ -321,16 +321,16 @@ namespace Web.Invoice
 
         #region Class Members
 
-        private static long? assignedToID = null;
-        private static string prevPage = string.Empty;
-        private static USER user;
-        static double[,] arr;
-        static Int32 size;
-        static Int32 rowIndex = 0;
-        private static string requestEdit = string.Empty;
-        private static string itemID = string.Empty;
-        private static ROLE r;
-        private static Int64 InvID;
+        private long? assignedToID = null;
+        private string prevPage = string.Empty;
+        private USER user;
+        double[,] arr;
+        Int32 size;
+        Int32 rowIndex = 0;
+        private string requestEdit = string.Empty;
+        private string itemID = string.Empty;
+        private ROLE r;
+        private Int64 InvID;
 
         #endregion
     }
