@@ -51,6 +51,9 @@ namespace iTextSharp.text.pdf
 
         public PdfReader(string filename) { Pdf = PdfSharp.Pdf.IO.PdfReader.Open(filename, PdfDocumentOpenMode.Import); }
 
+        // PDFsharp reads the file whole and closes it, so there is nothing left to release.
+        public void Close() { }
+
         public int NumberOfPages { get { return Pdf.PageCount; } }
 
         public Rectangle GetPageSize(int pageNumber)

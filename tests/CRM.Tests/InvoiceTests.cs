@@ -201,11 +201,17 @@ namespace CRM.Tests
             var p = b.Get("/Invoice/InvoiceReport.aspx?InvoiceID=" + inv.ID);
             foreach (var text in new[] { "Con " + d.Tag, d.Org.ORGANIZATION_NAME, "70000", "1 Main St " + d.Tag, "0901" + d.Tag, "9/1/2027", inv.INVOICE_NUMBER, "Laptop of " + d.Tag, "2,200", "Hai nghìn hai trăm đồng" })
                 Assert.Contains(text, System.Net.WebUtility.HtmlDecode(p.Html));
+            // Another session prints another invoice at about the same time; each keeps its own.
+            var other = new Browser();
+            other.LogIn();
+            var theirs = other.Get("/Invoice/InvoiceReport.aspx?InvoiceID=" + d.Invoice(true, 1).ID);
             p = b.Post(p, null, "print");
-            Assert.Contains("src=\"Print.pdf\"", p.Html);
-            var pdf = PdfText(File.ReadAllBytes(Path.Combine(SiteFixture.Root, ".run", SiteFixture.Port.ToString(), "site", "Invoice", "Print.pdf")));
+            other.Post(theirs, null, "print");
+            var folder = Path.Combine(SiteFixture.Root, ".run", SiteFixture.Port.ToString(), "site", "Invoice");
+            var pdf = PdfText(File.ReadAllBytes(Path.Combine(folder, Regex.Match(p.Html, "src=\"(Print\\w*\\.pdf)\"").Groups[1].Value)));
             Assert.Contains("Invoice Number: " + inv.INVOICE_NUMBER, pdf);
             Assert.Contains("Hai nghìn hai trăm đồng", pdf);
+            Assert.Empty(Directory.GetFiles(folder, "output*.pdf"));
         }
 
         // The text of a PDF's deflated streams, its <hex> strings read through the ToUnicode ranges of its fonts.

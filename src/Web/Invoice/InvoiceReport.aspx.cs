@@ -17,9 +17,9 @@ namespace Web.Invoice
 {
 public partial class InvoiceReport : System.Web.UI.Page
 {
-    private static USER user;
-    private static string requestEdit = string.Empty;
-    private static long? assignedToID = null;
+    private USER user;
+    private string requestEdit = string.Empty;
+    private long? assignedToID = null;
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -136,46 +136,55 @@ public partial class InvoiceReport : System.Web.UI.Page
                out warnings
             );
 
-            FileStream fs = new FileStream(HttpContext.Current.Server.MapPath("output.pdf"), FileMode.Create);
-
-
-
-            fs.Write(bytes, 0, bytes.Length);
-            fs.Close();
+            // Each print writes its own files, so two users printing at once keep their own invoice.
+            string output = HttpContext.Current.Server.MapPath("output" + Guid.NewGuid().ToString("N") + ".pdf");
+            string printFile = "Print" + Guid.NewGuid().ToString("N") + ".pdf";
+            using (FileStream fs = new FileStream(output, FileMode.Create))
+                fs.Write(bytes, 0, bytes.Length);
 
 
             Document pdfDoc = new Document(PageSize.A4);
-            PdfReader reader = new PdfReader(HttpContext.Current.Server.MapPath("output.pdf"));
-            PdfWriter PdfWriter = PdfWriter.GetInstance(pdfDoc, new FileStream(HttpContext.Current.Server.MapPath("Print.pdf"), FileMode.Create));
-            pdfDoc.Open();
-            PdfContentByte cb = PdfWriter.DirectContent;
-            int oldIndex = 0; int i = 0;
-            int n = reader.NumberOfPages;
-
-            // get the page size 
-            Rectangle pageSize = reader.GetPageSize(1);
-            float width = pageSize.Width;
-            float height = pageSize.Height;
-
-
-            while (oldIndex < n)
+            PdfReader reader = new PdfReader(output);
+            FileStream printStream = new FileStream(HttpContext.Current.Server.MapPath(printFile), FileMode.Create);
+            try
             {
-                pdfDoc.NewPage();
-                i++; oldIndex++;
+                PdfWriter PdfWriter = PdfWriter.GetInstance(pdfDoc, printStream);
+                pdfDoc.Open();
+                PdfContentByte cb = PdfWriter.DirectContent;
+                int oldIndex = 0; int i = 0;
+                int n = reader.NumberOfPages;
 
-                PdfImportedPage page = PdfWriter.GetImportedPage(reader, oldIndex);
-                cb.AddTemplate(page, 0, 0);
+                // get the page size 
+                Rectangle pageSize = reader.GetPageSize(1);
+                float width = pageSize.Width;
+                float height = pageSize.Height;
 
 
+                while (oldIndex < n)
+                {
+                    pdfDoc.NewPage();
+                    i++; oldIndex++;
+
+                    PdfImportedPage page = PdfWriter.GetImportedPage(reader, oldIndex);
+                    cb.AddTemplate(page, 0, 0);
+
+
+                }
+
+                PdfAction ac = PdfAction.JavaScript("this.print(true);\r", PdfWriter);
+
+                PdfWriter.AddJavaScript(ac);
+
+                pdfDoc.Close();
+            }
+            finally
+            {
+                reader.Close();
+                printStream.Close();
+                File.Delete(output);
             }
 
-            PdfAction ac = PdfAction.JavaScript("this.print(true);\r", PdfWriter);
-
-            PdfWriter.AddJavaScript(ac);
-
-            pdfDoc.Close();
-
-            frmPrint.Attributes["src"] = "Print.pdf";
+            frmPrint.Attributes["src"] = printFile;
 
         }
 }
