@@ -134,6 +134,8 @@ namespace CRM.Tests
             var p = b.Get("/SearchPopUp/Product.aspx");
             p = b.Post(p, new Dictionary<string, string> { ["txtProductName"] = name, ["txtUnitPrice"] = "33" }, "btnSearch");
             Assert.True(p.Has(name + "A") && !p.Has(name + "B"));
+            Assert.True(b.Post(p, new Dictionary<string, string> { ["txtUnitPrice"] = "abc" }, "btnSearch").Has(name + "B"));
+            Assert.True(b.Post(p, new Dictionary<string, string> { ["dpDateCreatedTo"] = "" }, "btnSearch").Has(name + "A"));
         }
 
         [Fact]

@@ -71,7 +71,7 @@ namespace Web.SearchPopUp
         {
             if (user == null) return new List<PRODUCT_DETAIL>();
             double? unitPrice = null;
-            if (txtUnitPrice.Text.Trim() != "") unitPrice = Convert.ToDouble(txtUnitPrice.Text);
+            if (double.TryParse(txtUnitPrice.Text.Trim(), out double price)) unitPrice = price;
             if (user.IS_ADMIN.Value || r.IS_MANAGER)
             {
                 Nullable<long> tmpAssignTo = Convert.ToInt64(ddlAssignedTo.SelectedValue);
@@ -80,7 +80,7 @@ namespace Web.SearchPopUp
                 else
                     assignedtoID = tmpAssignTo;
             }
-            return getDataSource(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate.Value.AddHours(24), txtProductName.Text.Trim(), txtPartNumber.Text.Trim(), unitPrice, assignedtoID);
+            return getDataSource(dpDateCreatedFrom.SelectedDate, dpDateCreatedTo.SelectedDate?.AddHours(24), txtProductName.Text.Trim(), txtPartNumber.Text.Trim(), unitPrice, assignedtoID);
         }
         protected void RadGrid1_NeedDataSource(object sender, GridNeedDataSourceEventArgs e)
         {
