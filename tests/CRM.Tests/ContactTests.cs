@@ -210,14 +210,15 @@ namespace CRM.Tests
             var list = b.Get("/Contact/Contacts.aspx");
             Assert.True(list.Has(s + "mine") && !list.Has(s + "theirs"));
             Assert.False(list.Has("Export to CSV") || list.Has("divAssignTo"));
+            var admin = new Browser();
+            admin.LogIn();
+            admin.Get("/Contact/Contacts.aspx");
             Assert.False(b.Post(list, new Dictionary<string, string> { ["txtSurName"] = s }, "btnSearch").Has(s + "theirs"));
             var popup = b.Get("/SearchPopUp/Contact1.aspx?OrgID=" + org);
             Assert.True(popup.Has(s + "mine") && !popup.Has(s + "theirs"));
             var values = AllSteps(s + "new");
             values["ddlStatus"] = "2";
             var form = Add(b, values);
-            var admin = new Browser();
-            admin.LogIn();
             admin.Get("/Contact/AddNewContact.aspx");
             Assert.True(b.Post(form, values, "btnTop_Save").Has("Add new contact successful !"));
             Assert.Equal(user.ID, Find(s + "new").Single().ASSIGN_TO_ID);

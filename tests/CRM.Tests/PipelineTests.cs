@@ -102,6 +102,7 @@ namespace CRM.Tests
             var p = b.Get(Page);
             Assert.True(p.Has(">PlMine P<") && !p.Has(">PlTheirs P<"));
             Assert.False(p.Has("ddlAssignedTo") || p.Has("Assigned to"));
+            var admin = new Browser(); admin.LogIn(); admin.Get(Page);
             p = b.Post(p, null, "btnSearch");
             Assert.True(p.Has(">PlMine P<") && !p.Has(">PlTheirs P<"));
         }

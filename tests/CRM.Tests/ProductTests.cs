@@ -60,6 +60,13 @@ namespace CRM.Tests
             var p = b.Get("/Product/Products.aspx");
             Assert.True(p.Has(name + "Mine") && !p.Has(name + "Admin"));
             Assert.False(p.Has("lbtnExportToCSV") || p.Has("divAssignTo"));
+            var add = b.Get("/Product/AddNewProduct.aspx");
+            var admin = new Browser(); admin.LogIn();
+            admin.Get("/Product/Products.aspx"); admin.Get("/Product/AddNewProduct.aspx");
+            p = b.Post(p, new Dictionary<string, string> { ["txtUnitPrice"] = "abc" }, "btnSearch");
+            Assert.True(p.Has(name + "Mine") && !p.Has(name + "Admin"));
+            b.Post(add, new Dictionary<string, string> { ["txtProductName"] = name + "New" }, "btnTop_Save");
+            Assert.Equal(u.ID, Find(name + "New").ASSIGN_TO);
         }
 
         [Fact]
@@ -109,6 +116,8 @@ namespace CRM.Tests
             var b = new Browser(); b.LogIn();
             var p = b.Get("/Product/EditProduct.aspx?id=" + made.ID);
             Assert.True(p.Has(name + ".gif"));
+            var other = new Browser(); other.LogIn();
+            other.Get("/Product/EditProduct.aspx?id=" + NewProduct(name + "Other").ID);
             p = b.Post(p, new Dictionary<string, string> { ["__EVENTTARGET"] = "ctl00$RadAjaxManager1", ["__EVENTARGUMENT"] = "ReloadSupplier" });
             Assert.True(p.Has("General supplier"));
             p = b.Post(p, null, "lbtnDeleteImage");

@@ -15,24 +15,27 @@ namespace Web.Contact
 {
     public partial class Contacts : System.Web.UI.Page
     {
-        static USER user;//L? ngu?i ??ng nh?p
-        static List<CONTACT_DETAIL> contactDetails;
-        static ROLE r;
-        static List<long?> ListOrgID = null;
-        static long? assignedtoID = null;//Assignid trong so?n ki**m t??ng ??ng v??i userid
+        USER user;//L? ngu?i ??ng nh?p
+        List<CONTACT_DETAIL> contactDetails { get { return (List<CONTACT_DETAIL>)ViewState["contactDetails"]; } set { ViewState["contactDetails"] = value; } }
+        ROLE r;
+        List<long?> ListOrgID = null;
+        long? assignedtoID { get { return (long?)ViewState["assignedtoID"]; } set { ViewState["assignedtoID"] = value; } }//Assignid trong so?n ki**m t??ng ??ng v??i userid
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack)
                 return;
             assignedtoID = null;
-            user = (USER)Session["User"];
             if (user != null)
             {
                 dpDateCreatedFrom.SelectedDate = new DateTime(DateTime.Now.AddMonths(-3).Year, DateTime.Now.AddMonths(-3).Month, 1);
                 dpDateCreatedTo.SelectedDate = DateTime.Now;
                 LoadAllUser();
                 LoadEmailTemplate();
-                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                 if (user.IS_ADMIN.Value == false && r.IS_MANAGER == false)
                 {
                     assignedtoID = user.ID;
@@ -88,10 +91,10 @@ namespace Web.Contact
             if (e.CommandName == "Delete")
             {
                 long contactID = Convert.ToInt64(item.GetDataKeyValue("CONTACT_ID").ToString());
-                contactDetails.Remove(contactDetails.Where(x => x.CONTACT_ID == contactID).FirstOrDefault());
                 int result = ContactService.DeleteContact(contactID);
                 if (result == 1)
                 {
+                    contactDetails.Remove(contactDetails.Where(x => x.CONTACT_ID == contactID).FirstOrDefault());
                     RadAjaxManager.GetCurrent(this).ResponseScripts.Add(@"ShowMessage('Delete contact successful !');");
                 }
                 else

@@ -11,15 +11,20 @@ namespace Web.Product
 {
     public partial class AddNewProduct : System.Web.UI.Page
     {
-        private static System.Nullable<long> assignedToID = null;
-        private static string prevPage = string.Empty;
-        private static CRM.DataAccess.Entities.PRODUCT product = new CRM.DataAccess.Entities.PRODUCT();
-        private static USER user;
-        private static ROLE r;
+        private System.Nullable<long> assignedToID = null;
+        private string prevPage { get { return (string)ViewState["prevPage"] ?? string.Empty; } set { ViewState["prevPage"] = value; } }
+        private CRM.DataAccess.Entities.PRODUCT product = new CRM.DataAccess.Entities.PRODUCT();
+        private USER user;
+        private ROLE r;
         private static string defaultImage = "~/ProductImages/no_image_for_this_product.gif";
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (IsPostBack)
                 return;
             assignedToID = null;
@@ -29,10 +34,8 @@ namespace Web.Product
                 prevPage = Request.UrlReferrer.ToString();
                 hdntxtPrevPage.Value = prevPage;
             }
-            user = (USER)Session["User"];
             if (user != null)
             {
-                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                 if (!(user.IS_ADMIN.Value == true || r.IS_MANAGER == true))
                 {
                     assignedToID = user.ID;

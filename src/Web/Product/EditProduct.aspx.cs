@@ -12,44 +12,47 @@ namespace Web.Product
     public partial class EditProduct : System.Web.UI.Page
     {
         #region Members
-        private static PRODUCT proDe;
-        private static string prevPage = string.Empty;
-        private static long ProID;
-        private static USER user;
-        private static ROLE r;
-        private static long? assignedToID = null;
+        private PRODUCT proDe { get { return (PRODUCT)ViewState["proDe"]; } set { ViewState["proDe"] = value; } }
+        private string prevPage = string.Empty;
+        private long ProID { get { return (long?)ViewState["ProID"] ?? 0; } set { ViewState["ProID"] = value; } }
+        private USER user;
+        private ROLE r;
+        private long? assignedToID = null;
         private static string defaultImage = "~/ProductImages/no_image_for_this_product.gif";
-        private static bool clickdelete = false;
+        private bool clickdelete { get { return (bool?)ViewState["clickdelete"] ?? false; } set { ViewState["clickdelete"] = value; } }
         #endregion
 
         #region Events
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (!IsPostBack)
             {
                 if (Request.UrlReferrer != null)
                 {
-                    EditProduct.prevPage = Request.UrlReferrer.ToString();
-                    hdntxtPrevPage.Value = EditProduct.prevPage;
+                    prevPage = Request.UrlReferrer.ToString();
+                    hdntxtPrevPage.Value = prevPage;
                 }
 
-                EditProduct.assignedToID = null;
+                assignedToID = null;
 
-                EditProduct.user = (USER)Session["User"];
-                if (EditProduct.user != null)
+                if (user != null)
                 {
-                    r = RoleService.GetRoleByID(EditProduct.user.ROLE_ID.Value);
-                    if (!EditProduct.user.IS_ADMIN.Value && !r.IS_MANAGER)
+                    if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
                     {
-                        EditProduct.assignedToID = EditProduct.user.ID;
+                        assignedToID = user.ID;
                         divAssignedTo.Visible = false;
                     }
                     
                     string request = Request.QueryString["id"];
                     if (request != null)
                     {
-                        EditProduct.ProID = Convert.ToInt64(request);
+                        ProID = Convert.ToInt64(request);
                         LoadAllUser();
                         LoadSupplier();
                         LoadUsageUnit();
@@ -62,58 +65,58 @@ namespace Web.Product
 
         private void LoadDataProductEdit()
         {
-            EditProduct.proDe = ProductService.GetProductByID(EditProduct.ProID);
-            if (EditProduct.proDe != null)
+            proDe = ProductService.GetProductByID(ProID);
+            if (proDe != null)
             {
-                txtProductName.Text = EditProduct.proDe.PRODUCT_NAME;
-                if (EditProduct.proDe.PRODUCT_ACTIVE == true)
+                txtProductName.Text = proDe.PRODUCT_NAME;
+                if (proDe.PRODUCT_ACTIVE == true)
                     chbProductActive.Checked = true;
                 else
                     chbProductActive.Checked = false;
 
-                txtSerialNo.Text = EditProduct.proDe.SERIAL_NO;
-                dpSalesStartDate.SelectedDate = EditProduct.proDe.SALES_START_DATE;
+                txtSerialNo.Text = proDe.SERIAL_NO;
+                dpSalesStartDate.SelectedDate = proDe.SALES_START_DATE;
 
-                if (EditProduct.proDe.MANUFACTURER_ID != null)
-                    ddlSupplier.FindItemByValue(EditProduct.proDe.MANUFACTURER_ID.ToString()).Selected = true;
+                if (proDe.MANUFACTURER_ID != null)
+                    ddlSupplier.FindItemByValue(proDe.MANUFACTURER_ID.ToString()).Selected = true;
 
-                txtProductCategory.Text = EditProduct.proDe.PRODUCT_CATEGORY;
-                dpSupportStartDate.SelectedDate = EditProduct.proDe.SUPPORT_START_DATE;
-                dpSalesEndDate.SelectedDate = EditProduct.proDe.SALES_END_DATE;
-                dpSupportExpiryDate.SelectedDate = EditProduct.proDe.SUPPORT_EXPIRY_DATE;
-                txtWebsite.Text = EditProduct.proDe.WEBSITE;
-                rntxtUnitprice.Value = EditProduct.proDe.UNIT_PRICE;
-                rntxtCommissionRate.Value = EditProduct.proDe.COMMISSION_RATE;
-                if (EditProduct.proDe.GST_PERCENT != null)
+                txtProductCategory.Text = proDe.PRODUCT_CATEGORY;
+                dpSupportStartDate.SelectedDate = proDe.SUPPORT_START_DATE;
+                dpSalesEndDate.SelectedDate = proDe.SALES_END_DATE;
+                dpSupportExpiryDate.SelectedDate = proDe.SUPPORT_EXPIRY_DATE;
+                txtWebsite.Text = proDe.WEBSITE;
+                rntxtUnitprice.Value = proDe.UNIT_PRICE;
+                rntxtCommissionRate.Value = proDe.COMMISSION_RATE;
+                if (proDe.GST_PERCENT != null)
                 {
                     panelGST.Style.Add("display", "block");
                     chbGST.Checked = true;
-                    rntxtGST.Value = EditProduct.proDe.GST_PERCENT;
+                    rntxtGST.Value = proDe.GST_PERCENT;
                 }
-                if (EditProduct.proDe.SALES_PERCENT != null)
+                if (proDe.SALES_PERCENT != null)
                 {
                     panelSales.Style.Add("display", "block");
                     chbSales.Checked = true;
-                    rntxtSales.Value = EditProduct.proDe.SALES_PERCENT;
+                    rntxtSales.Value = proDe.SALES_PERCENT;
                 }
-                if (EditProduct.proDe.SERVICE_PERCENT != null)
+                if (proDe.SERVICE_PERCENT != null)
                 {
                     panelService.Style.Add("display", "block");
                     chbService.Checked = true;
-                    rntxtService.Value = EditProduct.proDe.SERVICE_PERCENT;
+                    rntxtService.Value = proDe.SERVICE_PERCENT;
                 }
                
-                if (EditProduct.proDe.ASSIGN_TO != null)
-                    ddlAssignedTo.FindItemByValue(EditProduct.proDe.ASSIGN_TO.ToString()).Selected = true;
+                if (proDe.ASSIGN_TO != null)
+                    ddlAssignedTo.FindItemByValue(proDe.ASSIGN_TO.ToString()).Selected = true;
 
-                if (EditProduct.proDe.USAGE_UNIT_ID != null)
-                    ddlUsageUnit.FindItemByValue(EditProduct.proDe.USAGE_UNIT_ID.ToString()).Selected = true;
+                if (proDe.USAGE_UNIT_ID != null)
+                    ddlUsageUnit.FindItemByValue(proDe.USAGE_UNIT_ID.ToString()).Selected = true;
 
-                rntxtQuantity.Value = EditProduct.proDe.BALANCE;
-                rntxtReorderLevel.Value = EditProduct.proDe.REORDER_LEVEL;
-                rntxtQtyInDemand.Value = EditProduct.proDe.QTY_IN_DEMAND;
-                txtDescription.Text = EditProduct.proDe.DESCRIPTION;
-                imgprw.Src = EditProduct.proDe.IMAGE;
+                rntxtQuantity.Value = proDe.BALANCE;
+                rntxtReorderLevel.Value = proDe.REORDER_LEVEL;
+                rntxtQtyInDemand.Value = proDe.QTY_IN_DEMAND;
+                txtDescription.Text = proDe.DESCRIPTION;
+                imgprw.Src = proDe.IMAGE;
             }
             else
             {
@@ -155,66 +158,66 @@ namespace Web.Product
         {
             DateTime dateNow = DateTime.Now;
 
-            EditProduct.proDe.DATE_ENTERED = dateNow;
-            EditProduct.proDe.DATE_MODIFIED = dateNow; 
+            proDe.DATE_ENTERED = dateNow;
+            proDe.DATE_MODIFIED = dateNow; 
                         
-            EditProduct.proDe.PRODUCT_NAME = txtProductName.Text.Trim();
-            EditProduct.proDe.PRODUCT_ACTIVE = chbProductActive.Checked;
-            EditProduct.proDe.SERIAL_NO = txtSerialNo.Text.Trim();
-            EditProduct.proDe.SALES_START_DATE = dpSalesStartDate.SelectedDate;
+            proDe.PRODUCT_NAME = txtProductName.Text.Trim();
+            proDe.PRODUCT_ACTIVE = chbProductActive.Checked;
+            proDe.SERIAL_NO = txtSerialNo.Text.Trim();
+            proDe.SALES_START_DATE = dpSalesStartDate.SelectedDate;
 
             if (ddlSupplier.SelectedValue != "-1")
-                EditProduct.proDe.MANUFACTURER_ID = Convert.ToInt64(ddlSupplier.SelectedValue);
+                proDe.MANUFACTURER_ID = Convert.ToInt64(ddlSupplier.SelectedValue);
 
-            EditProduct.proDe.PRODUCT_CATEGORY = txtProductCategory.Text.Trim();
-            EditProduct.proDe.SUPPORT_START_DATE = dpSupportStartDate.SelectedDate;
-            EditProduct.proDe.SALES_END_DATE = dpSalesEndDate.SelectedDate;
-            EditProduct.proDe.SUPPORT_EXPIRY_DATE = dpSupportExpiryDate.SelectedDate;
-            EditProduct.proDe.WEBSITE = txtWebsite.Text.Trim();
-            EditProduct.proDe.UNIT_PRICE = rntxtUnitprice.Value;            
-            EditProduct.proDe.COMMISSION_RATE = rntxtCommissionRate.Value;
+            proDe.PRODUCT_CATEGORY = txtProductCategory.Text.Trim();
+            proDe.SUPPORT_START_DATE = dpSupportStartDate.SelectedDate;
+            proDe.SALES_END_DATE = dpSalesEndDate.SelectedDate;
+            proDe.SUPPORT_EXPIRY_DATE = dpSupportExpiryDate.SelectedDate;
+            proDe.WEBSITE = txtWebsite.Text.Trim();
+            proDe.UNIT_PRICE = rntxtUnitprice.Value;            
+            proDe.COMMISSION_RATE = rntxtCommissionRate.Value;
 
-            if (chbGST.Checked) EditProduct.proDe.GST_PERCENT = rntxtGST.Value;
-            if (chbSales.Checked) EditProduct.proDe.SALES_PERCENT = rntxtSales.Value;
-            if (chbService.Checked) EditProduct.proDe.SERVICE_PERCENT = rntxtService.Value;
+            if (chbGST.Checked) proDe.GST_PERCENT = rntxtGST.Value;
+            if (chbSales.Checked) proDe.SALES_PERCENT = rntxtSales.Value;
+            if (chbService.Checked) proDe.SERVICE_PERCENT = rntxtService.Value;
 
             if (ddlUsageUnit.SelectedValue != "-1")
-                EditProduct.proDe.USAGE_UNIT_ID = Convert.ToInt64(ddlUsageUnit.SelectedValue);
+                proDe.USAGE_UNIT_ID = Convert.ToInt64(ddlUsageUnit.SelectedValue);
 
-            EditProduct.proDe.QTY_IN_STOCK = EditProduct.proDe.QTY_IN_STOCK + rntxtQuantity.Value - EditProduct.proDe.BALANCE;
-            EditProduct.proDe.BALANCE = rntxtQuantity.Value;
-            EditProduct.proDe.REORDER_LEVEL = rntxtReorderLevel.Value;            
+            proDe.QTY_IN_STOCK = proDe.QTY_IN_STOCK + rntxtQuantity.Value - proDe.BALANCE;
+            proDe.BALANCE = rntxtQuantity.Value;
+            proDe.REORDER_LEVEL = rntxtReorderLevel.Value;            
 
             //Assigned Name
-            if (!EditProduct.user.IS_ADMIN.Value && !r.IS_MANAGER)
-                EditProduct.proDe.ASSIGN_TO = EditProduct.user.ID;
+            if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
+                proDe.ASSIGN_TO = user.ID;
             else
             {                
                 if (ddlAssignedTo.SelectedItem == null)
                 {                    
-                    EditProduct.proDe.ASSIGN_TO = null;                  
+                    proDe.ASSIGN_TO = null;                  
                 }
                 else
                 {
-                    EditProduct.proDe.ASSIGN_TO = Convert.ToInt64(ddlAssignedTo.SelectedValue);
+                    proDe.ASSIGN_TO = Convert.ToInt64(ddlAssignedTo.SelectedValue);
                    
                 }
             }            
 
-            EditProduct.proDe.QTY_IN_DEMAND = rntxtQtyInDemand.Value;
-            EditProduct.proDe.DESCRIPTION = txtDescription.Text.Trim();
+            proDe.QTY_IN_DEMAND = rntxtQtyInDemand.Value;
+            proDe.DESCRIPTION = txtDescription.Text.Trim();
 
             #region Procduct Image
-            string imageDB = EditProduct.proDe.IMAGE;
+            string imageDB = proDe.IMAGE;
             if (AsyncUpload1.UploadedFiles.Count > 0)
             {
                 if (imageDB != EditProduct.defaultImage)                                    
-                    System.IO.File.Delete(Server.MapPath(EditProduct.proDe.IMAGE));
+                    System.IO.File.Delete(Server.MapPath(proDe.IMAGE));
 
                 //Luu
                 string pathuploadToDB = "~/ProductImages/" + DateTime.Now.ToString("ddMMyyhhmmssttfff") + AsyncUpload1.UploadedFiles[0].GetExtension();
                 AsyncUpload1.UploadedFiles[0].SaveAs(Server.MapPath(pathuploadToDB));   
-                EditProduct.proDe.IMAGE = pathuploadToDB;
+                proDe.IMAGE = pathuploadToDB;
             }
             else
             {
@@ -222,19 +225,19 @@ namespace Web.Product
                 {
                     if (imageDB != EditProduct.defaultImage)
                     {
-                        System.IO.File.Delete(Server.MapPath(EditProduct.proDe.IMAGE));
-                        EditProduct.proDe.IMAGE = EditProduct.defaultImage;
+                        System.IO.File.Delete(Server.MapPath(proDe.IMAGE));
+                        proDe.IMAGE = EditProduct.defaultImage;
                     }   
                 }
             }
             #endregion
 
-            return ProductService.UpdateProduct(EditProduct.proDe); 
+            return ProductService.UpdateProduct(proDe); 
         }
 
         protected void btn_Delete_ServerClick(object sender, EventArgs e)
         {
-            int result = ProductService.DeleteProduct(EditProduct.ProID);
+            int result = ProductService.DeleteProduct(ProID);
             if (result == 1)
             {
                 RadAjaxManager.GetCurrent(this).ResponseScripts.Add(@"ShowMessageAndRedirect('Delete product successful !','Products.aspx');");
@@ -257,8 +260,8 @@ namespace Web.Product
         protected void RadAjaxManager1_AjaxRequest(object sender, Telerik.Web.UI.AjaxRequestEventArgs e)
         {
             LoadSupplier();
-            if (EditProduct.proDe.MANUFACTURER_ID != null)
-            ddlSupplier.FindItemByValue(EditProduct.proDe.MANUFACTURER_ID.ToString()).Selected = true;           
+            if (proDe.MANUFACTURER_ID != null)
+            ddlSupplier.FindItemByValue(proDe.MANUFACTURER_ID.ToString()).Selected = true;           
         }
         #endregion
 

@@ -14,19 +14,23 @@ namespace Web.Product
     public partial class Products : System.Web.UI.Page
     {
         #region Members
-        private static USER user;
-        private static long? assignedtoID = null;
-        private static List<PRODUCT_DETAIL> products;
-        private static ROLE r;
+        private USER user;
+        private long? assignedtoID { get { return (long?)ViewState["assignedtoID"]; } set { ViewState["assignedtoID"] = value; } }
+        private List<PRODUCT_DETAIL> products { get { return (List<PRODUCT_DETAIL>)ViewState["products"]; } set { ViewState["products"] = value; } }
+        private ROLE r;
         #endregion
 
         #region Event
         protected void Page_Load(object sender, EventArgs e)
         {
+            user = (USER)Session["User"];
+            if (user != null)
+                r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
             if (!IsPostBack)
             {
-                Products.user = (USER)Session["User"];
-                Products.assignedtoID = null;
+                assignedtoID = null;
                 if (user != null)
                 {
                     DateTime dateNow = DateTime.Now;
@@ -34,16 +38,15 @@ namespace Web.Product
                     this.dpDateCreatedFrom.SelectedDate = new DateTime(beforeThreeMonth.Year, beforeThreeMonth.Month, 1);
                     this.dpDateCreatedTo.SelectedDate = DateTime.Now;
                             
-                    r = RoleService.GetRoleByID(user.ROLE_ID.Value);
                     if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
                     {
-                        Products.assignedtoID = user.ID;
+                        assignedtoID = user.ID;
                         this.divAssignTo.Visible = false;
                         this.lbtnExportToCSV.Visible = false;
                     }
                     LoadAllUser();
                     products = this.getDataSource(this.dpDateCreatedFrom.SelectedDate, this.dpDateCreatedTo.SelectedDate.Value.AddHours(24),
-                    "", "", null, Products.assignedtoID);
+                    "", "", null, assignedtoID);
 
                     this.RadGrid1.DataSource = products;
                     this.RadGrid1.DataBind();
@@ -84,7 +87,7 @@ namespace Web.Product
 
         protected void RadGrid1_NeedDataSource(object sender, GridNeedDataSourceEventArgs e)
         {
-            this.RadGrid1.DataSource = Products.products;
+            this.RadGrid1.DataSource = products;
         }
                 
 
@@ -95,8 +98,8 @@ namespace Web.Product
         protected void btnSearch_ServerClick(object sender, EventArgs e)
         {
             double? unitPrice = null;
-            if (txtUnitPrice.Text.Trim() != "")
-                unitPrice = Convert.ToDouble(txtUnitPrice.Text);
+            if (double.TryParse(txtUnitPrice.Text.Trim(), out double price))
+                unitPrice = price;
 
             if (divAssignTo.Visible)
             {

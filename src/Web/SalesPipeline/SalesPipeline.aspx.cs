@@ -14,20 +14,23 @@ namespace Web.SalesPipeline
 {
     public partial class SalesPipeline : System.Web.UI.Page
     {
-        static Nullable<long> assignedtoID = null;
-        static List<CONTACT_DETAIL> contactDetails;
+        Nullable<long> assignedtoID { get { return (long?)ViewState["assignedtoID"]; } set { ViewState["assignedtoID"] = value; } }
+        List<CONTACT_DETAIL> contactDetails { get { return (List<CONTACT_DETAIL>)ViewState["contactDetails"]; } set { ViewState["contactDetails"] = value; } }
 
-        static ROLE r;
-        static USER user;
+        ROLE r;
+        USER user;
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (IsPostBack) return;
-            assignedtoID = null;
             user = (USER) Session["User"];
             if (user != null)
-            {
                 r = RoleService.GetRoleByID(user.ROLE_ID.Value);
+            else if (IsPostBack)
+                Response.Redirect("~/Account/Login.aspx");
+            if (IsPostBack) return;
+            assignedtoID = null;
+            if (user != null)
+            {
                 if (!user.IS_ADMIN.Value && !r.IS_MANAGER)
                 {
                     assignedtoID = user.ID;
