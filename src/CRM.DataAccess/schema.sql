@@ -351,7 +351,7 @@ FROM item_detail d JOIN product p ON p.id = d.product_id;
 
 INSERT INTO role (id, role_name, active, is_manager) VALUES (1, 'Administrator', true, true), (2, 'Sales', true, false);
 INSERT INTO users (id, role_id, is_admin, is_super_user, active, deleted, user_name, user_hash, sur_name, name, primary_email, image, created_by, date_entered, date_modified, pwd_last_changed)
-VALUES (1, 1, true, true, true, false, 'admin', 'snyEl68TYBSduP5jpq5d9/3SCJ9OgWS5S/46QvBguMB6VHUhfThxWvDbSZdHw5CNFAoDVO7iI1mxZrZoMvYetcv+d7+23jGqbLxw+R+eGCAa0R/FOiOHyqdR8DBfL0vFBSrplEbBAnGAdGm0dtZJ+pU+0mIP3Nv2kCz9y1LRKWw=',
+VALUES (1, 1, true, true, true, false, 'admin', '100000:9HbmR3IaoM/6uRHUTm2skw==:xPsHrHbHoRP4djYB2YFK8B1UfmCBZDcNB7Nop5AMxmY=',
     'System', 'Administrator', 'admin@crm.local', '~/UserImages/noavatar.png', 1, now(), now(), now());
 INSERT INTO contact_status (id, name) VALUES (1, 'Contacted'), (2, 'New'), (3, 'Not interested');
 INSERT INTO lead_source (id, name) VALUES (1, 'Website'), (2, 'Referral'), (3, 'Cold call'), (4, 'Trade show');

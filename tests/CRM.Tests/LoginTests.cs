@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CRM.Business.Services;
 using Xunit;
 
 namespace CRM.Tests
@@ -19,6 +20,15 @@ namespace CRM.Tests
         {
             var page = new Browser().LogIn("admin", "wrong");
             Assert.True(page.Has("Username or Password is incorrect !"));
+        }
+
+        [Fact]
+        public void AUserStoredBeforePasswordsWereSaltedLogsInAndIsStoredSalted()
+        {
+            var u = Make.SalesUser();
+            Assert.EndsWith("/Home.aspx", new Browser().LogIn(u.USER_NAME, "Sales@123").Url.AbsolutePath);
+            Assert.NotEqual(u.USER_HASH, UserService.GetUserByUsername(u.USER_NAME).USER_HASH);
+            Assert.EndsWith("/Home.aspx", new Browser().LogIn(u.USER_NAME, "Sales@123").Url.AbsolutePath);
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace CRM.Tests
         }
     }
 
-    // Set-up the tests share: names unique to a test, and a Sales user (neither admin nor manager) who logs in with Sales@123.
+    // Set-up the tests share: names unique to a test, and a Sales user (neither admin nor manager, stored as before passwords were salted) who logs in with Sales@123.
     public static class Make
     {
         public static string Unique(string name) => name + Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -73,6 +73,8 @@ namespace CRM.Tests
             string a = Unique("ua"), c = Unique("uc");
             Assert.EndsWith("/Account/Register.aspx", b.Post(b.Get("/Account/Users.aspx"), clicked: "btnAddUser").Url.AbsolutePath);
             Assert.True(AddUser(b, a).Has("Add new user successful !"));
+            AddUser(b, a + "2");
+            Assert.NotEqual(UserService.GetUserByUsername(a).USER_HASH, UserService.GetUserByUsername(a + "2").USER_HASH);
             var p = PostFile(b, b.Get("/Account/Register.aspx"), D("txtUsername", c, "txtPassword", "x", "ddlRole", "2", "txtCity", "Rome"), "btnTop_Save", "AsyncUpload1");
             Assert.True(p.Has("Add new user successful !"));
             var u = UserService.GetUserByUsername(c);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CRM.DataAccess;
 using CRM.DataAccess.Entities;
+using CRM.Encryption;
 using Dapper;
 
 namespace CRM.Business.Services
@@ -29,9 +30,18 @@ namespace CRM.Business.Services
             using (var c = Db.Open()) return c.QueryFirstOrDefault<USER>("SELECT * FROM users WHERE user_name = @userName", new { userName });
         }
 
-        public static USER UserLogin(string userName, string passwordHash)
+        public static USER UserLogin(string userName, string password)
         {
-            using (var c = Db.Open()) return c.QueryFirstOrDefault<USER>("SELECT * FROM users WHERE user_name = @userName AND user_hash = @passwordHash AND NOT deleted", new { userName, passwordHash });
+            USER user;
+            using (var c = Db.Open()) user = c.QueryFirstOrDefault<USER>("SELECT * FROM users WHERE user_name = @userName AND NOT deleted", new { userName });
+            if (user == null) return null;
+            if (user.USER_HASH == RSAEncryption.PrivateEncryption(password))
+            {
+                user.USER_HASH = PasswordHash.Hash(password); // stored before passwords were salted: salt it now
+                UpdateUser(user);
+            }
+            else if (!PasswordHash.Verify(password, user.USER_HASH)) return null;
+            return user;
         }
 
         public static int CheckExist(string userName)

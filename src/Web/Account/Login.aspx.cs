@@ -24,7 +24,7 @@ namespace Web.Account
         {
             try
             {
-                USER user = UserService.UserLogin(txtUsername.Text, RSAEncryption.PrivateEncryption(txtPassword.Text));
+                USER user = UserService.UserLogin(txtUsername.Text, txtPassword.Text);
 
                 if (user != null)
                 {
@@ -90,7 +90,7 @@ namespace Web.Account
 
                 // Reset Password
                 string newPassword = RandomString(8);
-                u.USER_HASH = RSAEncryption.PrivateEncryption(newPassword);
+                u.USER_HASH = PasswordHash.Hash(newPassword);
                 int resultResetPassword = UserService.UpdateUser(u);
 
                 string subject = "Your Solretix Account : Forgot password!";

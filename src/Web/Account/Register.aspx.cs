@@ -63,7 +63,7 @@ namespace Web.Account
             u.PRIMARY_EMAIL = txtPrimaryMail.Text;
             u.SUR_NAME = txtFirstName.Text;
             u.NAME = txtLastName.Text;
-            u.USER_HASH = RSAEncryption.PrivateEncryption(txtPassword.Text);
+            u.USER_HASH = PasswordHash.Hash(txtPassword.Text);
             u.IS_ADMIN = chbIsAdmin.Checked;
             u.ACTIVE = chbIsActive.Checked;
             u.IS_SUPER_USER = chbIsSuperUser.Checked;

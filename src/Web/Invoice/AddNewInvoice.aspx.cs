@@ -365,8 +365,8 @@ namespace Web.Invoice
                     {
                         image.ImageUrl = item["Image"].ToString();
                         product_Des.Text = item["ProductDescription"].ToString();
-                        product_GST.Value = convertCurrencyToDouble(item["GST"].ToString());
-                        product_unitprice.Value = convertCurrencyToDouble(item["UnitPrice"].ToString());
+                        product_GST.Value = convertCurrencyToDouble(Convert.ToString(item["GST"], new CultureInfo("en-US")));
+                        product_unitprice.Value = convertCurrencyToDouble(Convert.ToString(item["UnitPrice"], new CultureInfo("en-US")));
                         price.Checked = item["DiscountType"].ToString() == "Pri" ? true : false;
                         pecent.Checked = item["DiscountType"].ToString() == "Per" ? true : false;
                         product_quantity.Value = Convert.ToDouble(item["Quantity"].ToString());

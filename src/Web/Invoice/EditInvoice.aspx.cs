@@ -745,8 +745,8 @@ namespace Web.Invoice
                     {
                         image.ImageUrl = dr["Image"].ToString();
                         txtDes.Text = dr["ProductDescription"].ToString();
-                        gst.Value = convertCurrencyToDouble(dr["GST"].ToString());
-                        unitPrice.Value = convertCurrencyToDouble(dr["UnitPrice"].ToString());
+                        gst.Value = convertCurrencyToDouble(Convert.ToString(dr["GST"], new CultureInfo("en-US")));
+                        unitPrice.Value = convertCurrencyToDouble(Convert.ToString(dr["UnitPrice"], new CultureInfo("en-US")));
                         b1.Checked = dr["DiscountType"].ToString() == "Pri" ? true : false;
                         b.Checked = dr["DiscountType"].ToString() == "Per" ? true : false;
                         rntQuantity.Value = Convert.ToDouble(dr["Quantity"].ToString());

@@ -222,8 +222,8 @@ namespace Web.Invoice
                     {
                         productImage.ImageUrl = dr["Image"].ToString();
                         productDescription.Text = dr["ProductDescription"].ToString();
-                        rntxtGST.Value = convertCurrencyToDouble(dr["GST"].ToString());
-                        rntxtUnitPrice.Value = convertCurrencyToDouble(dr["UnitPrice"].ToString());
+                        rntxtGST.Value = convertCurrencyToDouble(Convert.ToString(dr["GST"], new CultureInfo("en-US")));
+                        rntxtUnitPrice.Value = convertCurrencyToDouble(Convert.ToString(dr["UnitPrice"], new CultureInfo("en-US")));
                         rbtnPrice.Checked = "Pri" == dr["DiscountType"].ToString();
                         rbtnPercent.Checked = "Per" == dr["DiscountType"].ToString();
                         rntxtQuantity.Value = Convert.ToDouble(dr["Quantity"].ToString());

@@ -416,8 +416,8 @@ namespace Web.Quote
                     {
                         productImage.ImageUrl = dr["Image"].ToString();
                         txtProductDescription.Text = dr["ProductDescription"].ToString();
-                        rntxtGST.Value = convertCurrencyToDouble(dr["GST"].ToString());
-                        rntxtUnitPrice.Value = convertCurrencyToDouble(dr["UnitPrice"].ToString());
+                        rntxtGST.Value = convertCurrencyToDouble(Convert.ToString(dr["GST"], new CultureInfo("en-US")));
+                        rntxtUnitPrice.Value = convertCurrencyToDouble(Convert.ToString(dr["UnitPrice"], new CultureInfo("en-US")));
                         rbtnPrice.Checked = dr["DiscountType"].ToString() == "Pri" ? true : false;
                         rbtnPercent.Checked = dr["DiscountType"].ToString() == "Per" ? true : false;
                         rntxtQuantity.Value = Convert.ToDouble(dr["Quantity"].ToString());
