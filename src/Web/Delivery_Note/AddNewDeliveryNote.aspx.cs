@@ -78,9 +78,7 @@ namespace Web.Delivery_Note
 
         protected void RadGrid1_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
         {
-            DataTable dtCurrentTable = (DataTable)ViewState["Products"];
-
-            RadGrid1.DataSource = dtCurrentTable;
+            RadGrid1.DataSource = (DataTable)ViewState["Products"];
         }
 
         private DataTable GetAllRow()
@@ -127,11 +125,11 @@ namespace Web.Delivery_Note
                 DataTable dtCurrentTable = GetAllRow();
                 TextBox txtProduct = (TextBox)item.FindControl("txtProduct");
                 DataRow dataRow = null;
-                foreach (DataRow dt in dtCurrentTable.Rows)
+                foreach (DataRow row in dtCurrentTable.Rows)
                 {
-                    if (dt["ProductName"].ToString() == txtProduct.Text)
+                    if (row["ProductName"].ToString() == txtProduct.Text)
                     {
-                        dataRow = dt;
+                        dataRow = row;
                         break;
                     }
                 }
@@ -149,10 +147,10 @@ namespace Web.Delivery_Note
             if (e.Item is GridDataItem)
             {
                 GridDataItem item = (GridDataItem)e.Item;
-                TextBox TextBox1 = (TextBox)item.FindControl("txtProduct");
-                TextBox TextBox2 = (TextBox)item.FindControl("txtProductDescription");
-                TextBox TextBox3 = (TextBox)item.FindControl("txtQuantity");
-                if (TextBox1 != null)
+                TextBox txtProduct = (TextBox)item.FindControl("txtProduct");
+                TextBox txtProductDescription = (TextBox)item.FindControl("txtProductDescription");
+                TextBox txtQuantity = (TextBox)item.FindControl("txtQuantity");
+                if (txtProduct != null)
                 {
                 }
             }
