@@ -24,8 +24,8 @@ namespace Web.Terms_And_Conditions
         }
         protected void btn_Save_Click(object sender, EventArgs e)
         {
-            int x = TermsAndConditionsService.CheckExist(txtTACName.Text.Trim());
-            if (x == 0)
+            int existed = TermsAndConditionsService.CheckExist(txtTACName.Text.Trim());
+            if (existed == 0)
             {
                 int result = addNewTAC();
                 if (result == 1)
@@ -35,7 +35,7 @@ namespace Web.Terms_And_Conditions
                 else
                     Telerik.Web.UI.RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not add new TAC !');");
             }
-            else if (x == 1)
+            else if (existed == 1)
             {
                 Telerik.Web.UI.RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('TAC Name already exists !');");
             }

@@ -30,9 +30,9 @@ namespace Web.Terms_And_Conditions
                 Telerik.Web.UI.RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Please login before continue !','" + ResolveUrl("~/Account/Login.aspx") + "');");
             }
         }
-        private List<TERMS_AND_CONDITIONS> bindGrid(DateTime? dateFrom, DateTime? dateTo, string DescriptionName)
+        private List<TERMS_AND_CONDITIONS> bindGrid(DateTime? dateFrom, DateTime? dateTo, string tacName)
         {
-            List<TERMS_AND_CONDITIONS> temp = TermsAndConditionsService.GetTACByCondition(dateFrom, dateTo, DescriptionName);
+            List<TERMS_AND_CONDITIONS> temp = TermsAndConditionsService.GetTACByCondition(dateFrom, dateTo, tacName);
             if (temp == null)
             {
                 temp = new List<TERMS_AND_CONDITIONS>();
