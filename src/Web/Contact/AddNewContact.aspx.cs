@@ -27,7 +27,7 @@ namespace Web.Contact
             if (user == null) return;
             this.LoadLoyalty();
             LoadStatus();
-            LoaSalutationType();
+            LoadSalutationType();
             LoadLeadSource();
             this.LoadAllUser();
             this.LoadStatus();
@@ -60,7 +60,7 @@ namespace Web.Contact
             ddlLeadSource.DataSource = LeadSourceService.GetAllLeadSource();
             ddlLeadSource.DataBind();
         }
-        private void LoaSalutationType()
+        private void LoadSalutationType()
         {
             ddlSalutationType.DataSource = SalutationService.GetAllSalutatioin();
             ddlSalutationType.DataBind();
