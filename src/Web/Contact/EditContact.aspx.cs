@@ -119,11 +119,11 @@ namespace Web.Contact
                     rsta.Selected = true;
                 }
 
-                RadComboBoxItem rass = ddlAssignedTo.FindItemByValue(conDe.ASSIGN_TO_ID.ToString());
-                if (rass != null)
+                RadComboBoxItem rassignee = ddlAssignedTo.FindItemByValue(conDe.ASSIGN_TO_ID.ToString());
+                if (rassignee != null)
                 {
                     ddlAssignedTo.ClearSelection();
-                    rass.Selected = true;
+                    rassignee.Selected = true;
                 }
 
                 RadComboBoxItem rstarter = ddlStarterLoyalty.FindItemByValue(conDe.LOYALTY_STARTER_ID.ToString());
@@ -524,8 +524,8 @@ namespace Web.Contact
 
         protected void btn_Save_Click(object sender, EventArgs e)
         {
-            int resutl = UpdateContact();
-            if (resutl == 1)
+            int result = UpdateContact();
+            if (result == 1)
             {
                 if (Checkchangecompany)
                     RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessageAndRedirect('Company has changed! Add new Contact successful!','Contacts.aspx');");
