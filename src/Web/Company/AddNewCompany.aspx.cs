@@ -145,8 +145,7 @@ namespace Web.Company
             org.HOME_COUNTRY = txtHomeCountry.Text;
 
 
-            var check = OrganizationService.AddNewOrganization(org);
-            return check;
+            return OrganizationService.AddNewOrganization(org);
         }
 
         //Event button 
