@@ -140,10 +140,10 @@ namespace Web.Contact
             EMAIL_TEMPLATE template = new EMAIL_TEMPLATE();
             template.SUBJECT =" ";
             template.MESSAGE = " ";
-            EMAIL_TEMPLATE r = EmailTemplateService.GetEmailTemplateByID(Convert.ToInt64(ddlEmailTemplate.SelectedValue.ToString()));
-            if (r != null)
+            EMAIL_TEMPLATE selectedTemplate = EmailTemplateService.GetEmailTemplateByID(Convert.ToInt64(ddlEmailTemplate.SelectedValue.ToString()));
+            if (selectedTemplate != null)
             {
-                template = r;
+                template = selectedTemplate;
             }
             string email = btn.Text;
             var script = @"parent.location='mailto:"+HttpUtility.JavaScriptStringEncode(email)+"?Subject="+HttpUtility.JavaScriptStringEncode(template.SUBJECT)+"&Body="+HttpUtility.JavaScriptStringEncode(template.MESSAGE)+"';";
