@@ -98,7 +98,7 @@ namespace Web.Loyalty
             }
         }
 
-        private int updateInvoice()
+        private int updateLoyalty()
         {            
             if (loy == null)
                 return 0;
@@ -133,7 +133,7 @@ namespace Web.Loyalty
 
         protected void btn_Save_Click(object sender, EventArgs e)
         {
-            int result = updateInvoice();
+            int result = updateLoyalty();
             if (result == 1)
             {
                 RadAjaxManager.GetCurrent(this).ResponseScripts.Add(@"ShowMessageAndRedirect('Update loyalty successful !','Loyalty.aspx');");
