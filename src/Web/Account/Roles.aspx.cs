@@ -127,14 +127,14 @@ namespace Web.Account
         protected void chbActive_CheckedChanged(object sender, EventArgs e)
         {
             var cb = (System.Web.UI.WebControls.CheckBox)sender;
-            var checkVlaue = cb.Checked;
+            var checkValue = cb.Checked;
             var item = (GridDataItem)cb.NamingContainer;
 
 
             long roleID = (long)item.GetDataKeyValue("ID");
             ROLE role = new ROLE();
             role = RoleService.GetRoleByID(roleID);
-            role.ACTIVE = checkVlaue;
+            role.ACTIVE = checkValue;
             int i = RoleService.UpdateRole(role);
             if (i != 1)
             {
@@ -146,22 +146,22 @@ namespace Web.Account
 
         protected void chbIsManager_CheckedChanged(object sender, EventArgs e)
         {
-            bool isSuccess = false;
+            bool isFailed = false;
             var cb = (System.Web.UI.WebControls.CheckBox)sender;
-            var checkVlaue = cb.Checked;
+            var checkValue = cb.Checked;
             var item = (GridDataItem)cb.NamingContainer;
 
 
             long roleID = (long)item.GetDataKeyValue("ID");
             ROLE role = new ROLE();
             role = RoleService.GetRoleByID(roleID);
-            role.IS_MANAGER = checkVlaue;
+            role.IS_MANAGER = checkValue;
             int i = RoleService.UpdateRole(role);
             if (i != 1)
             {
-                isSuccess = true;
+                isFailed = true;
             }
-            if (isSuccess == true)
+            if (isFailed == true)
                 RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Can not update is manager status for this role !');");
 
         }

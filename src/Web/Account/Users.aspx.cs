@@ -183,8 +183,8 @@ namespace Web.Account
 
             }
             string mail = lb.Text;
-            var subject = "parent.location='" + HttpUtility.JavaScriptStringEncode("mailto:" + mail + "?Subject=" + eMAIL_TEMPLATE.SUBJECT + "&Body=" + eMAIL_TEMPLATE.MESSAGE.Replace(" ", "%20").Replace("\r\n", "%0A")) + "';";
-            ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "", subject, true);
+            var script = "parent.location='" + HttpUtility.JavaScriptStringEncode("mailto:" + mail + "?Subject=" + eMAIL_TEMPLATE.SUBJECT + "&Body=" + eMAIL_TEMPLATE.MESSAGE.Replace(" ", "%20").Replace("\r\n", "%0A")) + "';";
+            ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "", script, true);
         }
 
         protected void RadGrid1_ItemCreated(object sender, GridItemEventArgs e)
@@ -240,14 +240,14 @@ namespace Web.Account
         protected void chbActive_CheckedChanged(object sender, EventArgs e)
         {
             var cb = (System.Web.UI.WebControls.CheckBox)sender;
-            var checkVlaue = cb.Checked;
+            var checkValue = cb.Checked;
             var item = (GridDataItem)cb.NamingContainer;
 
 
             long userid = (long)item.GetDataKeyValue("UserID");
             USER u = new USER();
             u = UserService.GetUserByID(userid);
-            u.ACTIVE = checkVlaue;
+            u.ACTIVE = checkValue;
             int i = UserService.UpdateUser(u);
             if (i != 1)
             {
@@ -259,7 +259,7 @@ namespace Web.Account
         protected void chbIsAdmin_CheckedChanged(object sender, EventArgs e)
         {
             var cb = (System.Web.UI.WebControls.CheckBox)sender;
-            var checkVlaue = cb.Checked;
+            var checkValue = cb.Checked;
             var item = (GridDataItem)cb.NamingContainer;
 
 
@@ -267,7 +267,7 @@ namespace Web.Account
 
             USER u = new USER();
             u = UserService.GetUserByID(userid);
-            u.IS_ADMIN = checkVlaue;
+            u.IS_ADMIN = checkValue;
             int i = UserService.UpdateUser(u);
             if (i != 1)
             {
