@@ -132,8 +132,7 @@ namespace Web.Account
 
 
             long roleID = (long)item.GetDataKeyValue("ID");
-            ROLE role = new ROLE();
-            role = RoleService.GetRoleByID(roleID);
+            ROLE role = RoleService.GetRoleByID(roleID);
             role.ACTIVE = checkValue;
             int i = RoleService.UpdateRole(role);
             if (i != 1)
@@ -153,8 +152,7 @@ namespace Web.Account
 
 
             long roleID = (long)item.GetDataKeyValue("ID");
-            ROLE role = new ROLE();
-            role = RoleService.GetRoleByID(roleID);
+            ROLE role = RoleService.GetRoleByID(roleID);
             role.IS_MANAGER = checkValue;
             int i = RoleService.UpdateRole(role);
             if (i != 1)

@@ -154,8 +154,7 @@ namespace Web.Account
             long? roleID = null;
             if (ddlRole.SelectedValue != "-1")
                 roleID = Convert.ToInt64(ddlRole.SelectedValue);
-            List<USER_DETAIL> lUser;
-            lUser = bindGrid(txtUserName.Text.Trim(), isAdmin,
+            List<USER_DETAIL> lUser = bindGrid(txtUserName.Text.Trim(), isAdmin,
                 txtEmail.Text.Trim(),
                 txtPhone.Text.Trim(), roleID);
 
@@ -245,8 +244,7 @@ namespace Web.Account
 
 
             long userid = (long)item.GetDataKeyValue("UserID");
-            USER u = new USER();
-            u = UserService.GetUserByID(userid);
+            USER u = UserService.GetUserByID(userid);
             u.ACTIVE = checkValue;
             int i = UserService.UpdateUser(u);
             if (i != 1)
@@ -265,8 +263,7 @@ namespace Web.Account
 
             long userid = (long)item.GetDataKeyValue("UserID");
 
-            USER u = new USER();
-            u = UserService.GetUserByID(userid);
+            USER u = UserService.GetUserByID(userid);
             u.IS_ADMIN = checkValue;
             int i = UserService.UpdateUser(u);
             if (i != 1)
