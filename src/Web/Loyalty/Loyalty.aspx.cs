@@ -59,13 +59,10 @@ namespace Web.Loyalty
                         , double? exchangeRate
                         , Int64? assignedtoID)
         {
-            DateTime? pDateFrom = dateFrom;
-            DateTime? pDateTo = dateTo;
-            String pName = name;
             double? pPointToaward = (pointToAward == 0 ? null : pointToAward);
             double? pExchangeRate = (exchangeRate == 0 ? null : exchangeRate);
 
-            List<LOYALTY> lstLoyalty = LoyaltyService.GetLoyaltyByCondition(pDateFrom, pDateTo, pName, pPointToaward, pExchangeRate, assignedtoID);
+            List<LOYALTY> lstLoyalty = LoyaltyService.GetLoyaltyByCondition(dateFrom, dateTo, name, pPointToaward, pExchangeRate, assignedtoID);
 
             if (lstLoyalty == null)
             {
