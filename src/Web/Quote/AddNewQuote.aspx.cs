@@ -171,7 +171,7 @@ namespace Web.Quote
                 RadButton rbtnPer = (RadButton)item.FindControl("rbtnPercent");
 
 
-                d.PRODUCT_ID = Convert.ToInt64(((GridEditableItem)item).GetDataKeyValue("ProductID"));
+                d.PRODUCT_ID = Convert.ToInt64(item.GetDataKeyValue("ProductID"));
                 d.QUANTITY = txtquantity.Value;
                 d.PRICE = txttotalprice.Value;
                 d.DISCOUNT_PERCENT = (rbtnPer.Checked) ? txtdiscountper.Value : 0;
@@ -234,7 +234,7 @@ namespace Web.Quote
                 DataRow _dataRow = null;
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                    if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                     {
                         _dataRow = dr;
                         break;
@@ -251,7 +251,7 @@ namespace Web.Quote
                 DataTable dt = (DataTable)this.ViewState["Products"];
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                    if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                     {
                         dr["ProductID"] = -1;
                         dr["ProductDescription"] = "";
@@ -304,7 +304,7 @@ namespace Web.Quote
 
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                    if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                     {
                         productImage.ImageUrl = dr["Image"].ToString();
                         txtProductDescription.Text = dr["ProductDescription"].ToString();
@@ -342,40 +342,21 @@ namespace Web.Quote
 
         private double? getTotalPrice(double? unitprice, double? quantity, double? discountper, double? discountpri, double? gst)
         {
-            double? totalprice = 0;
-            double? difTotal = 0;
-
-            totalprice = unitprice * quantity;
-            double? p1 = totalprice;
-            double? p2 = totalprice;
-            double? p3 = gst;
-            double? p4 = p2 * p3 / 100;
-            totalprice = p1 + p4;
+            double? totalprice = unitprice * quantity;
+            totalprice = totalprice + totalprice * gst / 100;
 
             if (discountper != null && discountper != 0)
             {
-                double? per1 = totalprice;
-                double? per2 = totalprice;
-                double? per3 = discountper;
-                double? per4 = per2 * per3 / 100;
-                difTotal = totalprice;
-                difTotal = difTotal - per4;
-                totalprice = difTotal;
+                totalprice = totalprice - totalprice * discountper / 100;
             }
             else if (discountpri != null)
             {
-                double? per1 = totalprice;
-                double? per2 = totalprice;
-                double? per3 = discountpri;
-                difTotal = totalprice;
-                difTotal = difTotal - discountpri;
-                totalprice = difTotal;
+                totalprice = totalprice - discountpri;
             }
 
 
 
-            double? dif1 = totalprice;
-            if (dif1 < 0) totalprice = 0;
+            if (totalprice < 0) totalprice = 0;
 
             return totalprice;
         }
@@ -396,7 +377,7 @@ namespace Web.Quote
 
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (dr["ID"].ToString() == ((GridEditableItem)item).GetDataKeyValue("ID").ToString())
+                    if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                     {
                         dr["UnitPrice"] = txtUnitPrice.Value ?? 0;
                         dr["GST"] = txtGST.Value ?? 0;
@@ -404,8 +385,7 @@ namespace Web.Quote
                         dr["DiscountType"] = (rbtnper.Checked) ? "Per" : "Pri";
                         dr["DiscountPrice"] = (rbtnper.Checked) ? 0 : txtPri.Value ?? 0;
                         dr["DiscountPercent"] = (rbtnper.Checked) ? txtPer.Value ?? 0 : 0;
-                        double? totaltmp = 0;
-                        totaltmp = (rbtnper.Checked) ? getTotalPrice(txtUnitPrice.Value, txtQuantity.Value, txtPer.Value, null, txtGST.Value) : getTotalPrice(txtUnitPrice.Value, txtQuantity.Value, null, txtPri.Value, txtGST.Value);
+                        double? totaltmp = (rbtnper.Checked) ? getTotalPrice(txtUnitPrice.Value, txtQuantity.Value, txtPer.Value, null, txtGST.Value) : getTotalPrice(txtUnitPrice.Value, txtQuantity.Value, null, txtPri.Value, txtGST.Value);
                         dr["Totalprice"] = totaltmp ?? 0;
                         break;
                     }
@@ -421,7 +401,7 @@ namespace Web.Quote
             dt = saveallvaluebeforeventfire(dt);
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                 {
                     dr["Image"] = hdntxtProductImage.Value;
                     dr["ProductID"] = hdntxtProductID.Value;
@@ -429,8 +409,7 @@ namespace Web.Quote
                     dr["ProductDescription"] = hdntxtProductDes.Value;
                     dr["GST"] = convertCurrencyToDouble(hdntxtProductGST.Value);
                     dr["UnitPrice"] = convertCurrencyToDouble(hdntxtProductUnitPrice.Value);
-                    double? total = 0;
-                    total = getTotalPrice(Convert.ToDouble(dr["UnitPrice"].ToString()), Convert.ToDouble(dr["Quantity"].ToString()), Convert.ToDouble(dr["DiscountPercent"].ToString()), Convert.ToDouble(dr["DiscountPrice"].ToString()), Convert.ToDouble(dr["GST"].ToString()));
+                    double? total = getTotalPrice(Convert.ToDouble(dr["UnitPrice"].ToString()), Convert.ToDouble(dr["Quantity"].ToString()), Convert.ToDouble(dr["DiscountPercent"].ToString()), Convert.ToDouble(dr["DiscountPrice"].ToString()), Convert.ToDouble(dr["GST"].ToString()));
                     dr["Totalprice"] = total;
 
                     break;
@@ -445,10 +424,10 @@ namespace Web.Quote
 
         protected void btnAddProduct_ServerClick(object sender, EventArgs e)
         {
-            DataTable dt1 = (DataTable)this.ViewState["Products"];
-            dt1 = AddRow(dt1);
-            this.ViewState["Products"] = dt1;
-            RadGrid1.DataSource = dt1;
+            DataTable dt = (DataTable)this.ViewState["Products"];
+            dt = AddRow(dt);
+            this.ViewState["Products"] = dt;
+            RadGrid1.DataSource = dt;
             RadGrid1.DataBind();
         }
         protected void btnCloseRadWin_ServerClick(object sender, EventArgs e)
@@ -469,7 +448,7 @@ namespace Web.Quote
             RadButton rbtnper = (RadButton)dataItem.FindControl("rbtnPercent");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = (rbtnper.Checked) ? "Per" : "Pri";
                     dr["DiscountPercent"] = txt.Value ?? 0;
@@ -487,7 +466,7 @@ namespace Web.Quote
             RadButton rbtnper = (RadButton)dataItem.FindControl("rbtnPercent");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = (rbtnper.Checked) ? "Per" : "Pri";
                     dr["DiscountPrice"] = txt.Value ?? 0;
@@ -512,7 +491,7 @@ namespace Web.Quote
             GridDataItem dataItem = txt.Parent.Parent as GridDataItem;
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                 {
                     dr["Quantity"] = txt.Value ?? 0;
                     break;
@@ -528,7 +507,7 @@ namespace Web.Quote
             GridDataItem dataItem = txt.Parent.Parent.Parent as GridDataItem;
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                 {
                     dr["GST"] = txt.Value ?? 0;
                     break;
@@ -544,7 +523,7 @@ namespace Web.Quote
             GridDataItem dataItem = txt.Parent.Parent as GridDataItem;
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                 {
                     dr["UnitPrice"] = txt.Value ?? 0;
                     break;
@@ -567,41 +546,23 @@ namespace Web.Quote
 
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((GridEditableItem)dataItem).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                 {
-                    double? tmp = 0;
-                    double? dis = 0;
-                    double? p1 = txtUnitPrice.Value;
-                    double? p2 = txtQuantity.Value;
-                    double? p3 = p1 * p2;
-                    tmp = p3;
-                    p2 = tmp;
-                    p1 = tmp;
-                    p3 = txtGST.Value;
-                    double? p4 = p1 * p3 / 100;
-                    p2 = p4;
-                    p1 = tmp;
-                    p3 = p1 + p2;
-                    tmp = p3;
+                    double? total = 0;
+                    double? discount = 0;
+                    total = txtUnitPrice.Value * txtQuantity.Value;
+                    total = total + total * txtGST.Value / 100;
                     if (rbtnper.Checked == true)
                     {
-                        p1 = tmp;
-                        p2 = txtPer.Value;
-                        p4 = p1 * p2 / 100;
-                        dis = p4;
+                        discount = total * txtPer.Value / 100;
                     }
                     else
                     {
-                        dis = txtPri.Value;
+                        discount = txtPri.Value;
                     }
-                    p2 = tmp;
-                    p1 = dis;
-                    p4 = p2 - p1;
-                    tmp = p4;
-                    double? tmp1 = tmp;
-                    double? tmp2 = 0;
-                    if (tmp1 < tmp2) tmp = 0;
-                    dr["TotalPrice"] = tmp ?? 0;
+                    total = total - discount;
+                    if (total < 0) total = 0;
+                    dr["TotalPrice"] = total ?? 0;
                     break;
                 }
             }
