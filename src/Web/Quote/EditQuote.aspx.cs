@@ -457,24 +457,18 @@ namespace Web.Quote
         #endregion
         private double? getTotalPrice(double? unitprice, double? quantity, double? discountper, double? discountpri, double? gst)
         {
-            double? TotalPrice = 0;
-            TotalPrice = unitprice * quantity;
-            double? t1 = TotalPrice;
-            double? t2 = TotalPrice;
-            double? gstPrice = t2 * gst / 100;
-            TotalPrice = t1 + gstPrice;
+            double? TotalPrice = unitprice * quantity;
+            double? gstPrice = TotalPrice * gst / 100;
+            TotalPrice = TotalPrice + gstPrice;
             if (discountper != null && discountper != 0)
             {
-                double? t3 = TotalPrice;
-                double? t4 = TotalPrice;
-                double? disPrice = t4 * discountper / 100;
-                TotalPrice = t3 - disPrice;
+                double? disPrice = TotalPrice * discountper / 100;
+                TotalPrice = TotalPrice - disPrice;
             }
             else
                 if (discountpri != null)
                 {
-                    double? t5 = TotalPrice;
-                    TotalPrice = t5 - discountpri;
+                    TotalPrice = TotalPrice - discountpri;
                 }
             if (TotalPrice < 0)
                 TotalPrice = 0;
@@ -509,8 +503,7 @@ namespace Web.Quote
                         dr["DiscountType"] = rbtnPercent.Checked ? "Per" : "Pri";
                         dr["DiscountPrice"] = rbtnPercent.Checked ? 0 : rntxtDiscountPrice.Value ?? 0;
                         dr["DiscountPercent"] = rbtnPercent.Checked ? rntxtDiscountPercent.Value ?? 0 : 0;
-                        double? TotalPrice = 0;
-                        TotalPrice = rbtnPercent.Checked ? getTotalPrice(rntxtUnitPrice.Value, rntxtQuantity.Value, rntxtDiscountPercent.Value, null, rntxtGST.Value) : getTotalPrice(rntxtUnitPrice.Value, rntxtQuantity.Value, null, rntxtDiscountPrice.Value, rntxtGST.Value);                                              
+                        double? TotalPrice = rbtnPercent.Checked ? getTotalPrice(rntxtUnitPrice.Value, rntxtQuantity.Value, rntxtDiscountPercent.Value, null, rntxtGST.Value) : getTotalPrice(rntxtUnitPrice.Value, rntxtQuantity.Value, null, rntxtDiscountPrice.Value, rntxtGST.Value);                                              
                         dr["Totalprice"] = TotalPrice ?? 0;
                         break;
                     }
@@ -540,9 +533,8 @@ namespace Web.Quote
                     dr["GST"] = convertCurrencyToDouble(hdntxtProductGST.Value);
                     dr["UnitPrice"] = convertCurrencyToDouble(hdntxtProductUnitPrice.Value);
 
-                    double? tl = 0;
-                    tl = getTotalPrice(Convert.ToDouble(dr["UnitPrice"].ToString()), Convert.ToDouble(dr["Quantity"].ToString()), Convert.ToDouble(dr["DiscountPercent"].ToString()), Convert.ToDouble(dr["DiscountPrice"].ToString()), Convert.ToDouble(dr["GST"].ToString()));                   
-                    dr["Totalprice"] = tl;
+                    double? total = getTotalPrice(Convert.ToDouble(dr["UnitPrice"].ToString()), Convert.ToDouble(dr["Quantity"].ToString()), Convert.ToDouble(dr["DiscountPercent"].ToString()), Convert.ToDouble(dr["DiscountPrice"].ToString()), Convert.ToDouble(dr["GST"].ToString()));                   
+                    dr["Totalprice"] = total;
                     break;
                 }
             }
@@ -667,21 +659,15 @@ namespace Web.Quote
                 {
                     double? TotalPrice = 0, discountPrice = 0;
                     TotalPrice = rntxtUnitPrice.Value * rntxtQuantity.Value;
-                    double? t1 = TotalPrice;
-                    double? t2 = TotalPrice;
-                    double? gstPrice = t2 * rntxtGST.Value / 100;
-                    TotalPrice = t1 + gstPrice;
+                    double? gstPrice = TotalPrice * rntxtGST.Value / 100;
+                    TotalPrice = TotalPrice + gstPrice;
                     if (rbtnPercent.Checked)
                     {
-                        double? t3 = TotalPrice;
-                        double? t4 = rntxtDiscountPercent.Value;
-                        discountPrice = t3 * t4 / 100;
+                        discountPrice = TotalPrice * rntxtDiscountPercent.Value / 100;
                     }
                     else
                         discountPrice = rntxtDiscountPrice.Value;
-                    double? t5 = TotalPrice;
-                    double? t6 = discountPrice;
-                    TotalPrice = t5 - t6;
+                    TotalPrice = TotalPrice - discountPrice;
                     if (TotalPrice < 0)
                         TotalPrice = 0;
                     dr["TotalPrice"] = TotalPrice ?? 0;
