@@ -118,17 +118,17 @@ namespace Web.Quote
             if (divAssignedTo.Visible == true)
             {
                 System.Nullable<long> _assignID = Convert.ToInt64(ddlAssignedTo.SelectedValue);
-                assignedtoID = _assignID != -1 ? _assignID : (System.Nullable<long>)null;
+                assignedtoID = _assignID != -1 ? _assignID : null;
             }
             ListOrgID = new List<long?>();
             ListConID = new List<long?>();
             string value = hdntxtConID.Value;
             string[] values = value.Split(';');
-            foreach (string org_id in values)
+            foreach (string con_id in values)
             {
-                if (org_id != "")
+                if (con_id != "")
                 {
-                    ListConID.Add(Convert.ToInt64(org_id));
+                    ListConID.Add(Convert.ToInt64(con_id));
                 }
             }
             value = hdntxtOrgID.Value;
@@ -177,10 +177,10 @@ namespace Web.Quote
                 GridGroupHeaderItem header = (GridGroupHeaderItem)groupItem;
                 GridDataItem dataItem = header.GetChildItems()[0] as GridDataItem;
                 object value = dataItem.GetDataKeyValue("OrgID");
-                string DateValue = header.DataCell.Text;
+                string cellText = header.DataCell.Text;
                 System.Web.UI.WebControls.Label lbl = new System.Web.UI.WebControls.Label();
                 lbl.ID = "lblGroupHeader";
-                lbl.Text = value == null ? "NULL" : DateValue.Replace("ORGANIZATION_NAME: ", "");
+                lbl.Text = value == null ? "NULL" : cellText.Replace("ORGANIZATION_NAME: ", "");
                 lbl.ForeColor = System.Drawing.Color.Blue;
                 header.DataCell.Controls.Clear();
                 header.DataCell.Controls.Add(lbl);
