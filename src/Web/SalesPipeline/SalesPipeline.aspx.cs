@@ -61,10 +61,10 @@ namespace Web.SalesPipeline
             etm.SUBJECT = " ";
             etm.MESSAGE = " ";
 
-            EMAIL_TEMPLATE etm1 = EmailTemplateService.GetEmailTemplateByID(Convert.ToInt64(ddlEmailTemplate.SelectedValue.ToString()));
-            if (etm1 != null)
+            EMAIL_TEMPLATE selectedTemplate = EmailTemplateService.GetEmailTemplateByID(Convert.ToInt64(ddlEmailTemplate.SelectedValue.ToString()));
+            if (selectedTemplate != null)
             {
-                etm = etm1;
+                etm = selectedTemplate;
             }
 
             string m_eMail = lk.Text;
@@ -144,7 +144,7 @@ namespace Web.SalesPipeline
                 GridGroupHeaderItem header = (GridGroupHeaderItem)item;
 
                 GridDataItem dataItem = header.GetChildItems()[0] as GridDataItem;
-                String  textValue = ((GridEditableItem)dataItem).GetDataKeyValue("STATUS_FINAL_STEP").ToString().Trim();
+                String  textValue = dataItem.GetDataKeyValue("STATUS_FINAL_STEP").ToString().Trim();
                 string cellText = header.DataCell.Text;
                 String strValue = string.Empty;
 
@@ -175,12 +175,12 @@ namespace Web.SalesPipeline
                         break;
                 }
 
-                Label emptyLabel = new Label();
-                emptyLabel.ID = "lblGroupHeader";
-                emptyLabel.Text = strValue;
-                emptyLabel.ForeColor = System.Drawing.Color.Blue;
+                Label headerLabel = new Label();
+                headerLabel.ID = "lblGroupHeader";
+                headerLabel.Text = strValue;
+                headerLabel.ForeColor = System.Drawing.Color.Blue;
                 header.DataCell.Controls.Clear();
-                header.DataCell.Controls.Add(emptyLabel);
+                header.DataCell.Controls.Add(headerLabel);
               
                 header.ForeColor = Color.White;
             }
