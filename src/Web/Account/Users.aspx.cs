@@ -154,8 +154,7 @@ namespace Web.Account
             long? roleID = null;
             if (ddlRole.SelectedValue != "-1")
                 roleID = Convert.ToInt64(ddlRole.SelectedValue);
-            List<USER_DETAIL> lUser;
-            lUser = bindGrid(txtUserName.Text.Trim(), isAdmin,
+            List<USER_DETAIL> lUser = bindGrid(txtUserName.Text.Trim(), isAdmin,
                 txtEmail.Text.Trim(),
                 txtPhone.Text.Trim(), roleID);
 
@@ -183,8 +182,8 @@ namespace Web.Account
 
             }
             string mail = lb.Text;
-            var subject = "parent.location='" + HttpUtility.JavaScriptStringEncode("mailto:" + mail + "?Subject=" + eMAIL_TEMPLATE.SUBJECT + "&Body=" + eMAIL_TEMPLATE.MESSAGE.Replace(" ", "%20").Replace("\r\n", "%0A")) + "';";
-            ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "", subject, true);
+            var script = "parent.location='" + HttpUtility.JavaScriptStringEncode("mailto:" + mail + "?Subject=" + eMAIL_TEMPLATE.SUBJECT + "&Body=" + eMAIL_TEMPLATE.MESSAGE.Replace(" ", "%20").Replace("\r\n", "%0A")) + "';";
+            ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "", script, true);
         }
 
         protected void RadGrid1_ItemCreated(object sender, GridItemEventArgs e)
@@ -240,14 +239,13 @@ namespace Web.Account
         protected void chbActive_CheckedChanged(object sender, EventArgs e)
         {
             var cb = (System.Web.UI.WebControls.CheckBox)sender;
-            var checkVlaue = cb.Checked;
+            var checkValue = cb.Checked;
             var item = (GridDataItem)cb.NamingContainer;
 
 
             long userid = (long)item.GetDataKeyValue("UserID");
-            USER u = new USER();
-            u = UserService.GetUserByID(userid);
-            u.ACTIVE = checkVlaue;
+            USER u = UserService.GetUserByID(userid);
+            u.ACTIVE = checkValue;
             int i = UserService.UpdateUser(u);
             if (i != 1)
             {
@@ -259,15 +257,14 @@ namespace Web.Account
         protected void chbIsAdmin_CheckedChanged(object sender, EventArgs e)
         {
             var cb = (System.Web.UI.WebControls.CheckBox)sender;
-            var checkVlaue = cb.Checked;
+            var checkValue = cb.Checked;
             var item = (GridDataItem)cb.NamingContainer;
 
 
             long userid = (long)item.GetDataKeyValue("UserID");
 
-            USER u = new USER();
-            u = UserService.GetUserByID(userid);
-            u.IS_ADMIN = checkVlaue;
+            USER u = UserService.GetUserByID(userid);
+            u.IS_ADMIN = checkValue;
             int i = UserService.UpdateUser(u);
             if (i != 1)
             {
