@@ -7,7 +7,7 @@ namespace CRM.Business.Services
 {
     public static class SalutationService
     {
-        public static List<SALUTATION> GetAllSalutatioin()
+        public static List<SALUTATION> GetAllSalutation()
         {
             using (var c = Db.Open()) return c.Query<SALUTATION>("SELECT * FROM salutation ORDER BY id").AsList();
         }

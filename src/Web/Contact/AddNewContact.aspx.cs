@@ -62,7 +62,7 @@ namespace Web.Contact
         }
         private void LoadSalutationType()
         {
-            ddlSalutationType.DataSource = SalutationService.GetAllSalutatioin();
+            ddlSalutationType.DataSource = SalutationService.GetAllSalutation();
             ddlSalutationType.DataBind();
         }
         private void LoadStatus()

@@ -119,11 +119,11 @@ namespace Web.Contact
                     rsta.Selected = true;
                 }
 
-                RadComboBoxItem rassignee = ddlAssignedTo.FindItemByValue(conDe.ASSIGN_TO_ID.ToString());
-                if (rassignee != null)
+                RadComboBoxItem rass = ddlAssignedTo.FindItemByValue(conDe.ASSIGN_TO_ID.ToString());
+                if (rass != null)
                 {
                     ddlAssignedTo.ClearSelection();
-                    rassignee.Selected = true;
+                    rass.Selected = true;
                 }
 
                 RadComboBoxItem rstarter = ddlStarterLoyalty.FindItemByValue(conDe.LOYALTY_STARTER_ID.ToString());
@@ -313,7 +313,7 @@ namespace Web.Contact
 
         private void LoadSalutationType()
         {
-            ddlSalutationType.DataSource = SalutationService.GetAllSalutatioin();
+            ddlSalutationType.DataSource = SalutationService.GetAllSalutation();
             ddlSalutationType.DataBind();
         }
 

@@ -20,7 +20,7 @@ namespace Web.Contact
                 RadAjaxManager.GetCurrent(this).ResponseScripts.Add("ShowMessage('Please choose an .xlsx file !');");
                 return;
             }
-            long? salutationID = SalutationService.GetAllSalutatioin().Select(x => (long?)x.ID).FirstOrDefault();
+            long? salutationID = SalutationService.GetAllSalutation().Select(x => (long?)x.ID).FirstOrDefault();
             long? leadSourceID = LeadSourceService.GetAllLeadSource().Select(x => (long?)x.ID).FirstOrDefault();
             int added = 0, skipped = 0;
             try

@@ -78,7 +78,7 @@ namespace Web.Delivery_Note
 
         protected void RadGrid1_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
         {
-            RadGrid1.DataSource = (DataTable)ViewState["Products"];
+            RadGrid1.DataSource = ViewState["Products"];
         }
 
         private DataTable GetAllRow()
