@@ -114,7 +114,7 @@ namespace Web.Invoice
 
                 if (user.IS_ADMIN.Value == false && r.IS_MANAGER == false)
                 {
-                    assignedToID = (long?)user.ID;
+                    assignedToID = user.ID;
                     divAssignTo.Visible = false;
                 }
 
@@ -563,7 +563,7 @@ namespace Web.Invoice
 
                 ITEM_DETAIL itemDetail = new ITEM_DETAIL();
                 itemDetail.PRODUCT_ID =
-                    Convert.ToInt64(((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ProductID"));
+                    Convert.ToInt64(item.GetDataKeyValue("ProductID"));
                 itemDetail.QUANTITY = rntQuantity.Value;
                 itemDetail.PRICE = rntprice.Value;
                 itemDetail.DISCOUNT_PERCENT = (b.Checked == true) ? rntdisPer.Value : 0;
@@ -604,7 +604,7 @@ namespace Web.Invoice
 
                 foreach (DataRow d in dt.Rows)
                 {
-                    if (d["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                    if (d["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                     {
                         #region recaculateOldBalance
                         if (dt != null)
@@ -655,7 +655,7 @@ namespace Web.Invoice
 
                 foreach (DataRow d in dt.Rows)
                 {
-                    if (d["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                    if (d["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                     {
                         #region recaculateOldBalance
                         if (dt != null)
@@ -741,7 +741,7 @@ namespace Web.Invoice
                 // find row in the list to get data
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(dataItem)).GetDataKeyValue("ID").ToString())
+                    if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                     {
                         image.ImageUrl = dr["Image"].ToString();
                         txtDes.Text = dr["ProductDescription"].ToString();
@@ -851,7 +851,7 @@ namespace Web.Invoice
 
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                    if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                     {
                         dr["Quantity"] = quantity.Value ?? 0;
                         dr["Balance"] = balance.Value ?? 0;
@@ -889,7 +889,7 @@ namespace Web.Invoice
 
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     #region recaculateOldBalance
                     if (dt != null)
@@ -1047,7 +1047,7 @@ namespace Web.Invoice
             RadButton b = (RadButton)item.FindControl("rbtnPercent");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = b.Checked ? "Per" : "Pri";
                     dr["DiscountPercent"] = rntPer.Value ?? 0;
@@ -1065,7 +1065,7 @@ namespace Web.Invoice
             RadButton b = (RadButton)item.FindControl("rbtnPercent");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = b.Checked ? "Per" : "Pri";
                     dr["DiscountPrice"] = rntPri.Value ?? 0;
@@ -1083,7 +1083,7 @@ namespace Web.Invoice
             RadNumericTextBox rntBalance = (RadNumericTextBox)item.FindControl("rntxtBalance");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["Balance"] = txt.Value ?? 0;
                     break;
@@ -1100,7 +1100,7 @@ namespace Web.Invoice
             RadNumericTextBox rntCBalance = (RadNumericTextBox)item.FindControl("rntxtCurrentBalance");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["CurrentBalance"] = txt.Value ?? 0;
                     break;
@@ -1120,7 +1120,7 @@ namespace Web.Invoice
 
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["Quantity"] = txt.Value ?? 0;
                     break;
@@ -1142,7 +1142,7 @@ namespace Web.Invoice
             RadNumericTextBox gst = (RadNumericTextBox)item.FindControl("rntxtGST");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     Nullable<double> rs = 0;
                     Nullable<double> rs2 = 0;
@@ -1197,7 +1197,7 @@ namespace Web.Invoice
             GridDataItem item = rnt.Parent.Parent.Parent as GridDataItem;
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["GST"] = rnt.Value ?? 0;
                     break;
@@ -1213,7 +1213,7 @@ namespace Web.Invoice
             GridDataItem item = rnt.Parent.Parent as GridDataItem;
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["UnitPrice"] = rnt.Value ?? 0;
                     break;
