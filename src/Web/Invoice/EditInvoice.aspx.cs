@@ -800,33 +800,24 @@ namespace Web.Invoice
         private Nullable<double> getTotalPrice(Nullable<double> unitprice, Nullable<double> quantity,
             Nullable<double> discountper, Nullable<double> discountpri, Nullable<double> gst)
         {
-            Nullable<double> rs = 0;
-            rs = unitprice * quantity;
+            Nullable<double> rs = unitprice * quantity;
 
-            quantity = rs;
-            unitprice = rs * gst / 100;
-            rs = quantity + unitprice;
+            rs = rs + rs * gst / 100;
 
             // check discount type
             // if Percent is choose
             if (discountper != null && discountper != 0)
             {
-                unitprice = rs;
-                quantity = rs * discountper / 100;
-                rs = unitprice - quantity;
+                rs = rs - rs * discountper / 100;
             }
 
             //if price is choose
             else if (discountpri != null)
             {
-                quantity = rs;
-                unitprice = discountpri;
-                rs = quantity - unitprice;
+                rs = rs - discountpri;
             }
 
-            unitprice = rs;
-
-            if (unitprice < 0)
+            if (rs < 0)
                 rs = 0;
 
             return rs;
@@ -968,8 +959,7 @@ namespace Web.Invoice
                     #endregion
 
                     #region recalculationUnitPrice
-                    Nullable<double> totalP = 0;
-                    totalP = getTotalPrice(Convert.ToDouble(dr["UnitPrice"].ToString()), Convert.ToDouble(dr["Quantity"].ToString()), Convert.ToDouble(dr["DiscountPercent"].ToString()), Convert.ToDouble(dr["DiscountPrice"].ToString()), Convert.ToDouble(dr["GST"].ToString()));
+                    Nullable<double> totalP = getTotalPrice(Convert.ToDouble(dr["UnitPrice"].ToString()), Convert.ToDouble(dr["Quantity"].ToString()), Convert.ToDouble(dr["DiscountPercent"].ToString()), Convert.ToDouble(dr["DiscountPrice"].ToString()), Convert.ToDouble(dr["GST"].ToString()));
                     dr["Totalprice"] = totalP;
                     #endregion
 
@@ -991,8 +981,7 @@ namespace Web.Invoice
                                     {
                                         dt.Rows[i]["CurrentBalance"] = 0;
                                         dt.Rows[i]["Quantity"] = Convert.ToDouble(dt.Rows[i]["Balance"].ToString());
-                                        Nullable<double> tmp2 = 0;
-                                        tmp2 = getTotalPrice(Convert.ToDouble(dt.Rows[i]["UnitPrice"].ToString()), Convert.ToDouble(dt.Rows[i]["Quantity"].ToString()), Convert.ToDouble(dt.Rows[i]["DiscountPercent"].ToString()), Convert.ToDouble(dt.Rows[i]["DiscountPrice"].ToString()), Convert.ToDouble(dt.Rows[i]["GST"].ToString()));
+                                        Nullable<double> tmp2 = getTotalPrice(Convert.ToDouble(dt.Rows[i]["UnitPrice"].ToString()), Convert.ToDouble(dt.Rows[i]["Quantity"].ToString()), Convert.ToDouble(dt.Rows[i]["DiscountPercent"].ToString()), Convert.ToDouble(dt.Rows[i]["DiscountPrice"].ToString()), Convert.ToDouble(dt.Rows[i]["GST"].ToString()));
                                         dt.Rows[i]["Totalprice"] = tmp2;
                                     }
                                 }
@@ -1144,34 +1133,21 @@ namespace Web.Invoice
             {
                 if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
-                    Nullable<double> rs = 0;
-                    Nullable<double> rs2 = 0;
-                    rs = rntUnitPrice.Value * quantity.Value;
-                    Nullable<double> unitprice = rntUnitPrice.Value;
-                    Nullable<double> quantity2 = quantity.Value;
-                    Nullable<double> discountper = discountPer.Value;
-                    Nullable<double> discountpri = discountPri.Value;
-                    Nullable<double> gst2 = gst.Value;
+                    Nullable<double> rs = rntUnitPrice.Value * quantity.Value;
+                    Nullable<double> discount = 0;
 
-                    quantity2 = rs;
-                    unitprice = rs * gst2 / 100;
-                    rs = quantity2 + unitprice;
+                    rs = rs + rs * gst.Value / 100;
 
                     if (b.Checked == true)
                     {
-                        quantity2 = rs * discountper / 100;
-                        rs2 = quantity2;
+                        discount = rs * discountPer.Value / 100;
                     }
                     else
-                        rs2 = discountpri;
+                        discount = discountPri.Value;
 
-                    unitprice = rs;
-                    quantity2 = rs2;
-                    rs = unitprice - quantity2;
+                    rs = rs - discount;
 
-                    unitprice = rs;
-
-                    if (unitprice < 0)
+                    if (rs < 0)
                         rs = 0;
 
                     dr["TotalPrice"] = rs ?? 0;
