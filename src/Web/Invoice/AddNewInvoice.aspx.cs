@@ -399,8 +399,7 @@ namespace Web.Invoice
 
         private Nullable<double> getTotalPrice(Nullable<double> unitprice, Nullable<double> quantity, Nullable<double> discountper, Nullable<double> discountpri, Nullable<double> gst)
         {
-            Nullable<double> totalprice = 0;
-            totalprice = unitprice * quantity;
+            Nullable<double> totalprice = unitprice * quantity;
             totalprice = totalprice + (totalprice * gst) / 100;
             if (discountper != null && discountper != 0)
                 totalprice = totalprice - (totalprice * discountper) / 100;
@@ -523,8 +522,7 @@ namespace Web.Invoice
                         }
                     }
 
-                    Nullable<double> tp = new Nullable<double>(0);
-                    tp = getTotalPrice(Convert.ToDouble(item["UnitPrice"].ToString()), Convert.ToDouble(item["Quantity"].ToString()), Convert.ToDouble(item["DiscountPercent"].ToString()), Convert.ToDouble(item["DiscountPrice"].ToString()), Convert.ToDouble(item["GST"].ToString()));
+                    Nullable<double> tp = getTotalPrice(Convert.ToDouble(item["UnitPrice"].ToString()), Convert.ToDouble(item["Quantity"].ToString()), Convert.ToDouble(item["DiscountPercent"].ToString()), Convert.ToDouble(item["DiscountPrice"].ToString()), Convert.ToDouble(item["GST"].ToString()));
                     item["Totalprice"] = tp;
                     if (ProductTable != null)
                     {
@@ -543,8 +541,7 @@ namespace Web.Invoice
                                     {
                                         ProductTable.Rows[i]["CurrentBalance"] = 0;
                                         ProductTable.Rows[i]["Quantity"] = Convert.ToDouble(ProductTable.Rows[i]["Balance"].ToString());
-                                        Nullable<double> tmptp = new Nullable<double>(0);
-                                        tmptp = getTotalPrice(Convert.ToDouble(ProductTable.Rows[i]["UnitPrice"].ToString()), Convert.ToDouble(ProductTable.Rows[i]["Quantity"].ToString()), Convert.ToDouble(ProductTable.Rows[i]["DiscountPercent"].ToString()), Convert.ToDouble(ProductTable.Rows[i]["DiscountPrice"].ToString()), Convert.ToDouble(ProductTable.Rows[i]["GST"].ToString()));
+                                        Nullable<double> tmptp = getTotalPrice(Convert.ToDouble(ProductTable.Rows[i]["UnitPrice"].ToString()), Convert.ToDouble(ProductTable.Rows[i]["Quantity"].ToString()), Convert.ToDouble(ProductTable.Rows[i]["DiscountPercent"].ToString()), Convert.ToDouble(ProductTable.Rows[i]["DiscountPrice"].ToString()), Convert.ToDouble(ProductTable.Rows[i]["GST"].ToString()));
                                         ProductTable.Rows[i]["Totalprice"] = tmptp;
                                     }
                                 }
@@ -682,23 +679,17 @@ namespace Web.Invoice
             {
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
-                    Nullable<double> totalprice = new Nullable<double>(0);
+                    Nullable<double> totalprice = product_unitprice.Value * product_quantity.Value;
                     Nullable<double> discountprice = new Nullable<double>(0);
-                    Nullable<double> temp = new Nullable<double>(0);
-                    temp = product_unitprice.Value * product_quantity.Value;
-                    totalprice = temp;
-                    temp = product_gst.Value;
-                    totalprice = totalprice + (totalprice * temp) / 100;
+                    totalprice = totalprice + (totalprice * product_gst.Value) / 100;
                     if (pecent.Checked)
                     {
-                        temp = (totalprice * product_discountper.Value) / 100;
-                        discountprice = temp;
+                        discountprice = (totalprice * product_discountper.Value) / 100;
                     }
                     else
                         discountprice = product_discountpri.Value;
-                    temp = totalprice - discountprice;
-                    totalprice = temp;
-                    if (temp < 0) totalprice = 0;
+                    totalprice = totalprice - discountprice;
+                    if (totalprice < 0) totalprice = 0;
                     item["TotalPrice"] = totalprice ?? 0;
                     break;
                 }
