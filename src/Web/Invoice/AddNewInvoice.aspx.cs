@@ -485,7 +485,7 @@ namespace Web.Invoice
                     item["UnitPrice"] = convertCurrencyToDouble(hdntxtProductUnitPrice.Value);
                     //Lay thong tin cua balance va current balance cua rows phia tren
 
-                    bool kt = false;
+                    bool found = false;
                     if (ProductTable != null)
                     {
                         for (int i = Convert.ToInt32(item["ID"].ToString()) - 1; i >= 0; i--)
@@ -503,12 +503,12 @@ namespace Web.Invoice
                                     item["CurrentBalance"] = 0;
                                     item["Quantity"] = Convert.ToDouble(item["Balance"].ToString());
                                 }
-                                kt = true;
+                                found = true;
                                 break;
                             }
                         }
                     }
-                    if (!kt)
+                    if (!found)
                     {
                         item["Balance"] = Convert.ToDouble(hdntxtProductBalance.Value);
                         if (Convert.ToDouble(item["Quantity"].ToString()) > Convert.ToDouble(item["Balance"].ToString()))
