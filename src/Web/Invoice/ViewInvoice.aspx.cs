@@ -171,24 +171,24 @@ namespace Web.Invoice
                     ITEM_DETAILS item = itemdetails[i];
                     DataRow dr = dt.NewRow();
                     dr["ID"] = i;
-                    dr["ITEM_ID"] = (long?)item.ITEM_ID;
-                    dr["ITEM_DETAIL_ID"] = (long?)item.ITEM_DETAIL_ID;
+                    dr["ITEM_ID"] = item.ITEM_ID;
+                    dr["ITEM_DETAIL_ID"] = item.ITEM_DETAIL_ID;
                     dr["ProductID"] = item.PRODUCT_ID.ToString();
                     dr["ProductDescription"] = item.DESCRIPTION;
                     dr["GST"] = (item.GST_PERCENT != null ? item.GST_PERCENT : 0);
                     dr["ProductName"] = item.PRODUCT_NAME;
-                    dr["Quantity"] = (double?)item.QUANTITY;
-                    dr["Balance"] = (double?)item.BALANCE + arr[1, i];
-                    dr["CurrentBalance"] = (double?)item.BALANCE + arr[1, i] - (double?)item.QUANTITY;
+                    dr["Quantity"] = item.QUANTITY;
+                    dr["Balance"] = item.BALANCE + arr[1, i];
+                    dr["CurrentBalance"] = item.BALANCE + arr[1, i] - item.QUANTITY;
                     dr = updatevalue(dr, dt);
                     dr["Image"] = item.IMAGE;
-                    dr["UnitPrice"] = (double?)item.UNIT_PRICE;
-                    dr["DiscountPrice"] = (double?)item.DISCOUNT_PRICE;
-                    dr["DiscountPercent"] = (double?)item.DISCOUNT_PERCENT;
+                    dr["UnitPrice"] = item.UNIT_PRICE;
+                    dr["DiscountPrice"] = item.DISCOUNT_PRICE;
+                    dr["DiscountPercent"] = item.DISCOUNT_PERCENT;
                     dr["DiscountType"] = (item.DISCOUNT_PERCENT != 0
                                              ? "Per"
                                              : item.DISCOUNT_PRICE != 0 ? "Pri" : "Per");
-                    dr["TotalPrice"] = (double?)item.PRICE;
+                    dr["TotalPrice"] = item.PRICE;
                     dt.Rows.Add(dr);
                 }
             }
