@@ -271,8 +271,7 @@ namespace Web.Invoice
 
         private double? getTotalPrice(double? unitprice, double? quantity, double? discountper, double? discountpri, double? gst)
         {
-            double? total = 0;
-            total = (unitprice * quantity);
+            double? total = (unitprice * quantity);
             total = total + (total * gst / 100);
             if (discountper != null)//get % amount
                 total = total - (total * discountper / 100);
@@ -314,8 +313,8 @@ namespace Web.Invoice
 
         protected void RadGrid1_NeedDataSource(object sender, GridNeedDataSourceEventArgs e)
         {
-            DataTable dtt = (DataTable)ViewState["Products"];
-            RadGrid1.DataSource = dtt;
+            DataTable dt = (DataTable)ViewState["Products"];
+            RadGrid1.DataSource = dt;
         }
         #endregion
 
