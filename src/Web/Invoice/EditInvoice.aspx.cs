@@ -114,7 +114,7 @@ namespace Web.Invoice
 
                 if (user.IS_ADMIN.Value == false && r.IS_MANAGER == false)
                 {
-                    assignedToID = (long?)user.ID;
+                    assignedToID = user.ID;
                     divAssignTo.Visible = false;
                 }
 
@@ -563,7 +563,7 @@ namespace Web.Invoice
 
                 ITEM_DETAIL itemDetail = new ITEM_DETAIL();
                 itemDetail.PRODUCT_ID =
-                    Convert.ToInt64(((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ProductID"));
+                    Convert.ToInt64(item.GetDataKeyValue("ProductID"));
                 itemDetail.QUANTITY = rntQuantity.Value;
                 itemDetail.PRICE = rntprice.Value;
                 itemDetail.DISCOUNT_PERCENT = (b.Checked == true) ? rntdisPer.Value : 0;
@@ -604,7 +604,7 @@ namespace Web.Invoice
 
                 foreach (DataRow d in dt.Rows)
                 {
-                    if (d["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                    if (d["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                     {
                         #region recaculateOldBalance
                         if (dt != null)
@@ -655,7 +655,7 @@ namespace Web.Invoice
 
                 foreach (DataRow d in dt.Rows)
                 {
-                    if (d["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                    if (d["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                     {
                         #region recaculateOldBalance
                         if (dt != null)
@@ -741,7 +741,7 @@ namespace Web.Invoice
                 // find row in the list to get data
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(dataItem)).GetDataKeyValue("ID").ToString())
+                    if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                     {
                         image.ImageUrl = dr["Image"].ToString();
                         txtDes.Text = dr["ProductDescription"].ToString();
@@ -800,33 +800,24 @@ namespace Web.Invoice
         private Nullable<double> getTotalPrice(Nullable<double> unitprice, Nullable<double> quantity,
             Nullable<double> discountper, Nullable<double> discountpri, Nullable<double> gst)
         {
-            Nullable<double> rs = 0;
-            rs = unitprice * quantity;
+            Nullable<double> rs = unitprice * quantity;
 
-            quantity = rs;
-            unitprice = rs * gst / 100;
-            rs = quantity + unitprice;
+            rs = rs + rs * gst / 100;
 
             // check discount type
             // if Percent is choose
             if (discountper != null && discountper != 0)
             {
-                unitprice = rs;
-                quantity = rs * discountper / 100;
-                rs = unitprice - quantity;
+                rs = rs - rs * discountper / 100;
             }
 
             //if price is choose
             else if (discountpri != null)
             {
-                quantity = rs;
-                unitprice = discountpri;
-                rs = quantity - unitprice;
+                rs = rs - discountpri;
             }
 
-            unitprice = rs;
-
-            if (unitprice < 0)
+            if (rs < 0)
                 rs = 0;
 
             return rs;
@@ -851,7 +842,7 @@ namespace Web.Invoice
 
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                    if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                     {
                         dr["Quantity"] = quantity.Value ?? 0;
                         dr["Balance"] = balance.Value ?? 0;
@@ -889,7 +880,7 @@ namespace Web.Invoice
 
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     #region recaculateOldBalance
                     if (dt != null)
@@ -968,8 +959,7 @@ namespace Web.Invoice
                     #endregion
 
                     #region recalculationUnitPrice
-                    Nullable<double> totalP = 0;
-                    totalP = getTotalPrice(Convert.ToDouble(dr["UnitPrice"].ToString()), Convert.ToDouble(dr["Quantity"].ToString()), Convert.ToDouble(dr["DiscountPercent"].ToString()), Convert.ToDouble(dr["DiscountPrice"].ToString()), Convert.ToDouble(dr["GST"].ToString()));
+                    Nullable<double> totalP = getTotalPrice(Convert.ToDouble(dr["UnitPrice"].ToString()), Convert.ToDouble(dr["Quantity"].ToString()), Convert.ToDouble(dr["DiscountPercent"].ToString()), Convert.ToDouble(dr["DiscountPrice"].ToString()), Convert.ToDouble(dr["GST"].ToString()));
                     dr["Totalprice"] = totalP;
                     #endregion
 
@@ -991,8 +981,7 @@ namespace Web.Invoice
                                     {
                                         dt.Rows[i]["CurrentBalance"] = 0;
                                         dt.Rows[i]["Quantity"] = Convert.ToDouble(dt.Rows[i]["Balance"].ToString());
-                                        Nullable<double> tmp2 = 0;
-                                        tmp2 = getTotalPrice(Convert.ToDouble(dt.Rows[i]["UnitPrice"].ToString()), Convert.ToDouble(dt.Rows[i]["Quantity"].ToString()), Convert.ToDouble(dt.Rows[i]["DiscountPercent"].ToString()), Convert.ToDouble(dt.Rows[i]["DiscountPrice"].ToString()), Convert.ToDouble(dt.Rows[i]["GST"].ToString()));
+                                        Nullable<double> tmp2 = getTotalPrice(Convert.ToDouble(dt.Rows[i]["UnitPrice"].ToString()), Convert.ToDouble(dt.Rows[i]["Quantity"].ToString()), Convert.ToDouble(dt.Rows[i]["DiscountPercent"].ToString()), Convert.ToDouble(dt.Rows[i]["DiscountPrice"].ToString()), Convert.ToDouble(dt.Rows[i]["GST"].ToString()));
                                         dt.Rows[i]["Totalprice"] = tmp2;
                                     }
                                 }
@@ -1047,7 +1036,7 @@ namespace Web.Invoice
             RadButton b = (RadButton)item.FindControl("rbtnPercent");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = b.Checked ? "Per" : "Pri";
                     dr["DiscountPercent"] = rntPer.Value ?? 0;
@@ -1065,7 +1054,7 @@ namespace Web.Invoice
             RadButton b = (RadButton)item.FindControl("rbtnPercent");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["DiscountType"] = b.Checked ? "Per" : "Pri";
                     dr["DiscountPrice"] = rntPri.Value ?? 0;
@@ -1083,7 +1072,7 @@ namespace Web.Invoice
             RadNumericTextBox rntBalance = (RadNumericTextBox)item.FindControl("rntxtBalance");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["Balance"] = txt.Value ?? 0;
                     break;
@@ -1100,7 +1089,7 @@ namespace Web.Invoice
             RadNumericTextBox rntCBalance = (RadNumericTextBox)item.FindControl("rntxtCurrentBalance");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["CurrentBalance"] = txt.Value ?? 0;
                     break;
@@ -1120,7 +1109,7 @@ namespace Web.Invoice
 
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["Quantity"] = txt.Value ?? 0;
                     break;
@@ -1142,36 +1131,23 @@ namespace Web.Invoice
             RadNumericTextBox gst = (RadNumericTextBox)item.FindControl("rntxtGST");
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
-                    Nullable<double> rs = 0;
-                    Nullable<double> rs2 = 0;
-                    rs = rntUnitPrice.Value * quantity.Value;
-                    Nullable<double> unitprice = rntUnitPrice.Value;
-                    Nullable<double> quantity2 = quantity.Value;
-                    Nullable<double> discountper = discountPer.Value;
-                    Nullable<double> discountpri = discountPri.Value;
-                    Nullable<double> gst2 = gst.Value;
+                    Nullable<double> rs = rntUnitPrice.Value * quantity.Value;
+                    Nullable<double> discount = 0;
 
-                    quantity2 = rs;
-                    unitprice = rs * gst2 / 100;
-                    rs = quantity2 + unitprice;
+                    rs = rs + rs * gst.Value / 100;
 
                     if (b.Checked == true)
                     {
-                        quantity2 = rs * discountper / 100;
-                        rs2 = quantity2;
+                        discount = rs * discountPer.Value / 100;
                     }
                     else
-                        rs2 = discountpri;
+                        discount = discountPri.Value;
 
-                    unitprice = rs;
-                    quantity2 = rs2;
-                    rs = unitprice - quantity2;
+                    rs = rs - discount;
 
-                    unitprice = rs;
-
-                    if (unitprice < 0)
+                    if (rs < 0)
                         rs = 0;
 
                     dr["TotalPrice"] = rs ?? 0;
@@ -1197,7 +1173,7 @@ namespace Web.Invoice
             GridDataItem item = rnt.Parent.Parent.Parent as GridDataItem;
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["GST"] = rnt.Value ?? 0;
                     break;
@@ -1213,7 +1189,7 @@ namespace Web.Invoice
             GridDataItem item = rnt.Parent.Parent as GridDataItem;
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["ID"].ToString() == ((Telerik.Web.UI.GridEditableItem)(item)).GetDataKeyValue("ID").ToString())
+                if (dr["ID"].ToString() == item.GetDataKeyValue("ID").ToString())
                 {
                     dr["UnitPrice"] = rnt.Value ?? 0;
                     break;
