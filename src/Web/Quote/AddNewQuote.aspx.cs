@@ -548,9 +548,8 @@ namespace Web.Quote
             {
                 if (dr["ID"].ToString() == dataItem.GetDataKeyValue("ID").ToString())
                 {
-                    double? total = 0;
+                    double? total = txtUnitPrice.Value * txtQuantity.Value;
                     double? discount = 0;
-                    total = txtUnitPrice.Value * txtQuantity.Value;
                     total = total + total * txtGST.Value / 100;
                     if (rbtnper.Checked == true)
                     {
