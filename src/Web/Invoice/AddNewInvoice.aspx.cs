@@ -342,7 +342,7 @@ namespace Web.Invoice
                 TextBox product_Des = (TextBox)dataItem.FindControl("txtProductDescription");
                 RadNumericTextBox product_GST = (RadNumericTextBox)dataItem.FindControl("rntxtGST");
                 RadNumericTextBox product_unitprice = (RadNumericTextBox)dataItem.FindControl("rntxtUnitPrice");
-                RadButton pecent = (RadButton)dataItem.FindControl("rbtnPercent");
+                RadButton percent = (RadButton)dataItem.FindControl("rbtnPercent");
                 RadButton price = (RadButton)dataItem.FindControl("rbtnPrice");
                 RadNumericTextBox product_quantity = (RadNumericTextBox)dataItem.FindControl("rntxtQuantity");
                 RadNumericTextBox product_balance = (RadNumericTextBox)dataItem.FindControl("rntxtBalance");
@@ -368,7 +368,7 @@ namespace Web.Invoice
                         product_GST.Value = convertCurrencyToDouble(Convert.ToString(item["GST"], new CultureInfo("en-US")));
                         product_unitprice.Value = convertCurrencyToDouble(Convert.ToString(item["UnitPrice"], new CultureInfo("en-US")));
                         price.Checked = item["DiscountType"].ToString() == "Pri" ? true : false;
-                        pecent.Checked = item["DiscountType"].ToString() == "Per" ? true : false;
+                        percent.Checked = item["DiscountType"].ToString() == "Per" ? true : false;
                         product_quantity.Value = Convert.ToDouble(item["Quantity"].ToString());
                         product_balance.Value = Convert.ToDouble(item["Balance"].ToString());
                         product_currentbalance.Value = Convert.ToDouble(item["CurrentBalance"].ToString());
@@ -424,7 +424,7 @@ namespace Web.Invoice
                 RadNumericTextBox product_discountper = (RadNumericTextBox)items.FindControl("rntxtDiscountPercent");
                 RadNumericTextBox product_discountpri = (RadNumericTextBox)items.FindControl("rntxtDiscountPrice");
                 RadNumericTextBox product_totalprice = (RadNumericTextBox)items.FindControl("rntxtTotalPrice");
-                RadButton pecent = (RadButton)items.FindControl("rbtnPercent");
+                RadButton percent = (RadButton)items.FindControl("rbtnPercent");
                 foreach (DataRow item in dt.Rows)
                 {
                     if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
@@ -434,11 +434,11 @@ namespace Web.Invoice
                         item["Quantity"] = product_quantity.Value ?? 0;
                         item["Balance"] = product_balance.Value ?? 0;
                         item["CurrentBalance"] = product_currentbalance.Value ?? 0;
-                        item["DiscountType"] = pecent.Checked ? "Per" : "Pri";
-                        item["DiscountPrice"] = pecent.Checked ? 0 : product_discountpri.Value ?? 0;
-                        item["DiscountPercent"] = pecent.Checked ? product_discountper.Value ?? 0 : 0;
+                        item["DiscountType"] = percent.Checked ? "Per" : "Pri";
+                        item["DiscountPrice"] = percent.Checked ? 0 : product_discountpri.Value ?? 0;
+                        item["DiscountPercent"] = percent.Checked ? product_discountper.Value ?? 0 : 0;
                         Nullable<double> tp = new Nullable<double>(0);
-                        if (pecent.Checked)
+                        if (percent.Checked)
                             tp = getTotalPrice(product_unitprice.Value, product_quantity.Value, product_discountper.Value, null, product_GST.Value);
                         else
                             tp = getTotalPrice(product_unitprice.Value, product_quantity.Value, null, product_discountpri.Value, product_GST.Value);
@@ -584,12 +584,12 @@ namespace Web.Invoice
             DataTable ProductTable = (DataTable)ViewState["Products"];
             RadNumericTextBox rntb = sender as RadNumericTextBox;
             GridDataItem items = rntb.Parent.Parent.Parent as GridDataItem;
-            RadButton pecent = (RadButton)items.FindControl("rbtnPercent");
+            RadButton percent = (RadButton)items.FindControl("rbtnPercent");
             foreach (DataRow item in ProductTable.Rows)
             {
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
-                    item["DiscountType"] = pecent.Checked ? "Per" : "Pri";
+                    item["DiscountType"] = percent.Checked ? "Per" : "Pri";
                     item["DiscountPercent"] = rntb.Value ?? 0;
                     break;
                 }
@@ -601,12 +601,12 @@ namespace Web.Invoice
             DataTable ProductTable = (DataTable)ViewState["Products"];
             RadNumericTextBox rntb = sender as RadNumericTextBox;
             GridDataItem items = rntb.Parent.Parent.Parent as GridDataItem;
-            RadButton pecent = (RadButton)items.FindControl("rbtnPercent");
+            RadButton percent = (RadButton)items.FindControl("rbtnPercent");
             foreach (DataRow item in ProductTable.Rows)
             {
                 if (item["ID"].ToString() == items.GetDataKeyValue("ID").ToString())
                 {
-                    item["DiscountType"] = pecent.Checked ? "Per" : "Pri";
+                    item["DiscountType"] = percent.Checked ? "Per" : "Pri";
                     item["DiscountPrice"] = rntb.Value ?? 0;
                     break;
                 }
@@ -668,7 +668,7 @@ namespace Web.Invoice
             DataTable ProductTable = (DataTable)ViewState["Products"];
             RadNumericTextBox rntb = sender as RadNumericTextBox;
             GridDataItem items = rntb.Parent.Parent as GridDataItem;
-            RadButton pecent = (RadButton)items.FindControl("rbtnPercent");
+            RadButton percent = (RadButton)items.FindControl("rbtnPercent");
             RadNumericTextBox product_unitprice = (RadNumericTextBox)items.FindControl("rntxtUnitPrice");
             RadNumericTextBox product_quantity = (RadNumericTextBox)items.FindControl("rntxtQuantity");
             RadNumericTextBox product_balance = (RadNumericTextBox)items.FindControl("rntxtBalance");
@@ -682,7 +682,7 @@ namespace Web.Invoice
                     Nullable<double> totalprice = product_unitprice.Value * product_quantity.Value;
                     Nullable<double> discountprice = new Nullable<double>(0);
                     totalprice = totalprice + (totalprice * product_gst.Value) / 100;
-                    if (pecent.Checked)
+                    if (percent.Checked)
                     {
                         discountprice = (totalprice * product_discountper.Value) / 100;
                     }

@@ -431,10 +431,10 @@ namespace Web.Invoice
             if (e.Item is GridDataItem)
             {
                 GridDataItem dataItem = (GridDataItem)e.Item;
-                LinkButton lbtnSeach = (LinkButton)dataItem.FindControl("lbtnProductSearch");
+                LinkButton lbtnSearch = (LinkButton)dataItem.FindControl("lbtnProductSearch");
                 LinkButton lbtnClear = (LinkButton)dataItem.FindControl("lbtnProductClear");
 
-                lbtnSeach.OnClientClick = string.Format("return openProductSearchWindow('{0}')", e.Item.ItemIndexHierarchical);
+                lbtnSearch.OnClientClick = string.Format("return openProductSearchWindow('{0}')", e.Item.ItemIndexHierarchical);
             }
             #endregion
         }
@@ -838,7 +838,7 @@ namespace Web.Invoice
                 RadNumericTextBox discountPer = (RadNumericTextBox)item.FindControl("rntxtDiscountPercent");
                 RadNumericTextBox discountPri = (RadNumericTextBox)item.FindControl("rntxtDiscountPrice");
                 RadNumericTextBox totalPrice = (RadNumericTextBox)item.FindControl("rntxtTotalPrice");
-                RadButton discountype = (RadButton)item.FindControl("rbtnPercent");
+                RadButton discountType = (RadButton)item.FindControl("rbtnPercent");
 
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -847,11 +847,11 @@ namespace Web.Invoice
                         dr["Quantity"] = quantity.Value ?? 0;
                         dr["Balance"] = balance.Value ?? 0;
                         dr["CurrentBalance"] = currentBalance.Value ?? 0;
-                        dr["DiscountType"] = discountype.Checked ? "Per" : "Pri";
-                        dr["DiscountPrice"] = discountype.Checked ? 0 : discountPri.Value ?? 0;
-                        dr["DiscountPercent"] = discountype.Checked ? discountPer.Value ?? 0 : 0;
+                        dr["DiscountType"] = discountType.Checked ? "Per" : "Pri";
+                        dr["DiscountPrice"] = discountType.Checked ? 0 : discountPri.Value ?? 0;
+                        dr["DiscountPercent"] = discountType.Checked ? discountPer.Value ?? 0 : 0;
                         Nullable<double> totalP = 0;
-                        if (discountype.Checked == true)
+                        if (discountType.Checked == true)
                             totalP = getTotalPrice(unitPrice.Value, quantity.Value,
                             discountPer.Value, null, gst.Value);
                         else
